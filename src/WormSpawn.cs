@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class WormSpawn : MonoBehaviour {
+
+    public GameObject wormEgg;
+		int childCount;
+
+	
+	void Start () {
+		for (int i = 0; i < 5; i++) {
+			// Integer range, so x and z go from -2400 to 2399. Eggs drop from a height of 250.
+			int position = Random.Range (-2400, 2400);
+			int position2 = Random.Range(-2400, 2400);
+			GameObject ghost = Instantiate(wormEgg, new Vector3(position, 250, position2), transform.rotation);
+			ghost.transform.parent = transform;
+
+		}
+
+	}
+	
+	void Update () {
+			childCount = gameObject.transform.childCount;
+			// Adds one egg per frame until there are 5 children. Every child counts, not only
+			// eggs.
+			if (childCount < 5) {
+				CreateAngel ();
+			}
+			
+	}
+	public int AngelNumber() {
+		return childCount;
+
+	}
+	void CreateAngel(){
+		int position = Random.Range (-2400, 2400);
+		int position2 = Random.Range(-2400, 2400);
+		GameObject ghost = Instantiate(wormEgg, new Vector3(position, 250, position2), transform.rotation);
+		ghost.transform.parent = transform;
+	}
+}
