@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using Aura2API;
-using DistantLands.Cozy.Data;
-using DistantLands.Cozy;
 using EnemyAI;
 using System;
 using TMPro;
-using DG.Tweening;
 
 /// <summary>
 /// This controller controls movements of a character, which is

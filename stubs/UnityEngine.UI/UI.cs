@@ -1,0 +1,147 @@
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events): Text,
+// Image, Button (Select fires the object's EventTrigger Select entries; Press runs onClick),
+// Dropdown and RectTransform, with the members the game's scripts call.
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke()
+        {
+            foreach (var l in listeners.ToArray()) l();
+        }
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
+        public void Invoke(T0 arg)
+        {
+            foreach (var l in listeners.ToArray()) l(arg);
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData { }
+
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Select, Deselect, Submit, Cancel }
+
+    public class EventTrigger : MonoBehaviour
+    {
+        public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData> { }
+
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        internal void Fire(EventTriggerType type)
+        {
+            foreach (var e in triggers.ToArray())
+                if (e.eventID == type) e.callback.Invoke(new BaseEventData());
+        }
+    }
+
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; private set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        void Awake() { current = this; }
+
+        internal static GameObject selected;
+        internal static void Select(GameObject go)
+        {
+            if (selected == go) return;
+            if (selected != null)
+                foreach (var t in selected.GetComponents<EventTrigger>()) t.Fire(EventTriggerType.Deselect);
+            selected = go;
+            if (current != null) current.currentSelectedGameObject = go;
+            foreach (var t in go.GetComponents<EventTrigger>()) t.Fire(EventTriggerType.Select);
+        }
+        public void SetSelectedGameObject(GameObject go) => Select(go);
+    }
+}
+
+namespace UnityEngine
+{
+    public class RectTransform : Transform
+    {
+        public Vector2 sizeDelta;
+        public Vector2 anchoredPosition;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+        /// <summary>Selects this UI element, as gamepad navigation or a script does.</summary>
+        public void Select() => EventSystem.Select(gameObject);
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEngine.Events.UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        /// <summary>Host: the player presses the button (selects it, then clicks it).</summary>
+        public void Press()
+        {
+            if (!interactable || !isActiveAndEnabled) return;
+            Select();
+            onClick.Invoke();
+        }
+    }
+
+    public class Dropdown : Selectable
+    {
+        public class DropdownEvent : UnityEngine.Events.UnityEvent<int> { }
+        int current;
+        public DropdownEvent onValueChanged = new DropdownEvent();
+        public int value
+        {
+            get => current;
+            set
+            {
+                if (current == value) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+}

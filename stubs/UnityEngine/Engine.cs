@@ -1,0 +1,342 @@
+// Stand-in for Unity's engine services the game's scripts call: Time, Input (pressed by the host),
+// PlayerPrefs (kept for the process), Debug (to stdout), Application, Screen, QualitySettings,
+// RenderSettings and Cursor (recorded), Animator (parameters and the state last played), audio
+// (what played is recorded), and plain renderer, camera, light, mesh and material objects.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+        internal static void Advance(float dt)
+        {
+            deltaTime = dt * timeScale;
+            fixedDeltaTime = deltaTime;
+            time += deltaTime;
+            frameCount++;
+        }
+        internal static void Reset()
+        {
+            time = deltaTime = 0;
+            frameCount = 0;
+            timeScale = 1f;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None, Space, Return, Escape, Alpha0, Alpha1, Alpha2, Alpha3, A, D, E, F, Q, R, S, W,
+        Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4,
+        Joystick1Button5, Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9,
+    }
+
+    /// <summary>Input as the scripts read it; Press/Hold/Release/SetAxis are the host's side.</summary>
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        /// <summary>Host: the key goes down for the next frame and is released after it.</summary>
+        public static void Press(KeyCode key) { down.Add(key); }
+        /// <summary>Host: the key goes down and stays held until Release.</summary>
+        public static void Hold(KeyCode key) { down.Add(key); held.Add(key); }
+        public static void Release(KeyCode key) { held.Remove(key); }
+        /// <summary>Host: an axis ("Horizontal", "Vertical", "LTRT", ...) keeps this value.</summary>
+        public static void SetAxis(string name, float value) { axes[name] = value; }
+        internal static void EndFrame() => down.Clear();
+        internal static void ReleaseAll()
+        {
+            held.Clear();
+            down.Clear();
+            axes.Clear();
+        }
+
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
+        public static bool anyKeyDown => down.Count > 0;
+        public static bool anyKey => down.Count > 0 || held.Count > 0;
+        public static float GetAxisRaw(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
+        public static float GetAxis(string name) => GetAxisRaw(name);
+    }
+
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> store = new Dictionary<string, object>();
+        public static bool HasKey(string key) => store.ContainsKey(key);
+        public static void DeleteAll() => store.Clear();
+        public static void DeleteKey(string key) => store.Remove(key);
+        public static void Save() { }
+        public static void SetInt(string key, int value) => store[key] = value;
+        public static void SetFloat(string key, float value) => store[key] = value;
+        public static void SetString(string key, string value) => store[key] = value;
+        public static int GetInt(string key, int defaultValue = 0) => store.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => store.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => store.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+        public static void LogError(object message)
+        {
+            Console.WriteLine("Error: " + message);
+            Host.Errors.Add(message?.ToString());
+        }
+        public static void LogException(Exception e)
+        {
+            Console.WriteLine("Exception: " + e);
+            Host.Errors.Add(e.ToString());
+        }
+    }
+
+    public static class Application
+    {
+        /// <summary>Recorded: whether a script asked the application to quit.</summary>
+        public static bool QuitRequested { get; private set; }
+        public static int targetFrameRate = -1;
+        public static void Quit()
+        {
+            QuitRequested = true;
+            Debug.Log("Application.Quit");
+        }
+        internal static void Reset() => QuitRequested = false;
+    }
+
+    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; } = true;
+        public static void SetResolution(int w, int h, bool full)
+        {
+            width = w;
+            height = h;
+            fullScreen = full;
+        }
+        public static void SetResolution(int w, int h, FullScreenMode mode) => SetResolution(w, h, mode != FullScreenMode.Windowed);
+    }
+
+    public static class QualitySettings
+    {
+        static int level = 2;
+        public static void SetQualityLevel(int index) => level = index;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
+        public static int GetQualityLevel() => level;
+    }
+
+    public static class RenderSettings
+    {
+        public static Material skybox;
+        public static Color fogColor = Color.white;
+        public static bool fog;
+        public static float fogDensity;
+    }
+
+    public enum CursorLockMode { None, Locked, Confined }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
+        public static CursorLockMode lockState;
+    }
+
+    public class RuntimeAnimatorController : Object { }
+    public class AudioClip : Object { }
+    public class Sprite : Object { }
+    public class Shader : Object { }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        public Material() { }
+        public Material(Material source)
+        {
+            name = source.name;
+            props = new Dictionary<string, object>(source.props);
+        }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public void SetColor(string prop, Color value) => props[prop] = value;
+        public Color GetColor(string prop) => props.TryGetValue(prop, out var v) && v is Color c ? c : Color.white;
+        public void SetFloat(string prop, float value) => props[prop] = value;
+        public float GetFloat(string prop) => props.TryGetValue(prop, out var v) && v is float f ? f : 0f;
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices = new Vector3[0];
+        public int[] triangles = new int[0];
+        public Vector3[] normals = new Vector3[0];
+        public Bounds bounds { get; private set; }
+        public void Clear()
+        {
+            vertices = new Vector3[0];
+            triangles = new int[0];
+            normals = new Vector3[0];
+        }
+        public void RecalculateBounds()
+        {
+            var b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
+            foreach (var v in vertices) b.Encapsulate(v);
+            bounds = b;
+        }
+        public void RecalculateNormals()
+        {
+            var n = new Vector3[vertices.Length];
+            for (int i = 0; i + 2 < triangles.Length; i += 3)
+            {
+                Vector3 a = vertices[triangles[i]], b = vertices[triangles[i + 1]], c = vertices[triangles[i + 2]];
+                Vector3 f = Vector3.Cross(b - a, c - a);
+                n[triangles[i]] += f;
+                n[triangles[i + 1]] += f;
+                n[triangles[i + 2]] += f;
+            }
+            normals = n.Select(v => v.normalized).ToArray();
+        }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh;
+        public Mesh sharedMesh { get => mesh; set => mesh = value; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial;
+        bool instanced;
+        /// <summary>As in Unity, the renderer's own copy of its material.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!instanced && sharedMaterial != null) sharedMaterial = new Material(sharedMaterial);
+                instanced = true;
+                return sharedMaterial;
+            }
+            set
+            {
+                sharedMaterial = value;
+                instanced = true;
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.enabled);
+    }
+
+    public enum LightType { Spot, Directional, Point }
+
+    public class Light : Behaviour
+    {
+        public Color color = Color.white;
+        public float intensity = 1f;
+    }
+
+    public class AudioListener : Behaviour { }
+
+    public class Terrain : Behaviour
+    {
+        /// <summary>Height of the ground at the terrain's origin; a flat terrain.</summary>
+        public float SampleHeight(Vector3 worldPosition) => transform.position.y;
+        public static Terrain activeTerrain => Object.FindObjectOfType<Terrain>();
+    }
+
+    public class AudioSource : Behaviour
+    {
+        /// <summary>Recorded: every clip played through any AudioSource, in order.</summary>
+        public static readonly List<AudioClip> Played = new List<AudioClip>();
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool isPlaying { get; private set; }
+        public void Play()
+        {
+            isPlaying = true;
+            Played.Add(clip);
+        }
+        public void Stop() => isPlaying = false;
+        public void PlayOneShot(AudioClip c) => Played.Add(c);
+        public void PlayOneShot(AudioClip c, float volumeScale) => Played.Add(c);
+        public static void PlayClipAtPoint(AudioClip c, Vector3 position) => Played.Add(c);
+        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) => Played.Add(c);
+    }
+
+    public enum HumanBodyBones { Hips, Spine, Chest, Neck, Head }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public float length { get; internal set; }
+        public float normalizedTime { get; internal set; }
+        public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name));
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; internal set; }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly Dictionary<int, string> states = new Dictionary<int, string>();
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1f;
+        public bool applyRootMotion;
+
+        public void SetTrigger(string name) => parameters[name] = true;
+        public void ResetTrigger(string name) => parameters[name] = false;
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
+        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
+        public void SetInteger(string name, int value) => parameters[name] = value;
+        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
+
+        public void Play(string stateName, int layer = 0, float normalizedTime = 0f) => states[Math.Max(layer, 0)] = stateName;
+        public void CrossFade(string stateName, float duration, int layer = 0, float normalizedTime = 0f) => Play(stateName, layer);
+        public void CrossFadeInFixedTime(string stateName, float duration, int layer = 0) => Play(stateName, layer);
+
+        /// <summary>Stand-in: the state last played on the layer.</summary>
+        public string CurrentState(int layer = 0) => states.TryGetValue(layer, out var s) ? s : null;
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
+            new AnimatorStateInfo { state = CurrentState(layer), length = 1f };
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) =>
+            new[] { new AnimatorClipInfo { clip = new AnimationClip { name = CurrentState(layer) ?? "" } } };
+        public bool IsInTransition(int layer) => false;
+        public Transform GetBoneTransform(HumanBodyBones bone) => null;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+    }
+}
