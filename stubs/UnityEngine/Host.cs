@@ -114,6 +114,9 @@ namespace UnityEngine
             Physics.Reset();
             Application.Reset();
             AudioSource.Played.Clear();
+            Cursor.visible = true;
+            RenderSettings.skybox = null;
+            UnityEngine.EventSystems.EventSystem.selected = null;
             UnityEngine.SceneManagement.SceneManager.Reset();
         }
 
