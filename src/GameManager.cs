@@ -303,12 +303,18 @@ public class GameManager : MonoBehaviour
 
     // ホーム3: 討伐対象
     /// <summary>
-    /// Picks a bounty target type 0..6 (BossGobbler up to BigBoss) and turns targeting on.
+    /// Picks a bounty target type 0..6 (BossGobbler up to BigBoss), turns targeting on and marks
+    /// the level label of every enemy of that type red.
     /// </summary>
     public void ShowTheTarget()
     {
         targetNumber = Random.Range(0, 7);
         targeting = true;
+        foreach (EnemyAI.EnemyHealth enemy in FindObjectsOfType<EnemyAI.EnemyHealth>())
+        {
+            enemy.GetEnemyNumber(targetNumber);
+            enemy.TextColorRed();
+        }
     }
 
     public bool TargetingState()

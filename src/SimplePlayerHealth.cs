@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's health: starts at GameManager.HPMax, enemy hits lower it, heals raise it up to the
-/// maximum. At 0 the player is dead and the game is over.
+/// maximum. At 0 the player dies (PlayerAction.DeathAnim) and the game is over.
 /// </summary>
 public class SimplePlayerHealth : MonoBehaviour
 {
@@ -28,6 +28,7 @@ public class SimplePlayerHealth : MonoBehaviour
         if (health <= 0)
         {
             health = 0;
+            GetComponent<PlayerAction>().DeathAnim();
         }
     }
 
