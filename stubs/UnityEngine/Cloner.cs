@@ -20,6 +20,9 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneTree(source, map);
             clone.name = source.name + "(Clone)";
+            foreach (var pair in map.ToList())
+                if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+            // Placed after the fields are copied, which bring the original's local pose with them.
             Transform t = clone.transform;
             Vector3 pos = position ?? source.transform.position;
             Quaternion rot = rotation ?? source.transform.rotation;
@@ -29,8 +32,6 @@ namespace UnityEngine
                 if (worldStays) { t.position = pos; t.rotation = rot; }
             }
             else { t.position = pos; t.rotation = rot; }
-            foreach (var pair in map.ToList())
-                if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
             bool old = Host.forceWake;
             Host.forceWake = true;
             try { Host.RefreshActive(clone); }
