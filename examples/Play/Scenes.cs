@@ -120,4 +120,56 @@ public static class Scenes
         controller.rotateSpeed2 = 10f;
         return action;
     }
+
+    /// <summary>
+    /// The body every enemy prefab shares: its health (EnemyHealth with its HUD and effects), the
+    /// movers, and the children EnemyHealth looks up ("Blood", "LVCanvas/Text", "Canvas").
+    /// </summary>
+    public static GameObject EnemyBody(string name)
+    {
+        var enemy = new GameObject(name);
+        enemy.tag = "Enemy";
+        var body = enemy.AddComponent<CharacterController>();
+        body.center = new Vector3(0, 1, 0);
+        enemy.AddComponent<Rigidbody>().isKinematic = true;
+        enemy.AddComponent<Animator>();
+        enemy.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;
+        enemy.AddComponent<AudioSource>();
+        Child(enemy, "Blood").transform.localPosition = new Vector3(0, 1, 0);
+        Child(enemy, "LVCanvas/Text", typeof(TextMeshProUGUI));
+        Child(enemy, "Canvas");
+
+        var hud = new GameObject("HealthHUD", typeof(HealthBillboardManager));
+        var bar = new GameObject("Bar", typeof(RectTransform));
+        bar.transform.SetParent(hud.transform);
+        bar.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 10);
+        var health = enemy.AddComponent<EnemyHealth>();
+        health.healthHUD = Host.Prefab(hud);
+        health.bloodSample = Effect("Blood");
+        health.damageEffect = Effect("Hit");
+        health.damageEffect2 = Effect("Hit2");
+        health.deathEffect = Effect("Death");
+        health.deathSound = new[] { new AudioClip { name = "death" } };
+        health.enemyMat = new Material[0];
+        health.body1 = new GameObject[0];
+        health.body2 = new GameObject[0];
+        return enemy;
+    }
+
+    /// <summary>The sword-and-shield knight (EnemyA4), as a prefab.</summary>
+    public static GameObject Knight()
+    {
+        var knight = EnemyBody("KnightEnemy");
+        const string arm = "root/root.x/spine_01.x/spine_02.x/spine_03.x/";
+        var sword = Child(knight, arm + "shoulder.r/arm_stretch.r/forearm_stretch.r/hand.r/Sword", typeof(BoxCollider));
+        sword.tag = "BSword";
+        sword.GetComponent<BoxCollider>().isTrigger = true;
+        sword.transform.localPosition = new Vector3(0, 1, 1);
+        sword.AddComponent<SwordRooter>().rooter = knight;
+        foreach (var p in new[] { "P1", "P2", "P3", "P4" }) Child(sword, p);
+        Child(knight, arm + "shoulder.l/arm_stretch.l/forearm_stretch.l/hand.l/Shield", typeof(BoxCollider)).GetComponent<BoxCollider>().isTrigger = true;
+        var ai = knight.AddComponent<EnemyA4>();
+        ai.dodgeBody = Child(knight, "DodgeBody");
+        return Host.Prefab(knight);
+    }
 }
