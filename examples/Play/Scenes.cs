@@ -83,7 +83,7 @@ public static class Scenes
         sword.transform.localPosition = new Vector3(0, 1, 1);
         var blade = sword.AddComponent<BoxCollider>();
         blade.isTrigger = true;
-        blade.size = new Vector3(0.2f, 0.2f, 1.5f);
+        blade.size = new Vector3(1.5f, 1f, 2f);   // the volume a swing sweeps
         sword.AddComponent<SwordCollider>().rooter = player;
 
         var mainCamera = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener),
@@ -123,14 +123,14 @@ public static class Scenes
 
     /// <summary>
     /// The body every enemy prefab shares: its health (EnemyHealth with its HUD and effects), the
-    /// movers, and the children EnemyHealth looks up ("Blood", "LVCanvas/Text", "Canvas").
+    /// movers, a hit box, and the children EnemyHealth looks up ("Blood", "LVCanvas/Text", "Canvas").
     /// </summary>
     public static GameObject EnemyBody(string name)
     {
         var enemy = new GameObject(name);
         enemy.tag = "Enemy";
-        var body = enemy.AddComponent<CharacterController>();
-        body.center = new Vector3(0, 1, 0);
+        enemy.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
+        enemy.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);   // the hit box, on while the agent walks
         enemy.AddComponent<Rigidbody>().isKinematic = true;
         enemy.AddComponent<Animator>();
         enemy.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;
