@@ -20,6 +20,9 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneTree(source, map);
             clone.name = source.name + "(Clone)";
+            // Fields first: the Transform's copied local values are then overridden by the placement.
+            foreach (var pair in map.ToList())
+                if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
             Transform t = clone.transform;
             Vector3 pos = position ?? source.transform.position;
             Quaternion rot = rotation ?? source.transform.rotation;
@@ -29,8 +32,6 @@ namespace UnityEngine
                 if (worldStays) { t.position = pos; t.rotation = rot; }
             }
             else { t.position = pos; t.rotation = rot; }
-            foreach (var pair in map.ToList())
-                if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
             bool old = Host.forceWake;
             Host.forceWake = true;
             try { Host.RefreshActive(clone); }

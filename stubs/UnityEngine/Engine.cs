@@ -149,6 +149,11 @@ namespace UnityEngine
     {
         public static bool visible = true;
         public static CursorLockMode lockState;
+        internal static void Reset()
+        {
+            visible = true;
+            lockState = CursorLockMode.None;
+        }
     }
 
     public class RuntimeAnimatorController : Object { }

@@ -113,6 +113,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Physics.Reset();
             Application.Reset();
+            Cursor.Reset();
             AudioSource.Played.Clear();
             UnityEngine.SceneManagement.SceneManager.Reset();
         }
