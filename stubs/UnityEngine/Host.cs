@@ -113,8 +113,8 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Physics.Reset();
             Application.Reset();
+            Cursor.Reset();
             AudioSource.Played.Clear();
-            Cursor.visible = true;
             RenderSettings.skybox = null;
             UnityEngine.EventSystems.EventSystem.selected = null;
             UnityEngine.SceneManagement.SceneManager.Reset();
