@@ -158,7 +158,7 @@ public class EnemyA : MonoBehaviour
             swordB.enabled = false;
 
             sword2 = transform.transform.Find("000/root/Hips/Spine/Spine1/Neck/LeftShoulder/LeftArm/LeftForeArm/LeftHand/Sword2").gameObject;
-            swordB2 = sword.GetComponent<BoxCollider>();
+            swordB2 = sword2.GetComponent<BoxCollider>();
             swordB2.enabled = false;
         }
 
@@ -169,7 +169,7 @@ public class EnemyA : MonoBehaviour
             swordB.enabled = false;
 
             sword2 = transform.transform.Find("000/root/Hips/Spine/Spine1/Neck/LeftShoulder/LeftArm/LeftForeArm/LeftHand/Cube").gameObject;
-            swordB2 = sword.GetComponent<BoxCollider>();
+            swordB2 = sword2.GetComponent<BoxCollider>();
             swordB2.enabled = false;
         }
 

@@ -940,6 +940,17 @@ public class EnemyA4 : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Ends the slow-down InBatTime began: after 2 seconds the animation runs at full speed again
+	/// and a new one can start.
+	/// </summary>
+	private IEnumerator BatTime()
+	{
+		yield return new WaitForSeconds(2f);
+		anim.speed = 1f;
+		inBatTime = false;
+	}
+
 	public void Body()
 	{
 		bodyC = true;

@@ -26,6 +26,8 @@ public class EnemyController : MonoBehaviour
 
     void Update()
     {
+        landing = playerC.Land();
+
         // When landed, group 1 is turned off and groups 2 and 3 are turned on. Each further group
         // unlocks at its own level: 8 at level 1, 5 at level 3, 7 at level 5 and 4 at level 7.
         if (landing == true)

@@ -11,6 +11,7 @@ public class EnemyRader : MonoBehaviour
     void Start()
     {
         gameManager = GameObject.Find("GameManager");
+        manager = gameManager.GetComponent<GameManager>();
         rooter = transform.parent.gameObject;
         enemyA = rooter.GetComponent<EnemyA1>();
     }
@@ -18,7 +19,7 @@ public class EnemyRader : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        gameStart = manager.GameStart();
     }
 
     /// <summary>

@@ -34,6 +34,8 @@ public class MeteorSpawn : MonoBehaviour
    
     void Update()
     {
+        world = manager.GameStart();
+
         // 隕石の個数
         childCount = transform.childCount;
 

@@ -86,6 +86,7 @@ public class RailMover2 : MonoBehaviour
             chara.enabled = true;
             dummyPlayer.SetActive(false);
             isPlayerOnBoard = false;
+            currentPoint = 0;
         }
     }
 }

@@ -118,8 +118,10 @@ public class SwordSystem : MonoBehaviour
     {
         cardStats = new Dictionary<float, SwordStats>();
         // Card pool size is cardCount + 4, so each SwordLevelUp adds one card.
-        for (int i = 1; i <= cardCount + 4; i++)
+        for (int i = 0; i < cardCount + 4; i++)
         {
+            cardStats[i] = new SwordStats(Random.Range(1, 11), Random.Range(1, 11), Random.Range(1, 11),
+            Random.Range(0.5f, 2f));
         }
     }
 
@@ -199,16 +201,16 @@ public class SwordSystem : MonoBehaviour
             // GetRandomStat's strings.
             switch (statAffected)
             {
-                case "攻撃力":
+                case "Normal":
                     cardStats[key].Normal += increaseAmount;
                     break;
-                case "防御力":
+                case "Fire":
                     cardStats[key].Fire += increaseAmount;
                     break;
-                case "スタミナ":
+                case "Electric":
                     cardStats[key].Electric += increaseAmount;
                     break;
-                case "攻撃範囲":
+                case "Poison":
                     cardStats[key].Poison += increaseAmount;
                     break;
             }

@@ -78,6 +78,57 @@ public class GameWorldTests : SceneTest
         Assert.True(Count(spawn.transform, "ArchAngel") > 3); // refills bring arch angels from level 5
     }
 
+    // ----- J30 MeteorSpawn -----
+
+    [Fact]
+    public void MeteorSpawnKeepsTwentyMeteorsAboveThePlayerDuringTheGame()
+    {
+        var player = Player(new Vector3(10, 0, 20));
+        var spawn = Add<MeteorSpawn>("MeteorSpawn");
+        spawn.player = player;
+        spawn.meteor = new[] { Prefab("Meteor") };
+        var manager = Hub();
+        Host.Run(1f);
+        Assert.True(manager.GameStart());
+        Assert.Equal(20, spawn.transform.childCount);
+        Assert.All(spawn.transform.Cast<Transform>(), t =>
+        {
+            Assert.InRange(t.position.x, 10, 109);
+            Assert.InRange(t.position.y, 600, 999);
+        });
+    }
+
+    // ----- J28 EnemyController -----
+
+    [Fact]
+    public void EnemyControllerRunsTheLandedGroupsOnceThePlayerHasLanded()
+    {
+        Hub();
+        var player = Scenes.Player(Vector3.zero, Scenes.Ground());
+        var controller = Add<EnemyController>("EnemyController");
+        controller.player = player.gameObject;
+        var groups = new GameObject[7];
+        for (int i = 0; i < groups.Length; i++)
+        {
+            groups[i] = new GameObject("EnemySpawn" + i);
+            groups[i].SetActive(false);
+        }
+        controller.enemySpawn1 = groups[0];
+        controller.enemySpawn2 = groups[1];
+        controller.enemySpawn3 = groups[2];
+        controller.enemySpawn4 = groups[3];
+        controller.enemySpawn5 = groups[4];
+        controller.enemySpawn7 = groups[5];
+        controller.enemySpawn8 = groups[6];
+        Host.Run(0.1f);
+        // Landed at level 1: group 1 off, 2, 3 and 8 on; 4, 5 and 7 wait for their levels.
+        Assert.Equal(new[] { false, true, true, false, false, false, true }, groups.Select(g => g.activeSelf));
+        GameManager.m_level = 5;
+        Host.Step();
+        Assert.Equal(new[] { false, true, true, false, true, true, true }, groups.Select(g => g.activeSelf));
+        Assert.Empty(Host.Errors);
+    }
+
     // ----- J30/J31 WallObjectSpawn -----
 
     static GameObject SpawnPoint(Vector3 at)
