@@ -131,6 +131,8 @@ public static class Scenes
         enemy.tag = "Enemy";
         var body = enemy.AddComponent<CharacterController>();
         body.center = new Vector3(0, 1, 0);
+        // The body that weapons hit: the CharacterController is off while the agent steers.
+        enemy.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
         enemy.AddComponent<Rigidbody>().isKinematic = true;
         enemy.AddComponent<Animator>();
         enemy.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;

@@ -207,8 +207,10 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh mesh;
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
+        Mesh assigned;
+        /// <summary>As in Unity, reading mesh with none assigned makes and assigns a new empty one.</summary>
+        public Mesh mesh { get => assigned ??= new Mesh(); set => assigned = value; }
+        public Mesh sharedMesh { get => assigned; set => assigned = value; }
     }
 
     public class Renderer : Component
