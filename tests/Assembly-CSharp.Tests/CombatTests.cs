@@ -279,8 +279,15 @@ public class CombatTests : SceneTest
         Assert.Equal(2, AudioSource.Played.Count);
     }
 
+    /// <summary>A sword card's stat; SwordSystem keeps them to itself too.</summary>
+    static float SwordStat(SwordSystem swords, int card, string stat)
+    {
+        var table = (Dictionary<float, SwordStats>)typeof(SwordSystem).GetField("cardStats", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(swords);
+        return (float)typeof(SwordStats).GetProperty(stat).GetValue(table[card]);
+    }
+
     [Fact]
-    public void SwordCardDrawShowsItsResultThreeSecondsLater()
+    public void SwordCardDrawShowsItsResultThreeSecondsLaterAndTheHeldCardsRise()
     {
         NewGame();
         var swords = CardTable<SwordSystem>(4);
@@ -288,12 +295,17 @@ public class CombatTests : SceneTest
 
         Input.Press(KeyCode.Joystick1Button0);
         Host.Step();
-        Assert.Contains(swords.card1.sprite, swords.cardData);
+        int first = System.Array.IndexOf(swords.cardData, swords.card1.sprite);
+        int second = System.Array.IndexOf(swords.cardData, swords.card2.sprite);
+        string[] names = { "Normal", "Fire", "Electric", "Poison" };
+        var before = names.Select(n => SwordStat(swords, first, n) + (first == second ? 0 : SwordStat(swords, second, n))).ToArray();
         Host.Run(3f);
 
-        string stat = new[] { "Normal", "Fire", "Electric", "Poison" }[swords.SelectedStatus()];
+        string stat = names[swords.SelectedStatus()];
         Assert.True(swords.resultText.activeSelf);
         Assert.Equal(stat + " +" + swords.ResultStatus().ToString("f1"), swords.resultText.GetComponent<TextMeshProUGUI>().text);
+        float after = SwordStat(swords, first, stat) + (first == second ? 0 : SwordStat(swords, second, stat));
+        Assert.Equal(before[swords.SelectedStatus()] + 2 * swords.ResultStatus(), after, 3);
         Assert.Empty(Host.Errors);
     }
 
