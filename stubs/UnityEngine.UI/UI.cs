@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
             foreach (var l in listeners.ToArray()) l();
@@ -26,7 +24,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void Invoke(T0 arg)
         {
             foreach (var l in listeners.ToArray()) l(arg);
@@ -59,12 +56,9 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public class EventSystem : MonoBehaviour
+    /// <summary>The UI selection: selecting an object fires its EventTriggers' Select entries.</summary>
+    static class EventSystem
     {
-        public static EventSystem current { get; private set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        void Awake() { current = this; }
-
         internal static GameObject selected;
         internal static void Select(GameObject go)
         {
@@ -72,10 +66,8 @@ namespace UnityEngine.EventSystems
             if (selected != null)
                 foreach (var t in selected.GetComponents<EventTrigger>()) t.Fire(EventTriggerType.Deselect);
             selected = go;
-            if (current != null) current.currentSelectedGameObject = go;
             foreach (var t in go.GetComponents<EventTrigger>()) t.Fire(EventTriggerType.Select);
         }
-        public void SetSelectedGameObject(GameObject go) => Select(go);
     }
 }
 
@@ -84,7 +76,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
     }
 }
 
@@ -100,17 +91,13 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
         /// <summary>Selects this UI element, as gamepad navigation or a script does.</summary>
         public void Select() => EventSystem.Select(gameObject);
     }
@@ -122,7 +109,7 @@ namespace UnityEngine.UI
         /// <summary>Host: the player presses the button (selects it, then clicks it).</summary>
         public void Press()
         {
-            if (!interactable || !isActiveAndEnabled) return;
+            if (!isActiveAndEnabled) return;
             Select();
             onClick.Invoke();
         }

@@ -21,8 +21,6 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
         public bool updateRotation = true;
         public bool isStopped;
@@ -30,20 +28,12 @@ namespace UnityEngine.AI
         public bool hasPath { get; private set; }
         public Vector3 velocity { get; private set; }
         public bool isOnNavMesh => enabled && gameObject.activeInHierarchy;
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;
 
         public bool SetDestination(Vector3 target)
         {
             if (!isOnNavMesh) return false;
             destination = target;
             hasPath = true;
-            return true;
-        }
-        public void ResetPath() => hasPath = false;
-        public bool Warp(Vector3 position)
-        {
-            transform.position = position;
-            hasPath = false;
             return true;
         }
 

@@ -13,20 +13,15 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
         internal static void Advance(float dt)
         {
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             fixedDeltaTime = deltaTime;
             time += deltaTime;
-            frameCount++;
         }
         internal static void Reset()
         {
             time = deltaTime = 0;
-            frameCount = 0;
-            timeScale = 1f;
         }
     }
 
@@ -62,9 +57,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
         public static bool anyKeyDown => down.Count > 0;
-        public static bool anyKey => down.Count > 0 || held.Count > 0;
         public static float GetAxisRaw(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-        public static float GetAxis(string name) => GetAxisRaw(name);
     }
 
     public static class PlayerPrefs
@@ -72,20 +65,16 @@ namespace UnityEngine
         static readonly Dictionary<string, object> store = new Dictionary<string, object>();
         public static bool HasKey(string key) => store.ContainsKey(key);
         public static void DeleteAll() => store.Clear();
-        public static void DeleteKey(string key) => store.Remove(key);
         public static void Save() { }
         public static void SetInt(string key, int value) => store[key] = value;
         public static void SetFloat(string key, float value) => store[key] = value;
-        public static void SetString(string key, string value) => store[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => store.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => store.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => store.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + message);
@@ -102,7 +91,6 @@ namespace UnityEngine
     {
         /// <summary>Recorded: whether a script asked the application to quit.</summary>
         public static bool QuitRequested { get; private set; }
-        public static int targetFrameRate = -1;
         public static void Quit()
         {
             QuitRequested = true;
@@ -110,8 +98,6 @@ namespace UnityEngine
         }
         internal static void Reset() => QuitRequested = false;
     }
-
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
     public static class Screen
     {
@@ -124,7 +110,6 @@ namespace UnityEngine
             height = h;
             fullScreen = full;
         }
-        public static void SetResolution(int w, int h, FullScreenMode mode) => SetResolution(w, h, mode != FullScreenMode.Windowed);
     }
 
     public static class QualitySettings
@@ -138,9 +123,6 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static Material skybox;
-        public static Color fogColor = Color.white;
-        public static bool fog;
-        public static float fogDensity;
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -245,16 +227,12 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.enabled);
     }
-
-    public enum LightType { Spot, Directional, Point }
 
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f;
     }
 
     public class AudioListener : Behaviour { }
@@ -271,16 +249,8 @@ namespace UnityEngine
         /// <summary>Recorded: every clip played through any AudioSource, in order.</summary>
         public static readonly List<AudioClip> Played = new List<AudioClip>();
         public AudioClip clip;
-        public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
-        public bool isPlaying { get; private set; }
-        public void Play()
-        {
-            isPlaying = true;
-            Played.Add(clip);
-        }
-        public void Stop() => isPlaying = false;
+        public void Play() => Played.Add(clip);
         public void PlayOneShot(AudioClip c) => Played.Add(c);
         public void PlayOneShot(AudioClip c, float volumeScale) => Played.Add(c);
         public static void PlayClipAtPoint(AudioClip c, Vector3 position) => Played.Add(c);
@@ -293,7 +263,6 @@ namespace UnityEngine
     {
         internal string state;
         public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
         public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name));
     }
 
@@ -313,21 +282,16 @@ namespace UnityEngine
         readonly Dictionary<int, string> states = new Dictionary<int, string>();
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        public bool applyRootMotion;
 
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
 
         public void Play(string stateName, int layer = 0, float normalizedTime = 0f) => states[Math.Max(layer, 0)] = stateName;
         public void CrossFade(string stateName, float duration, int layer = 0, float normalizedTime = 0f) => Play(stateName, layer);
-        public void CrossFadeInFixedTime(string stateName, float duration, int layer = 0) => Play(stateName, layer);
 
         /// <summary>Stand-in: the state last played on the layer.</summary>
         public string CurrentState(int layer = 0) => states.TryGetValue(layer, out var s) ? s : null;
@@ -338,12 +302,5 @@ namespace UnityEngine
             new[] { new AnimatorClipInfo { clip = new AnimationClip { name = CurrentState(layer) ?? "" } } };
         public bool IsInTransition(int layer) => false;
         public Transform GetBoneTransform(HumanBodyBones bone) => null;
-    }
-
-    public class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 }

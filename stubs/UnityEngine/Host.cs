@@ -255,9 +255,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => i.Owner == (object)owner && (method == null || i.Method == method));
-
         static void RunInvokes()
         {
             foreach (var inv in invokes.Where(i => i.Time <= Time.time + 1e-5f).OrderBy(i => i.Time).ToList())
@@ -376,10 +373,10 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        /// <summary>Unloads the scene's objects (those not kept by DontDestroyOnLoad).</summary>
+        /// <summary>Unloads the scene's objects.</summary>
         internal static void UnloadScene()
         {
-            foreach (var go in LiveObjects().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad))
+            foreach (var go in LiveObjects().Where(g => g.transform.parent == null))
                 if (!go.destroyed) DestroyNow(go);
             pendingDestroy.RemoveAll(p => p.obj.destroyed);
         }

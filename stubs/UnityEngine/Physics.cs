@@ -9,7 +9,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public struct LayerMask
@@ -136,14 +135,11 @@ namespace UnityEngine
                 me = WorldBounds();
                 isGrounded = true;
                 flags = CollisionFlags.Below;
-                if (other.gameObject != null)
-                    Physics.SendControllerHit(this, other, motion);
             }
             velocity = (transform.position - before) / Math.Max(Time.deltaTime, 1e-6f);
             return flags;
         }
 
-        public bool SimpleMove(Vector3 speed) => Move(speed * Time.deltaTime) != CollisionFlags.None;
     }
 
     public class Rigidbody : Component
@@ -153,7 +149,6 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
-        public float drag;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             switch (mode)
@@ -172,27 +167,15 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
-    public class ControllerColliderHit
-    {
-        public CharacterController controller { get; internal set; }
-        public Collider collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Vector3 moveDirection { get; internal set; }
-    }
+    public class ControllerColliderHit { }
 
     public static class Physics
     {
@@ -231,12 +214,6 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
             AllColliders().Where(c => InMask(c, layerMask) && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
-
-        internal static void SendControllerHit(CharacterController cc, Collider other, Vector3 motion)
-        {
-            var hit = new ControllerColliderHit { controller = cc, collider = other, moveDirection = motion.normalized };
-            Messages.Send(cc.gameObject, "OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
-        }
 
         /// <summary>One physics step over the active objects: trigger and collision messages.</summary>
         internal static void Simulate(List<GameObject> active)

@@ -121,7 +121,7 @@ public class EffectsTests : SceneTest
 
         Near(new Vector3(30, 0, 0), arrow.transform.position);
         Near(new Vector3(5, 1, 5) + new Vector3(-1, 0, -1).normalized * 20, blade.transform.position);
-        Near(new Vector3(0, 2 + 25, 50 * Mathf.Cos(30 * Mathf.Deg2Rad)), missile.transform.position);
+        Near(new Vector3(0, 2 + 25, 50 * (float)System.Math.Cos(System.Math.PI / 6)), missile.transform.position);
     }
 
     static MeteorMove Meteor(AudioClip sound, Vector3 position)
