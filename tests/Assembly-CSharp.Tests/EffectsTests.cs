@@ -238,7 +238,7 @@ public class EffectsTests : SceneTest
 
         Host.Run(1f);
 
-        Near(Vector3.left, spinner.transform.forward);
+        Near(-Vector3.right, spinner.transform.forward);
         Near(Vector3.up, spinner.transform.up);
     }
 
@@ -416,7 +416,7 @@ public class EffectsTests : SceneTest
         Tagged("Player", "Player", new Vector3(-4, 0, 0));
         Host.Step();
 
-        Near(Vector3.left, canvas.transform.forward);
+        Near(-Vector3.right, canvas.transform.forward);
         Assert.Empty(Host.Errors);
     }
 
@@ -426,7 +426,7 @@ public class EffectsTests : SceneTest
         var player = Tagged("Player", "Player", new Vector3(0, 10, -5));
         var navigator = Add<Navigator>("Navigator");
         Host.Step();
-        Near(Vector3.back, navigator.transform.forward);
+        Near(-Vector3.forward, navigator.transform.forward);
 
         player.transform.position = new Vector3(3, -2, 0);
         Host.Step();
