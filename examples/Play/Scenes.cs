@@ -123,7 +123,7 @@ public static class Scenes
 
     /// <summary>
     /// The body every enemy prefab shares: its health (EnemyHealth with its HUD and effects), the
-    /// movers, and the children EnemyHealth looks up ("Blood", "LVCanvas/Text", "Canvas").
+    /// movers, a capsule hit body, and the children EnemyHealth looks up ("Blood", "LVCanvas/Text", "Canvas").
     /// </summary>
     public static GameObject EnemyBody(string name)
     {
@@ -131,6 +131,8 @@ public static class Scenes
         enemy.tag = "Enemy";
         var body = enemy.AddComponent<CharacterController>();
         body.center = new Vector3(0, 1, 0);
+        // The hit body: the scripts switch the CharacterController off while their agent steers.
+        enemy.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
         enemy.AddComponent<Rigidbody>().isKinematic = true;
         enemy.AddComponent<Animator>();
         enemy.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;

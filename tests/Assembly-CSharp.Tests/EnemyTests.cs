@@ -1,0 +1,746 @@
+using System.Linq;
+using EnemyAI;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+/// <summary>
+/// The Main scene's pieces the enemy tests share: a fresh game with the player, and the enemy
+/// prefabs built as the art holds them (the bones each script looks up by its clone name).
+/// </summary>
+static class EnemyScene
+{
+    /// <summary>
+    /// Ground, GameManager and the player; one frame is played so the GameManager has started a
+    /// fresh game (level 1) before anything spawns.
+    /// </summary>
+    public static PlayerAction World(Vector3 playerAt, float groundY = 0f)
+    {
+        Random.InitState(1); // the enemies roll their moves: each test plays one repeatable sequence
+        Title.modeSelect = 0;
+        Mode.modeSelect = 0;
+        var terrain = Scenes.Ground();
+        terrain.transform.position = new Vector3(0, groundY, 0);
+        Scenes.GameManager();
+        var player = Scenes.Player(playerAt, terrain);
+        // The enemies' damage-number anchor, a child of the main camera.
+        Scenes.Child(player.mainCamera, "Cube");
+        Host.Step();
+        return player;
+    }
+
+    public static GameObject Spawn(GameObject prefab, Vector3 at) => Object.Instantiate(prefab, at, Quaternion.identity);
+
+    public static GameObject Marker(string tag, Vector3 at)
+    {
+        var go = new GameObject(tag) { tag = tag };
+        go.transform.position = at;
+        return go;
+    }
+
+    /// <summary>A trigger of the given tag (a spell, a claw, a tree) with a box of the given size.</summary>
+    public static GameObject Touch(string tag, Vector3 at, float size = 1f)
+    {
+        var go = Marker(tag, at);
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = Vector3.one * size;
+        return go;
+    }
+
+    /// <summary>A weapon bone: a trigger box, with the blade points P1-P4 the trail colliders read.</summary>
+    public static GameObject Weapon(GameObject root, string path, string tag = "Untagged")
+    {
+        var weapon = Scenes.Child(root, path, typeof(BoxCollider));
+        weapon.tag = tag;
+        weapon.GetComponent<BoxCollider>().isTrigger = true;
+        foreach (var p in new[] { "P1", "P2", "P3", "P4" }) Scenes.Child(weapon, p);
+        return weapon;
+    }
+
+    public static GameObject TrailColliderE()
+    {
+        var trail = new GameObject("TrailColliderE", typeof(MeshFilter), typeof(MeshCollider));
+        trail.AddComponent<TrailColliderE>();
+        return Host.Prefab(trail);
+    }
+
+    public static Animator Anim(GameObject enemy) => enemy.GetComponent<Animator>();
+
+    /// <summary>Where the enemy's NavMeshAgent is walking to, or null without a path.</summary>
+    public static Vector3? Goal(GameObject enemy)
+    {
+        var agent = enemy.GetComponent<NavMeshAgent>();
+        return agent.hasPath ? agent.destination : null;
+    }
+
+    public static float Health(GameObject enemy) => enemy.GetComponent<EnemyHealth>().HealthReturn();
+
+    public static float Flat(Vector3 a, Vector3 b) => Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
+
+    public static bool Attacking(GameObject enemy) =>
+        new[] { "Fire", "Combo", "Combo2" }.Any(Anim(enemy).GetBool);
+
+    /// <summary>The player's swing: the sword's box opens as the attack clip's BoxOn event would.</summary>
+    public static void Swing(PlayerAction player)
+    {
+        player.BoxOn();
+        Host.Step();
+    }
+
+    // ----- the enemy prefabs -----
+
+    /// <summary>The flying angel (EnemyA) with its right-hand sword, fire point and shield effect.</summary>
+    public static GameObject Angel()
+    {
+        var angel = Scenes.EnemyBody("EnemyAngel");
+        Weapon(angel, "000/root/Hips/Spine/Spine1/Spine2/Neck/RightShoulder/RightArm/RightForeArm/RightHand/Sword", "ESword");
+        Scenes.Child(angel, "firePoint");
+        var ai = angel.AddComponent<EnemyA>();
+        ai.shieldP = Scenes.Child(angel, "ShieldP");
+        ai.bladeEffect = Scenes.Effect("BladeHit");
+        ai.fireBlade = Scenes.Effect("FireBlade");
+        return Host.Prefab(angel);
+    }
+
+    /// <summary>The sword-and-shield knight's rig ("KnightEnemy"), for the scripts other than EnemyA4.</summary>
+    public static GameObject KnightRig()
+    {
+        var knight = Scenes.EnemyBody("KnightEnemy");
+        const string arm = "root/root.x/spine_01.x/spine_02.x/spine_03.x/";
+        Weapon(knight, arm + "shoulder.r/arm_stretch.r/forearm_stretch.r/hand.r/Sword", "BSword").AddComponent<SwordRooter>().rooter = knight;
+        var shield = Scenes.Child(knight, arm + "shoulder.l/arm_stretch.l/forearm_stretch.l/hand.l/Shield", typeof(BoxCollider));
+        shield.GetComponent<BoxCollider>().isTrigger = true;
+        return knight;
+    }
+
+    public static GameObject KnightA1()
+    {
+        var knight = KnightRig();
+        var ai = knight.AddComponent<EnemyA1>();
+        ai.trailColliderE = TrailColliderE();
+        ai.bladeEffect = Scenes.Effect("BladeHit");
+        return Host.Prefab(knight);
+    }
+
+    public static GameObject KnightA2A()
+    {
+        var knight = KnightRig();
+        var ai = knight.AddComponent<EnemyA2A>();
+        ai.trailColliderE = TrailColliderE();
+        ai.bladeEffect = Scenes.Effect("BladeHit");
+        return Host.Prefab(knight);
+    }
+
+    public static GameObject KnightA3()
+    {
+        var knight = KnightRig();
+        knight.AddComponent<EnemyA3>().bladeEffect = Scenes.Effect("BladeHit");
+        return Host.Prefab(knight);
+    }
+
+    /// <summary>The Anglerox boss ("BossEnemy", EnemyA2) with a claw in each hand.</summary>
+    public static GameObject Anglerox()
+    {
+        var boss = Scenes.EnemyBody("BossEnemy");
+        const string spine = "root/Anglerox_/Anglerox_ Pelvis/Anglerox_ Spine/Anglerox_ Spine1/Anglerox_ Spine2/Anglerox_ Neck/";
+        Weapon(boss, spine + "Anglerox_ R Clavicle/Anglerox_ R UpperArm/Anglerox_ R Forearm/Anglerox_ R Hand/Cube", "BossSword").AddComponent<SwordRooter>().rooter = boss;
+        Weapon(boss, spine + "Anglerox_ L Clavicle/Anglerox_ L UpperArm/Anglerox_ L Forearm/Anglerox_ L Hand/Cube", "BossSword2").AddComponent<SwordRooter>().rooter = boss;
+        boss.AddComponent<EnemyA2>();
+        return Host.Prefab(boss);
+    }
+
+    /// <summary>The Gobbler boss ("BossGobbler", Boss1), which bites with its head.</summary>
+    public static GameObject Gobbler()
+    {
+        var boss = Scenes.EnemyBody("BossGobbler");
+        Weapon(boss, "root/Gobbler_/Gobbler_ Pelvis/Gobbler_ Spine/Gobbler_ Spine1/Gobbler_ Spine2/Gobbler_ Spine3/Gobbler_ Spine4/Gobbler_ Neck/Gobbler_ Head/Cube", "SwordF")
+            .AddComponent<SwordRooter>().rooter = boss;
+        var ai = boss.AddComponent<Boss1>();
+        ai.bladeEffect = Scenes.Effect("BladeHit");
+        ai.crackEffect = Scenes.Effect("Crack");
+        ai.effectPoint = Scenes.Child(boss, "EffectPoint");
+        ai.moveRadius = 10f;
+        return Host.Prefab(boss);
+    }
+
+    /// <summary>
+    /// The winged flyer (EnemyMaster): EnemyA in the air, EnemyA2 on the ground, wings at
+    /// "root/pelvis/spine_01/WingA". EnemyA2 finds its weapons only under its own prefab names, so
+    /// the flyer carries the orc's rig and name.
+    /// </summary>
+    public static GameObject Flyer()
+    {
+        var flyer = Scenes.EnemyBody("OrcEnemy");
+        const string ork = "ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/";
+        Weapon(flyer, ork + "ORK_RightShoulder/ORK_RightArm/ORK_RightForeArm/ORK_RightHand/Sword/Sword", "BossSword")
+            .AddComponent<SwordRooter>().rooter = flyer;
+        Scenes.Child(flyer, ork + "ORK_LeftShoulder/ORK_LeftArm/ORK_LeftForeArm/ORK_LeftHand/Shield", typeof(BoxCollider))
+            .GetComponent<BoxCollider>().isTrigger = true;
+        Scenes.Child(flyer, "firePoint");
+        Scenes.Child(flyer, "root/pelvis/spine_01/WingA", typeof(Animator));
+        var air = flyer.AddComponent<EnemyA>();
+        air.shieldP = Scenes.Child(flyer, "ShieldP");
+        air.bladeEffect = Scenes.Effect("BladeHit");
+        flyer.AddComponent<EnemyA2>();
+        var master = flyer.AddComponent<EnemyMaster>();
+        master.anim1 = new RuntimeAnimatorController { name = "Ground" };
+        master.anim2 = new RuntimeAnimatorController { name = "Air" };
+        return Host.Prefab(flyer);
+    }
+
+    /// <summary>The spell-casting boss (MagicGod) with its tree radar (EnemyRader2) child.</summary>
+    public static GameObject MagicGod()
+    {
+        var god = Scenes.EnemyBody("MagicGod");
+        foreach (var p in new[] { "FirePoint1", "FirePoint2", "FirePoint3" }) Scenes.Child(god, p);
+        var ai = god.AddComponent<MagicGod>();
+        ai.spell1 = Scenes.Effect("Spell1");
+        ai.spell2 = Scenes.Effect("Spell2");
+        ai.spell3 = Scenes.Effect("Spell3");
+        ai.bladeEffect = Scenes.Effect("BladeHit");
+        Radar(god).AddComponent<EnemyRader2>();
+        return Host.Prefab(god);
+    }
+
+    /// <summary>The archer boss (SatyrArcher) with its tree radar (EnemyRader5) child.</summary>
+    public static GameObject Satyr()
+    {
+        var satyr = Scenes.EnemyBody("SatyrArcher");
+        Scenes.Child(satyr, "FirePoint");
+        Weapon(satyr, "Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand/Sword", "BSword");
+        var ai = satyr.AddComponent<SatyrArcher>();
+        ai.arrowObject = Scenes.Child(satyr, "Arrow");
+        ai.shootingArrow = Scenes.Effect("ShootingArrow");
+        ai.bladeEffect = Scenes.Effect("BladeHit");
+        Radar(satyr).AddComponent<EnemyRader5>();
+        return Host.Prefab(satyr);
+    }
+
+    /// <summary>A radar: a trigger sphere around the body, child of the owner.</summary>
+    static GameObject Radar(GameObject owner)
+    {
+        var radar = Scenes.Child(owner, "Rader", typeof(SphereCollider));
+        radar.transform.localPosition = new Vector3(0, 1, 0);
+        var sphere = radar.GetComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = 3f;
+        return radar;
+    }
+}
+
+/// <summary>J24 ground fighters: EnemyA1, EnemyA2, EnemyA2A, EnemyA3, EnemyA4 and Boss1.</summary>
+public class GroundFighterTests : SceneTest
+{
+    // ----- EnemyA4: the knight -----
+
+    [Fact]
+    public void KnightChasesThePlayerWithItsAgentAndAttacksInRange()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var knight = EnemyScene.Spawn(Scenes.Knight(), new Vector3(0, 0, 12));
+
+        Host.Run(0.5f);
+        Assert.Equal(player.transform.position, EnemyScene.Goal(knight));
+        Assert.False(EnemyScene.Attacking(knight));
+
+        Assert.True(Host.RunUntil(() => EnemyScene.Attacking(knight), 6f));
+        Assert.InRange(EnemyScene.Flat(knight.transform.position, player.transform.position), 0f, 3.5f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void KnightFarFromThePlayerWandersToASpawnPointWithinFifty()
+    {
+        EnemyScene.World(Vector3.zero);
+        var near = EnemyScene.Marker("SpawnP", new Vector3(20, 0, 40));
+        EnemyScene.Marker("SpawnP", new Vector3(0, 0, 120)); // 80 away: never taken
+        var knight = EnemyScene.Spawn(Scenes.Knight(), new Vector3(0, 0, 40));
+
+        Host.Run(10f);
+        Assert.InRange(EnemyScene.Flat(knight.transform.position, near.transform.position), 0f, 2f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void KnightTakesSwordMagicAndClawDamage()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var knight = EnemyScene.Spawn(Scenes.Knight(), new Vector3(0, 0, 1.5f));
+        var ai = knight.GetComponent<EnemyA4>();
+        Host.Run(0.2f);
+        float hp = EnemyScene.Health(knight);
+        float defence = ai.EnemyDP();
+        Assert.Equal(GameManager.enemyDefensePoint2[ai.EnemyLV()], defence);
+
+        // The sword (SwordCollider) hits for the player's full attack and closes its box.
+        EnemyScene.Swing(player);
+        Assert.Equal(hp - GameManager.totalAttackPoint, EnemyScene.Health(knight));
+        Assert.False(player.GetComponentsInChildren<SwordCollider>()[0].GetComponent<BoxCollider>().enabled);
+        hp = EnemyScene.Health(knight);
+
+        // A spell hits for magic attack minus defence and is used up.
+        Host.Run(0.25f);
+        var spell = EnemyScene.Touch("Magic1", knight.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - (GameManager.currentMagicAttackPoint - defence), EnemyScene.Health(knight));
+        Assert.True(spell == null);
+        hp = EnemyScene.Health(knight);
+
+        // The third claw hits for 0.6 of the attack minus defence.
+        Host.Run(0.25f);
+        EnemyScene.Touch("Claw3", knight.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - (GameManager.totalAttackPoint * 0.6f - defence), EnemyScene.Health(knight), 3);
+        Assert.Empty(Host.Errors);
+    }
+
+    // ----- EnemyA2: the Anglerox boss -----
+
+    [Fact]
+    public void BossEnemyChasesWithinTwentyFiveAndAttacksOnlyWithinSix()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var boss = EnemyScene.Spawn(EnemyScene.Anglerox(), new Vector3(0, 0, 20));
+        var anim = EnemyScene.Anim(boss);
+        Host.Run(0.5f);
+        // Its first step reads a stale distance of 0 and may swing at once; that swing is cleared.
+        foreach (var t in new[] { "Fire", "Combo", "Combo2" }) anim.ResetTrigger(t);
+
+        Host.Run(1f);
+        Assert.Equal(player.transform.position, EnemyScene.Goal(boss));
+        Assert.InRange(EnemyScene.Flat(boss.transform.position, player.transform.position), 6.5f, 17.5f);
+        Assert.False(EnemyScene.Attacking(boss));
+
+        Assert.True(Host.RunUntil(() => EnemyScene.Attacking(boss), 6f));
+        Assert.InRange(EnemyScene.Flat(boss.transform.position, player.transform.position), 0f, 6.2f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void BossEnemyFarFromThePlayerWandersToASpawnPointWithinFifty()
+    {
+        EnemyScene.World(Vector3.zero);
+        var near = EnemyScene.Marker("SpawnP", new Vector3(-20, 0, 40));
+        EnemyScene.Marker("SpawnP", new Vector3(0, 0, 130)); // 90 away: never taken
+        var boss = EnemyScene.Spawn(EnemyScene.Anglerox(), new Vector3(0, 0, 40));
+
+        Host.Run(10f);
+        Assert.InRange(EnemyScene.Flat(boss.transform.position, near.transform.position), 0f, 2f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void BossEnemyTakesSwordMagicAndClawDamage()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var boss = EnemyScene.Spawn(EnemyScene.Anglerox(), new Vector3(0, 0, 1.5f));
+        var ai = boss.GetComponent<EnemyA2>();
+        Host.Run(0.2f);
+        float hp = EnemyScene.Health(boss);
+        Assert.Equal(GameManager.enemyHPMax5[ai.EnemyLV()] + GameManager.m_level * 60, hp);
+        float defence = ai.EnemyDP();
+        Assert.Equal(GameManager.enemyDefensePoint5[ai.EnemyLV()], defence);
+
+        // The sword hits for the player's full attack (no defence) through SwordCollider.
+        EnemyScene.Swing(player);
+        Assert.Equal(hp - GameManager.totalAttackPoint, EnemyScene.Health(boss));
+        hp = EnemyScene.Health(boss);
+
+        Host.Run(0.25f);
+        var spell = EnemyScene.Touch("Magic1", boss.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - (GameManager.currentMagicAttackPoint - defence), EnemyScene.Health(boss));
+        Assert.True(spell == null);
+        hp = EnemyScene.Health(boss);
+
+        Host.Run(0.25f);
+        EnemyScene.Touch("Claw3", boss.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - (GameManager.totalAttackPoint * 0.6f - defence), EnemyScene.Health(boss), 3);
+        Assert.Empty(Host.Errors);
+    }
+
+    // ----- Boss1: the Gobbler -----
+
+    [Fact]
+    public void GobblerChasesFromFifteenAndStopsToAttackWithinSix()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var boss = EnemyScene.Spawn(EnemyScene.Gobbler(), new Vector3(0, 0, 14));
+        var agent = boss.GetComponent<NavMeshAgent>();
+
+        Host.Run(0.5f);
+        Assert.Equal(player.transform.position, EnemyScene.Goal(boss));
+        Assert.False(EnemyScene.Attacking(boss));
+
+        Assert.True(Host.RunUntil(() => EnemyScene.Attacking(boss), 6f));
+        Assert.InRange(EnemyScene.Flat(boss.transform.position, player.transform.position), 2f, 6f);
+        Assert.True(agent.isStopped);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void GobblerFarFromThePlayerWandersToASpawnPointWithinFifty()
+    {
+        EnemyScene.World(Vector3.zero);
+        var near = EnemyScene.Marker("SpawnP", new Vector3(25, 0, 30));
+        EnemyScene.Marker("SpawnP", new Vector3(0, 0, -60)); // 90 away: never taken
+        var boss = EnemyScene.Spawn(EnemyScene.Gobbler(), new Vector3(0, 0, 30));
+
+        Host.Run(10f);
+        Assert.InRange(EnemyScene.Flat(boss.transform.position, near.transform.position), 0f, 2f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void GobblerTakesSwordAndClawDamage()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var boss = EnemyScene.Spawn(EnemyScene.Gobbler(), new Vector3(0, 0, 1.5f));
+        int level = boss.GetComponent<Boss1>().EnemyLV();
+        Host.Run(0.2f);
+        float hp = EnemyScene.Health(boss);
+        Assert.Equal(GameManager.enemyHPMax1[level] + GameManager.m_level * 20, hp);
+
+        EnemyScene.Swing(player);
+        Assert.Equal(hp - GameManager.totalAttackPoint, EnemyScene.Health(boss));
+        hp = EnemyScene.Health(boss);
+
+        Host.Run(0.25f);
+        EnemyScene.Touch("Claw2", boss.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - (GameManager.totalAttackPoint * 0.4f - GameManager.enemyDefensePoint1[level]), EnemyScene.Health(boss), 3);
+        Assert.Empty(Host.Errors);
+    }
+
+    // ----- EnemyA1 -----
+
+    [Fact]
+    public void EnemyA1ChasesWithinTenAndSwingsItsTrailBladeInReach()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA1(), new Vector3(0, 0, 8));
+
+        Assert.True(Host.RunUntil(() => EnemyScene.Anim(knight).GetBool("Walk"), 3f));
+        Assert.Equal(player.transform.position, EnemyScene.Goal(knight));
+
+        Assert.True(Host.RunUntil(() => EnemyScene.Anim(knight).GetBool("Fire"), 8f));
+        Assert.InRange(EnemyScene.Flat(knight.transform.position, player.transform.position), 0f, 1.8f);
+        Host.Step();
+        var trail = Object.FindObjectsOfType<TrailColliderE>().Single();
+        Assert.Equal("BSword", trail.tag);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA1FarFromThePlayerWalksToTheNearestDummy()
+    {
+        EnemyScene.World(Vector3.zero);
+        var dummy = EnemyScene.Marker("Dummy", new Vector3(8, 0, 30));
+        EnemyScene.Marker("Dummy", new Vector3(-20, 0, 30));
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA1(), new Vector3(0, 0, 30));
+
+        Host.Run(8f);
+        Assert.InRange(EnemyScene.Flat(knight.transform.position, dummy.transform.position), 0f, 2f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA1TakesOneSwordHitUntilItsHitClipEnds()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA1(), new Vector3(0, 0, 1.5f));
+        var ai = knight.GetComponent<EnemyA1>();
+        Host.Run(0.2f);
+        float hp = EnemyScene.Health(knight);
+
+        // Its sword damage is a fixed 15: the script resets the player's attack to 15 each frame.
+        ai.ShieldE(); // its guard is down (the shield clip's end)
+        EnemyScene.Swing(player);
+        Assert.Equal(hp - 15f, EnemyScene.Health(knight));
+
+        player.BoxOff();
+        Host.Step();
+        ai.ShieldE();
+        EnemyScene.Swing(player);
+        Assert.Equal(hp - 15f, EnemyScene.Health(knight));
+
+        ai.DamageOff(); // the hit clip's end
+        ai.ShieldE();
+        player.BoxOff();
+        Host.Step();
+        EnemyScene.Swing(player);
+        Assert.Equal(hp - 30f, EnemyScene.Health(knight));
+        Assert.Empty(Host.Errors);
+    }
+
+    // ----- EnemyA2A -----
+
+    [Fact]
+    public void EnemyA2AChasesAndAttacksOnlyWithinTen()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA2A(), new Vector3(0, 0, 20));
+        var anim = EnemyScene.Anim(knight);
+        bool attacking() => anim.GetBool("Fire") || anim.GetBool("Foward");
+
+        Host.Run(1f);
+        Assert.Equal(player.transform.position, EnemyScene.Goal(knight));
+        Assert.False(attacking());
+
+        // A lunge from 4.5 to 10 units, a swing within 5.
+        Assert.True(Host.RunUntil(attacking, 8f));
+        Assert.InRange(EnemyScene.Flat(knight.transform.position, player.transform.position), 0f, 10f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA2AShieldHalvesASwordHitAndMagicHitsInFull()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA2A(), new Vector3(0, 0, 1.5f));
+        var ai = knight.GetComponent<EnemyA2A>();
+        Host.Run(0.2f);
+        float hp = EnemyScene.Health(knight);
+
+        ai.SBoxOn(); // the shield clip raises the guard
+        EnemyScene.Swing(player);
+        Assert.Equal(hp - GameManager.totalAttackPoint / 2, EnemyScene.Health(knight));
+        Assert.False(ai.ShieldOK());
+        hp = EnemyScene.Health(knight);
+
+        ai.DamageOff(); // the hit clip's end
+        var spell = EnemyScene.Touch("Magic1", knight.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - GameManager.totalAttackPoint, EnemyScene.Health(knight));
+        Assert.True(spell == null);
+        Assert.Empty(Host.Errors);
+    }
+
+    // ----- EnemyA3 -----
+
+    [Fact]
+    public void EnemyA3WalksInFromWithinFiveAndAttacksInReach()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA3(), new Vector3(0, 0, 4.5f));
+
+        Assert.True(Host.RunUntil(() => EnemyScene.Anim(knight).GetBool("Fire"), 6f));
+        Assert.InRange(EnemyScene.Flat(knight.transform.position, player.transform.position), 0f, 2.7f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA3TakesSwordDamage()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA3(), new Vector3(0, 0, 1.5f));
+        Host.Run(0.2f);
+        float hp = EnemyScene.Health(knight);
+
+        EnemyScene.Swing(player);
+        Assert.Equal(hp - GameManager.currentAttackPoint, EnemyScene.Health(knight));
+        Assert.Empty(Host.Errors);
+    }
+}
+
+/// <summary>J23 flying angels (EnemyA).</summary>
+public class AngelTests : SceneTest
+{
+    const float Sky = 300f;
+
+    [Fact]
+    public void AngelChasesThePlayerAndAttacksWithinFifteen()
+    {
+        var player = EnemyScene.World(new Vector3(0, Sky, 0), Sky);
+        var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 30));
+
+        Host.Run(2f);
+        Assert.InRange(EnemyScene.Flat(angel.transform.position, player.transform.position), 15f, 29.5f);
+        Assert.False(EnemyScene.Attacking(angel));
+
+        Assert.True(Host.RunUntil(() => EnemyScene.Attacking(angel), 15f));
+        Assert.InRange(EnemyScene.Flat(angel.transform.position, player.transform.position), 0f, 15f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AngelsAreHeldBetweenHeightsTwoHundredAndFourHundred()
+    {
+        EnemyScene.World(Vector3.zero);
+        var low = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(300, 50, 0));
+        var high = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(-300, 900, 0));
+
+        Host.Run(2f);
+        Assert.Equal(200f, low.transform.position.y);
+        Assert.Equal(400f, high.transform.position.y);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AngelSidestepsOnlyWhileThePlayerAttacks()
+    {
+        var player = EnemyScene.World(new Vector3(0, Sky, 0), Sky);
+        var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 6));
+        var ai = angel.GetComponent<EnemyA>();
+        var anim = EnemyScene.Anim(angel);
+        bool sidestepped() => anim.GetBool("DodgeL") || anim.GetBool("DodgeR");
+        // Frames in which the angel's own attack and shield clips end as their events would.
+        bool play(float seconds)
+        {
+            for (float t = 0; t < seconds; t += 1f / 60f)
+            {
+                Host.Step();
+                if (sidestepped()) return true;
+                if (ai.FireOK()) angel.SendMessage("AttackDelay");
+                if (ai.ShieldOK()) ai.ShieldE();
+            }
+            return false;
+        }
+
+        Assert.False(play(60f));
+
+        Input.Press(KeyCode.Joystick1Button8); // lock on to the angel
+        Host.Step();
+        Input.Press(KeyCode.Joystick1Button0); // swing
+        Host.Step();
+        Assert.True(player.AttackOK());
+        Assert.True(play(150f));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AngelFallsToOneSwordHitAndIsRemoved()
+    {
+        var player = EnemyScene.World(new Vector3(0, Sky, 0), Sky);
+        var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 1.5f));
+        Host.Run(0.2f);
+
+        EnemyScene.Swing(player);
+        Assert.True(angel.GetComponent<EnemyHealth>().KillOnce());
+        Assert.True(EnemyScene.Anim(angel).GetBool("Death"));
+
+        Host.Run(9f);
+        Assert.True(angel == null);
+        Assert.Empty(Host.Errors);
+    }
+}
+
+/// <summary>J28: EnemyMaster's air and ground modes, EnemyController's spawn groups.</summary>
+public class EnemyModeTests : SceneTest
+{
+    [Fact]
+    public void FlyerFliesUntilItDropsNearTheGroundThenFightsOnFoot()
+    {
+        var player = EnemyScene.World(new Vector3(0, 200, 0), 200);
+        var flyer = EnemyScene.Spawn(EnemyScene.Flyer(), new Vector3(0, 230, 10));
+        var wings = flyer.transform.Find("root/pelvis/spine_01/WingA").GetComponent<Animator>();
+
+        Host.Step();
+        Assert.True(flyer.GetComponent<EnemyA>().enabled);
+        Assert.False(flyer.GetComponent<EnemyA2>().enabled);
+        Assert.Equal("Air", EnemyScene.Anim(flyer).runtimeAnimatorController.name);
+        Assert.False(wings.GetBool("Close"));
+
+        Host.Run(0.5f);
+        Assert.InRange(flyer.transform.position.y, 199.9f, 206f);
+        Assert.False(flyer.GetComponent<EnemyA>().enabled);
+        Assert.True(flyer.GetComponent<EnemyA2>().enabled);
+        Assert.Equal("Ground", EnemyScene.Anim(flyer).runtimeAnimatorController.name);
+        Assert.True(wings.GetBool("Close"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void FlyerFarFromThePlayerJumpsBesideIt()
+    {
+        var player = EnemyScene.World(new Vector3(0, 200, 0), 200);
+        var flyer = EnemyScene.Spawn(EnemyScene.Flyer(), new Vector3(0, 320, 400));
+
+        Host.Step();
+        Assert.InRange(EnemyScene.Flat(flyer.transform.position, player.transform.position), 7f, 8.5f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void LandedSpawnGroupsUnlockWithTheLevel()
+    {
+        var player = EnemyScene.World(Vector3.zero);
+        var manager = Object.FindObjectOfType<GameManager>();
+        var controller = new GameObject("EnemyController").AddComponent<EnemyController>();
+        controller.player = player.gameObject;
+        // The scene holds the landed-only groups switched off until their turn.
+        GameObject group(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(name == "EnemySpawn1");
+            return go;
+        }
+        controller.enemySpawn1 = group("EnemySpawn1");
+        controller.enemySpawn2 = group("EnemySpawn2");
+        controller.enemySpawn3 = group("EnemySpawn3");
+        controller.enemySpawn4 = group("EnemySpawn4");
+        controller.enemySpawn5 = group("EnemySpawn5");
+        controller.enemySpawn7 = group("EnemySpawn7");
+        controller.enemySpawn8 = group("EnemySpawn8");
+        // Nothing sets `landing` yet (a known fault mended elsewhere); the player is taken as landed.
+        typeof(EnemyController).GetField("landing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(controller, true);
+        string active() => string.Join(",", new[] { controller.enemySpawn1, controller.enemySpawn2, controller.enemySpawn3,
+            controller.enemySpawn4, controller.enemySpawn5, controller.enemySpawn7, controller.enemySpawn8 }
+            .Where(g => g.activeSelf).Select(g => g.name.Replace("EnemySpawn", "")));
+
+        Host.Step();
+        Assert.Equal("2,3,8", active());
+        manager.AddExp(300); // level 3
+        Host.Step();
+        Assert.Equal("2,3,5,8", active());
+        manager.AddExp(700); // level 5
+        Host.Step();
+        Assert.Equal("2,3,5,7,8", active());
+        manager.AddExp(1100); // level 7
+        Host.Step();
+        Assert.Equal(7, GameManager.m_level);
+        Assert.Equal("2,3,4,5,7,8", active());
+        Assert.Empty(Host.Errors);
+    }
+}
+
+/// <summary>J29 tree escape: the radars EnemyRader2 (MagicGod) and EnemyRader5 (SatyrArcher).</summary>
+public class TreeEscapeTests : SceneTest
+{
+    static bool Dodging(GameObject enemy) =>
+        EnemyScene.Anim(enemy).GetBool("DodgeL") || EnemyScene.Anim(enemy).GetBool("DodgeR");
+
+    [Fact]
+    public void MagicGodDodgesATreeItsRadarTouches()
+    {
+        EnemyScene.World(Vector3.zero);
+        var god = EnemyScene.Spawn(EnemyScene.MagicGod(), new Vector3(0, 0, 40));
+        Host.Run(0.5f);
+        Assert.False(Dodging(god));
+
+        EnemyScene.Touch("Tree", god.transform.position + new Vector3(3, 1, 0));
+        Host.Step();
+        Assert.True(Dodging(god));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void SatyrDodgesARuinButNotOtherThings()
+    {
+        EnemyScene.World(Vector3.zero);
+        var satyr = EnemyScene.Spawn(EnemyScene.Satyr(), new Vector3(0, 0, 40));
+        Host.Run(0.5f);
+
+        EnemyScene.Touch("Rock", satyr.transform.position + new Vector3(3, 1, 0));
+        Host.Run(0.2f);
+        Assert.False(Dodging(satyr));
+
+        EnemyScene.Touch("Ruin", satyr.transform.position + new Vector3(-3, 1, 0));
+        Host.Step();
+        Assert.True(Dodging(satyr));
+        Assert.Empty(Host.Errors);
+    }
+}
