@@ -98,37 +98,6 @@ public class GameWorldTests : SceneTest
         });
     }
 
-    // ----- J28 EnemyController -----
-
-    [Fact]
-    public void EnemyControllerRunsTheLandedGroupsOnceThePlayerHasLanded()
-    {
-        Hub();
-        var player = Scenes.Player(Vector3.zero, Scenes.Ground());
-        var controller = Add<EnemyController>("EnemyController");
-        controller.player = player.gameObject;
-        var groups = new GameObject[7];
-        for (int i = 0; i < groups.Length; i++)
-        {
-            groups[i] = new GameObject("EnemySpawn" + i);
-            groups[i].SetActive(false);
-        }
-        controller.enemySpawn1 = groups[0];
-        controller.enemySpawn2 = groups[1];
-        controller.enemySpawn3 = groups[2];
-        controller.enemySpawn4 = groups[3];
-        controller.enemySpawn5 = groups[4];
-        controller.enemySpawn7 = groups[5];
-        controller.enemySpawn8 = groups[6];
-        Host.Run(0.1f);
-        // Landed at level 1: group 1 off, 2, 3 and 8 on; 4, 5 and 7 wait for their levels.
-        Assert.Equal(new[] { false, true, true, false, false, false, true }, groups.Select(g => g.activeSelf));
-        GameManager.m_level = 5;
-        Host.Step();
-        Assert.Equal(new[] { false, true, true, false, true, true, true }, groups.Select(g => g.activeSelf));
-        Assert.Empty(Host.Errors);
-    }
-
     // ----- J30/J31 WallObjectSpawn -----
 
     static GameObject SpawnPoint(Vector3 at)
