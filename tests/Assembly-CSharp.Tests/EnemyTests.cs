@@ -103,6 +103,21 @@ static class EnemyScene
         return Host.Prefab(angel);
     }
 
+    /// <summary>The two-sword angel (EnemyA "EnemyAngel2").</summary>
+    public static GameObject Angel2()
+    {
+        var angel = Scenes.EnemyBody("EnemyAngel2");
+        const string neck = "000/root/Hips/Spine/Spine1/Neck/";
+        Weapon(angel, neck + "RightShoulder/RightArm/RightForeArm/RightHand/Sword", "ESword");
+        Weapon(angel, neck + "LeftShoulder/LeftArm/LeftForeArm/LeftHand/Sword2", "ESword");
+        Scenes.Child(angel, "firePoint");
+        var ai = angel.AddComponent<EnemyA>();
+        ai.shieldP = Scenes.Child(angel, "ShieldP");
+        ai.bladeEffect = Scenes.Effect("BladeHit");
+        ai.fireBlade = Scenes.Effect("FireBlade");
+        return Host.Prefab(angel);
+    }
+
     /// <summary>The sword-and-shield knight's rig ("KnightEnemy"), for the scripts other than EnemyA4.</summary>
     public static GameObject KnightRig()
     {
@@ -218,7 +233,7 @@ static class EnemyScene
     }
 
     /// <summary>A radar: a trigger sphere around the body, child of the owner.</summary>
-    static GameObject Radar(GameObject owner)
+    public static GameObject Radar(GameObject owner)
     {
         var radar = Scenes.Child(owner, "Rader", typeof(SphereCollider));
         radar.transform.localPosition = new Vector3(0, 1, 0);
@@ -259,6 +274,28 @@ public class GroundFighterTests : SceneTest
 
         Host.Run(10f);
         Assert.InRange(EnemyScene.Flat(knight.transform.position, near.transform.position), 0f, 2f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TwoSwordKnightsSlowDownEndsAfterTwoSeconds()
+    {
+        EnemyScene.World(Vector3.zero);
+        var prefab = Scenes.Knight();
+        prefab.name = "KnightEnemy2";
+        EnemyScene.Weapon(prefab, "root/root.x/spine_01.x/spine_02.x/spine_03.x/shoulder.l/arm_stretch.l/forearm_stretch.l/hand.l/Sword", "BSword");
+        var knight = EnemyScene.Spawn(prefab, new Vector3(0, 0, 40));
+        Host.Step();
+        var anim = EnemyScene.Anim(knight);
+
+        knight.GetComponent<EnemyA4>().InBatTime();
+        Assert.Equal(0.1f, anim.speed);
+        Host.Run(1.9f);
+        Assert.Equal(0.1f, anim.speed);
+        Host.Run(0.2f);
+        Assert.Equal(1f, anim.speed);
+        knight.GetComponent<EnemyA4>().InBatTime();   // and it can begin again
+        Assert.Equal(0.1f, anim.speed);
         Assert.Empty(Host.Errors);
     }
 
@@ -566,6 +603,27 @@ public class AngelTests : SceneTest
     }
 
     [Fact]
+    public void TwoSwordAngelSwitchesItsSecondBladeWithItsOwnEvents()
+    {
+        EnemyScene.World(Vector3.zero);
+        var angel = EnemyScene.Spawn(EnemyScene.Angel2(), new Vector3(0, 300, 300));
+        Host.Step();
+        const string neck = "000/root/Hips/Spine/Spine1/Neck/";
+        var first = angel.transform.Find(neck + "RightShoulder/RightArm/RightForeArm/RightHand/Sword").GetComponent<BoxCollider>();
+        var second = angel.transform.Find(neck + "LeftShoulder/LeftArm/LeftForeArm/LeftHand/Sword2").GetComponent<BoxCollider>();
+        Assert.False(first.enabled);
+        Assert.False(second.enabled);
+
+        var ai = angel.GetComponent<EnemyA>();
+        ai.BoxOn2();   // the second blade's swing
+        Assert.True(second.enabled);
+        Assert.False(first.enabled);
+        ai.BoxOff2();
+        Assert.False(second.enabled);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void AngelsAreHeldBetweenHeightsTwoHundredAndFourHundred()
     {
         EnemyScene.World(Vector3.zero);
@@ -721,6 +779,22 @@ public class TreeEscapeTests : SceneTest
         EnemyScene.Touch("Tree", god.transform.position + new Vector3(3, 1, 0));
         Host.Step();
         Assert.True(Dodging(god));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA1DodgesATreeItsRadarTouchesOnceTheGameHasStarted()
+    {
+        EnemyScene.World(Vector3.zero);
+        var prefab = EnemyScene.KnightA1();
+        EnemyScene.Radar(prefab).AddComponent<EnemyRader>();
+        var knight = EnemyScene.Spawn(prefab, new Vector3(0, 0, 40));
+        Host.Run(0.5f);
+        Assert.False(Dodging(knight));
+
+        EnemyScene.Touch("Tree", knight.transform.position + new Vector3(3, 1, 0));
+        Host.Step();
+        Assert.True(Dodging(knight));
         Assert.Empty(Host.Errors);
     }
 
