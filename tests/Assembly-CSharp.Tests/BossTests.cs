@@ -1,0 +1,506 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using EnemyAI;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+/// <summary>
+/// J25 bosses (BossGuard, BossKnight, BossPriest, MagicGod, SatyrArcher), J30 BossSpawn and the
+/// J35 rides (RailMover, RailMover2) in "Main".
+/// </summary>
+public class BossTests : SceneTest
+{
+    // ----- scene pieces -----
+
+    static PlayerAction Main(Vector3 playerAt)
+    {
+        Title.modeSelect = 0;
+        Mode.modeSelect = 0;
+        var terrain = Scenes.Ground();
+        Scenes.GameManager();
+        return Scenes.Player(playerAt, terrain);
+    }
+
+    static AudioClip Clip(string name) => new AudioClip { name = name };
+
+    /// <summary>A weapon bone with its collider, off until the clip's BoxOn.</summary>
+    static GameObject Weapon(GameObject boss, string path)
+    {
+        var sword = Scenes.Child(boss, path, typeof(BoxCollider));
+        sword.tag = "BSword";
+        sword.GetComponent<BoxCollider>().isTrigger = true;
+        sword.transform.localPosition = new Vector3(0, 1, 1);
+        sword.AddComponent<SwordRooter>().rooter = boss;
+        return sword;
+    }
+
+    static GameObject Point(GameObject boss, string path, Vector3 local)
+    {
+        var point = Scenes.Child(boss, path);
+        point.transform.localPosition = local;
+        return point;
+    }
+
+    static GameObject GuardPrefab()
+    {
+        var guard = Scenes.EnemyBody("BossGuard");
+        Scenes.Child(guard, "Foot", typeof(AudioSource));
+        Point(guard, "firePoint", new Vector3(0, 1, 1));
+        Point(guard, "firePoint2", new Vector3(0, 0, 3));
+        Weapon(guard, "000/root/Hips/Spine/Spine1/Neck/LeftShoulder/LeftArm/LeftForeArm/LeftHand/Sword");
+        var ai = guard.AddComponent<BossGuard>();
+        ai.bossBlade = Scenes.Effect("GuardBlade");
+        ai.trap = Scenes.Effect("Trap");
+        ai.bladeEffect = Scenes.Effect("Block");
+        ai.swordSwingSound = Clip("swing");
+        ai.blockSound = Clip("block");
+        ai.effectSound = Clip("dash");
+        ai.footSound = Clip("foot");
+        return Host.Prefab(guard);
+    }
+
+    static GameObject KnightPrefab()
+    {
+        var knight = Scenes.EnemyBody("BossKnight");
+        Scenes.Child(knight, "Foot", typeof(AudioSource));
+        Point(knight, "firePoint", new Vector3(0, 1, 1));
+        Weapon(knight, "Armature/pelvis/hip/spine/spine1/CHEST/chestR/shoulderr/armupperr/armlowerr/wristr/handr.002/bastard sword.002");
+        var ai = knight.AddComponent<BossKnight>();
+        ai.dodgeBody = Scenes.Child(knight, "DodgeBody");
+        ai.bossBlade = Scenes.Effect("KnightBlade");
+        ai.bladeEffect = Scenes.Effect("Block");
+        ai.swordSwingSound = Clip("swing");
+        ai.blockSound = Clip("block");
+        ai.effectSound = Clip("dash");
+        ai.footSound = Clip("foot");
+        return Host.Prefab(knight);
+    }
+
+    static GameObject PriestPrefab()
+    {
+        var priest = Scenes.EnemyBody("BossPriest");
+        Scenes.Child(priest, "Foot", typeof(AudioSource));
+        Point(priest, "firePoint", new Vector3(0, 1, 1));
+        Point(priest, "000/root/Hips/Spine/Spine1/Neck/RightShoulder/RightArm/RightForeArm/RightHand/firePoint2", new Vector3(0.5f, 1.5f, 0.5f));
+        Point(priest, "firePoint3", new Vector3(0, 0, 1));
+        Point(priest, "firePoint4", new Vector3(0, 0, 2));
+        var ai = priest.AddComponent<BossPriest>();
+        ai.shieldA = Scenes.Child(priest, "MagicShield");
+        ai.magicShot = Scenes.Effect("MagicShot");
+        ai.magicMissile = Scenes.Effect("MagicMissile");
+        ai.magicBomb = Scenes.Effect("MagicBomb");
+        ai.magicFire = Scenes.Effect("MagicFire");
+        ai.bladeEffect = Scenes.Effect("Block");
+        ai.blockSound = Clip("block");
+        ai.effectSound = Clip("dash");
+        return Host.Prefab(priest);
+    }
+
+    static GameObject MagicGodPrefab()
+    {
+        var god = Scenes.EnemyBody("MagicGod");
+        Point(god, "FirePoint1", new Vector3(0, 2, 1));
+        Point(god, "FirePoint2", new Vector3(0, 3, 0));
+        Point(god, "FirePoint3", new Vector3(0, 0, 3));
+        var ai = god.AddComponent<MagicGod>();
+        ai.spell1 = Scenes.Effect("Spell1");
+        ai.spell2 = Scenes.Effect("Spell2");
+        ai.spell3 = Scenes.Effect("Spell3");
+        ai.bladeEffect = Scenes.Effect("Block");
+        ai.blockSound = Clip("block");
+        return Host.Prefab(god);
+    }
+
+    static GameObject SatyrPrefab()
+    {
+        var satyr = Scenes.EnemyBody("SatyrArcher");
+        Point(satyr, "FirePoint", new Vector3(0, 1.5f, 1));
+        const string hand = "Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand/";
+        Weapon(satyr, hand + "Sword");
+        var ai = satyr.AddComponent<SatyrArcher>();
+        ai.arrowObject = Scenes.Child(satyr, hand + "Arrow");
+        ai.shootingArrow = Scenes.Effect("ShootingArrow");
+        ai.arrowSound = Clip("arrow");
+        return Host.Prefab(satyr);
+    }
+
+    /// <summary>The camera's hit-number anchor that MagicGod and SatyrArcher look up.</summary>
+    static void HitAnchor() => Scenes.Child(GameObject.FindGameObjectWithTag("MainCamera"), "Cube");
+
+    /// <summary>
+    /// Plays frames until the condition holds, ending the boss's move clips as they would: 0.5 s
+    /// after a clip's trigger is set, its closing animation event is sent to the boss.
+    /// </summary>
+    static bool Fight(GameObject boss, Func<bool> until, params (string trigger, string end)[] clips)
+    {
+        var anim = boss.GetComponent<Animator>();
+        var due = new List<(float time, string end)>();
+        return Host.RunUntil(() =>
+        {
+            foreach (var (trigger, end) in clips)
+                if (anim.GetBool(trigger))
+                {
+                    anim.ResetTrigger(trigger);
+                    due.Add((Time.time + 0.5f, end));
+                }
+            foreach (var d in due.Where(d => d.time <= Time.time).ToList())
+            {
+                due.Remove(d);
+                boss.SendMessage(d.end);
+            }
+            return until();
+        }, 10f);
+    }
+
+    static GameObject Spawn(GameObject prefab, Vector3 at) => Object.Instantiate(prefab, at, Quaternion.identity);
+
+    static float Health(GameObject boss) => boss.GetComponent<EnemyHealth>().HealthReturn();
+
+    static GameObject Clone(string name) => Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name + "(Clone)");
+
+    static bool Trigger(GameObject boss, params string[] names) => names.Any(boss.GetComponent<Animator>().GetBool);
+
+    /// <summary>The player steps up to the boss, facing it, its sword and foot inside the boss.</summary>
+    static void StepUpTo(PlayerAction player, GameObject boss)
+    {
+        player.transform.position = boss.transform.position - new Vector3(0, 0, 1);
+        player.transform.rotation = Quaternion.identity;
+    }
+
+    /// <summary>A swing: the clip's BoxOn opens the sword's collider for one frame.</summary>
+    static void Strike(PlayerAction player, GameObject boss)
+    {
+        StepUpTo(player, boss);
+        player.BoxOn();
+        Host.Step();
+        player.AttackDelay();
+    }
+
+    /// <summary>A kick: the player's foot, a trigger tagged Kick, for one frame.</summary>
+    static void Kick(PlayerAction player, GameObject boss)
+    {
+        var foot = Scenes.Child(player.gameObject, "Foot", typeof(SphereCollider));
+        foot.tag = "Kick";
+        foot.GetComponent<SphereCollider>().isTrigger = true;
+        foot.transform.localPosition = new Vector3(0, 0.5f, 1);
+        StepUpTo(player, boss);
+        Host.Step();
+        Object.Destroy(foot);
+    }
+
+    // ----- J25 bosses -----
+
+    [Fact]
+    public void GuardAttacksInReachAndItsClipSpawnsBladeAndTrap()
+    {
+        Random.InitState(1);
+        Main(Vector3.zero);
+        var guard = Spawn(GuardPrefab(), new Vector3(0, 0, 4));
+        var ai = guard.GetComponent<BossGuard>();
+
+        Assert.True(Fight(guard, ai.FireOK, ("Dodge", "Dodge1"), ("DodgeL", "Dodge2"), ("DodgeR", "Dodge3"), ("Foward", "Dodge4")));
+        Assert.True(Trigger(guard, "Fire", "Combo", "Combo2"));
+
+        var sword = guard.GetComponentsInChildren<BoxCollider>().Single(c => c.name == "Sword");
+        ai.SwordP();
+        ai.BoxOn();
+        Assert.True(sword.enabled);
+        ai.Blade();
+        ai.Trap();
+        ai.BoxOff();
+        ai.AttackDelay();
+        Assert.False(sword.enabled);
+        Assert.False(ai.FireOK());
+        Assert.Contains(AudioSource.Played, c => c?.name == "swing");
+        var blade = Clone("GuardBlade");
+        Assert.Equal(guard.transform.Find("firePoint").position, blade.transform.position);
+        var trap = Clone("Trap");
+        float ahead = Vector3.Dot(trap.transform.position - guard.transform.Find("firePoint2").position, guard.transform.forward);
+        Assert.InRange(ahead, -2.01f, 2.01f);
+
+        Host.Run(0.75f);
+        Assert.Null(Clone("GuardBlade"));
+        Assert.Null(Clone("Trap"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void KnightTakesSwordHitsLessItsDefenceAndKicksInFull()
+    {
+        Random.InitState(2);
+        var player = Main(Vector3.zero);
+        var knight = Spawn(KnightPrefab(), new Vector3(0, 0, 4));
+        var ai = knight.GetComponent<BossKnight>();
+
+        Assert.True(Fight(knight, ai.FireOK, ("Shield", "ShieldE")));
+        Assert.True(Trigger(knight, "Fire", "Combo", "Combo2"));
+        ai.SwordP();
+        Assert.Contains(AudioSource.Played, c => c?.name == "swing");
+        Assert.Equal(knight.transform.Find("firePoint").position, Clone("KnightBlade").transform.position);
+
+        Assert.Equal(350f, Health(knight)); // the BossKnight table at level 1
+        Strike(player, knight);
+        Assert.Equal(330f, Health(knight)); // 30 attack - 10 defence
+        Assert.True(knight.GetComponent<Animator>().GetBool("Damage"));
+
+        Host.Run(0.6f);
+        Kick(player, knight);
+        Assert.Equal(300f, Health(knight)); // the kick ignores the defence
+        Assert.Null(Clone("KnightBlade"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void PriestCastsItsFourSpells()
+    {
+        Random.InitState(3);
+        Main(Vector3.zero);
+        var priest = Spawn(PriestPrefab(), new Vector3(0, 0, 4));
+        var ai = priest.GetComponent<BossPriest>();
+
+        Assert.True(Fight(priest, ai.FireOK, ("Shield", "ShieldOff"), ("Dodge", "Dodge1"), ("DodgeL", "Dodge2"), ("DodgeR", "Dodge3"), ("Foward", "Dodge4")));
+        Assert.True(Trigger(priest, "Fire", "Combo", "Combo2"));
+        ai.Effect1();
+        ai.Effect2();
+        ai.Effect3();
+        ai.Effect4();
+        ai.AttackDelay();
+        Assert.Equal(priest.transform.Find("firePoint").position, Clone("MagicShot").transform.position);
+        var hand = priest.transform.Find("000/root/Hips/Spine/Spine1/Neck/RightShoulder/RightArm/RightForeArm/RightHand/firePoint2");
+        Assert.Equal(hand.position, Clone("MagicMissile").transform.position);
+        float bomb = Vector3.Distance(priest.transform.Find("firePoint3").position, Clone("MagicBomb").transform.position);
+        Assert.InRange(bomb, 0.99f, 4.01f);
+        Assert.Equal(priest.transform.Find("firePoint4").position + priest.transform.forward, Clone("MagicFire").transform.position);
+
+        Host.Run(1f);
+        Assert.Null(Clone("MagicShot"));
+        Assert.Null(Clone("MagicMissile"));
+        Assert.NotNull(Clone("MagicBomb")); // the bomb has no timer of its own
+        Assert.NotNull(Clone("MagicFire")); // 4 s
+        Host.Run(3.1f);
+        Assert.Null(Clone("MagicFire"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void PriestShieldHalvesTheSwordAndStopsTheKick()
+    {
+        Random.InitState(4);
+        var player = Main(Vector3.zero);
+        var priest = Spawn(PriestPrefab(), new Vector3(0, 0, 4));
+        var ai = priest.GetComponent<BossPriest>();
+        Host.Step();
+
+        ai.ShieldOn(); // the Shield clip's event
+        Assert.True(priest.transform.Find("MagicShield").gameObject.activeSelf);
+        float before = Health(priest);
+        Kick(player, priest);
+        Assert.Equal(before, Health(priest));
+        Strike(player, priest);
+        Assert.Equal(before - 15f, Health(priest)); // (30 attack - 0 defence) / 2
+        Assert.True(priest.GetComponent<Animator>().GetBool("SDamage"));
+        Assert.Contains(AudioSource.Played, c => c?.name == "block");
+        Assert.NotNull(Clone("Block"));
+        ai.ShieldOff();
+        Assert.False(priest.transform.Find("MagicShield").gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void MagicGodCastsItsThreeSpells()
+    {
+        Random.InitState(5);
+        var player = Main(Vector3.zero).transform;
+        HitAnchor();
+        var god = Spawn(MagicGodPrefab(), new Vector3(0, 0, 2));
+        var ai = god.GetComponent<MagicGod>();
+
+        // The god acts only 1 to 3 units from its target, so the player steps back when it closes in.
+        Assert.True(Fight(god, () =>
+        {
+            if (Vector3.Distance(player.position, god.transform.position) < 1.2f)
+                player.position = god.transform.position + (player.position - god.transform.position).normalized * 2;
+            return ai.FireOK();
+        }, ("Shield", "ShieldE")));
+        Assert.True(Trigger(god, "Fire", "Fire2", "Fire3"));
+        ai.Spell1();
+        ai.Spell2();
+        ai.Spell3();
+        ai.AttackDelay();
+        Assert.False(ai.FireOK());
+        for (int i = 1; i <= 3; i++)
+            Assert.Equal(god.transform.Find("FirePoint" + i).position, Clone("Spell" + i).transform.position);
+
+        Host.Run(2.6f);
+        Assert.Null(Clone("Spell1"));
+        Assert.Null(Clone("Spell2"));
+        Assert.NotNull(Clone("Spell3")); // 6.5 s
+        Host.Run(4f);
+        Assert.Null(Clone("Spell3"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void SatyrShootsArrowsFromRangeAndTakesSwordHits()
+    {
+        Random.InitState(6);
+        var player = Main(Vector3.zero);
+        HitAnchor();
+        var satyr = Spawn(SatyrPrefab(), new Vector3(0, 0, 10));
+        var ai = satyr.GetComponent<SatyrArcher>();
+
+        Assert.True(Fight(satyr, ai.FireOK, ("Dodge", "CharaOn"), ("DodgeL", "CharaOn"), ("DodgeR", "CharaOn")));
+        Assert.True(Trigger(satyr, "Fire"));
+        ai.AOn();
+        Assert.True(ai.arrowObject.activeSelf);
+        ai.Shot();
+        ai.AOff();
+        ai.AttackDelay();
+        Assert.False(ai.arrowObject.activeSelf);
+        Assert.Contains(AudioSource.Played, c => c?.name == "arrow");
+        var arrow = Clone("ShootingArrow");
+        Assert.Equal(satyr.transform.Find("FirePoint").position, arrow.transform.position);
+        Assert.True(Vector3.Dot(satyr.transform.forward, (player.transform.position - satyr.transform.position).normalized) > 0.99f);
+        Host.Run(2.6f);
+        Assert.Null(Clone("ShootingArrow"));
+
+        float before = Health(satyr);
+        Strike(player, satyr);
+        Assert.Equal(before - 15f, Health(satyr)); // the satyr's fixed 15 per sword hit
+        Assert.Empty(Host.Errors);
+    }
+
+    // ----- J30 BossSpawn -----
+
+    [Fact]
+    public void BossSpawnPutsThreeDifferentBossesOnTheirPointsAndTheElephantOnTheCastle()
+    {
+        Main(new Vector3(100, 0, 100));
+        Make("SpawnPoint").tag = "SpawnP";
+        var spawn = Add<BossSpawn>("BossSpawn");
+        spawn.boss = new[] { GuardPrefab(), KnightPrefab(), PriestPrefab() };
+        spawn.bossElephant = Scenes.Effect("ElephantGod");
+        spawn.bossAPoint = Make("BossAPoint");
+        spawn.bossAPoint.transform.position = new Vector3(-30, 0, 0);
+        spawn.bossBPoint = Make("BossBPoint");
+        spawn.bossBPoint.transform.position = new Vector3(0, 0, 30);
+        spawn.bossCPoint = Make("BossCPoint");
+        spawn.bossCPoint.transform.position = new Vector3(30, 0, 0);
+        spawn.bossCastlePoint = Make("CastlePoint");
+        spawn.bossCastlePoint.transform.position = new Vector3(0, 20, -60);
+        spawn.bossCastlePoint.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Host.Step();
+
+        var bosses = spawn.transform.Cast<Transform>().ToList();
+        Assert.Equal(4, bosses.Count);
+        var names = bosses.Take(3).Select(b => b.name).ToList();
+        Assert.Equal(new[] { "BossGuard(Clone)", "BossKnight(Clone)", "BossPriest(Clone)" }, names.OrderBy(n => n));
+        var points = new[] { spawn.bossAPoint, spawn.bossBPoint, spawn.bossCPoint };
+        for (int i = 0; i < 3; i++)
+        {
+            Vector3 at = bosses[i].position, point = points[i].transform.position;
+            Assert.True(Vector3.Distance(new Vector3(point.x, at.y, point.z), at) < 0.5f); // where the first frame left it
+        }
+        var elephant = bosses[3];
+        Assert.Equal("ElephantGod(Clone)", elephant.name);
+        Assert.Equal(new Vector3(0, 185.0816f, -60), elephant.position);
+        Assert.Equal(180f, elephant.eulerAngles.y, 3);
+
+        Host.Run(1f); // the bosses come alive as their clones
+        Assert.Empty(Host.Errors);
+    }
+
+    // ----- J35 rides -----
+
+    static Transform RailPoint(Vector3 at, float yaw = 0)
+    {
+        var point = Make("RailPoint").transform;
+        point.position = at;
+        point.rotation = Quaternion.Euler(0, yaw, 0);
+        return point;
+    }
+
+    /// <summary>A platform with its trigger and the dummy rider that stands on it.</summary>
+    static GameObject Platform(string name)
+    {
+        var platform = Make(name, typeof(MeshRenderer));
+        var trigger = platform.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(3, 1, 3);
+        Scenes.Child(platform, "DummyPlayer");
+        return platform;
+    }
+
+    [Fact]
+    public void RailMoverRidesTheHiddenPlayerOutThenBackOnTheNextRide()
+    {
+        var player = Main(Vector3.zero).gameObject;
+        var mainCamera = player.GetComponent<PlayerAction>().mainCamera2;
+        mainCamera.AddComponent<Aura2API.AuraCamera>();
+        var subCamera = Make("SubCamera", typeof(Camera), typeof(Aura2API.AuraCamera));
+        subCamera.SetActive(false);
+        var platform = Platform("Cube");
+        var rail = platform.AddComponent<RailMover>();
+        rail.railPoints = new[] { RailPoint(new Vector3(0, 0, 10)), RailPoint(new Vector3(10, 0, 10)) };
+        rail.railPoints2 = new[] { RailPoint(new Vector3(0, 0, 10)), RailPoint(Vector3.zero) };
+        rail.player = player;
+        rail.dummyPlayer = platform.transform.Find("DummyPlayer").gameObject;
+        rail.mainCamera = mainCamera;
+        rail.subCamera = subCamera;
+        rail.rideSound = Clip("ride");
+        rail.rideMat = new[] { new Material { name = "Idle" }, new Material { name = "Riding" } };
+        var mesh = platform.GetComponent<MeshRenderer>();
+
+        Host.Step(); // the player stands on the platform
+        Assert.Contains(AudioSource.Played, c => c?.name == "ride");
+        Assert.Equal("Riding", mesh.sharedMaterial.name);
+        Host.Run(1.05f);
+        Assert.False(player.activeSelf);
+        Assert.True(rail.dummyPlayer.activeSelf);
+        Assert.True(subCamera.activeSelf);
+        Assert.False(mainCamera.activeSelf);
+
+        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
+        Assert.True(Vector3.Distance(new Vector3(10, 0, 10), player.transform.position) < 0.2f);
+        Assert.True(mainCamera.activeSelf);
+        Assert.False(subCamera.activeSelf);
+        Assert.False(rail.dummyPlayer.activeSelf);
+        Assert.Equal("Idle", mesh.sharedMaterial.name);
+
+        Host.Run(14f); // the platform stays shut for 15 s
+        Assert.True(player.activeSelf);
+        Assert.True(Host.RunUntil(() => !player.activeSelf, 3f));
+        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
+        Assert.True(Vector3.Distance(Vector3.zero, player.transform.position) < 0.2f); // the way back
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void RailMover2RidesTheHiddenPlayerAlongItsRail()
+    {
+        var player = Main(Vector3.zero).gameObject;
+        var platform = Platform("Lift");
+        var rail = platform.AddComponent<RailMover2>();
+        rail.railPoints = new[] { RailPoint(new Vector3(0, 10, 0)), RailPoint(new Vector3(0, 10, 10), 90) };
+        rail.player = player;
+        rail.dummyPlayer = platform.transform.Find("DummyPlayer").gameObject;
+
+        Host.Step();
+        Assert.False(rail.dummyPlayer.activeSelf);
+        Host.Run(1.05f);
+        Assert.False(player.activeSelf);
+        Assert.True(rail.dummyPlayer.activeSelf);
+        Host.Run(1f);
+        Assert.Equal(platform.transform.position, player.transform.position); // the hidden player rides along
+
+        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
+        Assert.True(Vector3.Distance(new Vector3(0, 10, 10), player.transform.position) < 0.2f);
+        Assert.Equal(90f, platform.transform.eulerAngles.y, 3); // snapped to the last point
+        Assert.True(player.GetComponent<CharacterController>().enabled);
+        Assert.False(rail.dummyPlayer.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+}
