@@ -143,7 +143,7 @@ public class BossTests : SceneTest
             foreach (var (trigger, end) in clips)
                 if (anim.GetBool(trigger))
                 {
-                    anim.ResetTrigger(trigger);
+                    anim.SetBool(trigger, false);
                     due.Add((Time.time + 0.5f, end));
                 }
             foreach (var d in due.Where(d => d.time <= Time.time).ToList())
@@ -479,7 +479,7 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void RailMover2RidesTheHiddenPlayerAlongItsRail()
+    public void RailMover2RidesTheHiddenPlayerAlongItsRailAndAgain()
     {
         var player = Main(Vector3.zero).gameObject;
         var platform = Platform("Lift");
@@ -501,6 +501,12 @@ public class BossTests : SceneTest
         Assert.Equal(90f, platform.transform.eulerAngles.y, 3); // snapped to the last point
         Assert.True(player.GetComponent<CharacterController>().enabled);
         Assert.False(rail.dummyPlayer.activeSelf);
+
+        // Still standing on the platform, the player boards again and rides the rail from its start.
+        Assert.True(Host.RunUntil(() => !player.activeSelf, 2f));
+        Assert.True(Host.RunUntil(() => Vector3.Distance(new Vector3(0, 10, 0), platform.transform.position) < 0.2f, 4f));
+        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
+        Assert.True(Vector3.Distance(new Vector3(0, 10, 10), player.transform.position) < 0.2f);
         Assert.Empty(Host.Errors);
     }
 }
