@@ -9,13 +9,13 @@ using TMPro;
 public class GameManager : MonoBehaviour
 {
     // プレイヤーのレベルとステータス
-    public static int m_level = 1;
-    public static float currentAttackPoint = 30;
-    public static float currentDefensePoint = 10;
-    public static float currentMagicAttackPoint = 20;
-    public static float totalAttackPoint = 30;
-    public static float staminaMax = 100;
-    public static float HPMax = 100;
+    public static int m_level;
+    public static float currentAttackPoint;
+    public static float currentDefensePoint;
+    public static float currentMagicAttackPoint;
+    public static float totalAttackPoint;
+    public static float staminaMax;
+    public static float HPMax;
 
     /// <summary>
     /// Lowest enemy level (index into the tables) that spawners roll, rising with m_level.
@@ -37,13 +37,13 @@ public class GameManager : MonoBehaviour
     const int PotionMax = 3;
 
     // 経験値
-    static float exp;
-    static float swordAttack;
-    static int potion = PotionMax;
-    static int defeatedTargets;
-    static int questCount;
-    static int[] enemyData = new int[7];
-    static bool[] icons = new bool[60];
+    float exp;
+    float swordAttack;
+    int potion = PotionMax;
+    int defeatedTargets;
+    int questCount;
+    int[] enemyData = new int[7];
+    bool[] icons = new bool[60];
 
     public TextMeshProUGUI expText;
     public GameObject terminalPanel;
@@ -64,11 +64,6 @@ public class GameManager : MonoBehaviour
     bool inEffect;
     bool attackPlus;
 
-    static GameManager()
-    {
-        LevelStats();
-    }
-
     /// <summary>
     /// Progress is set up before any Start, so every script reads the stats of this game.
     /// </summary>
@@ -81,13 +76,6 @@ public class GameManager : MonoBehaviour
         else
         {
             m_level = 1;
-            exp = 0;
-            swordAttack = 0;
-            potion = PotionMax;
-            defeatedTargets = 0;
-            questCount = 0;
-            enemyData = new int[7];
-            icons = new bool[60];
             LevelStats();
         }
     }
@@ -101,7 +89,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// The player's stats, the enemy level limits and the enemy tables follow m_level.
     /// </summary>
-    static void LevelStats()
+    void LevelStats()
     {
         currentAttackPoint = 20 + m_level * 10;
         currentDefensePoint = 5 + m_level * 5;
