@@ -12,8 +12,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour Owner;
-        internal IEnumerator Routine;
-        internal string MethodName;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal float WaitUntil;
         internal Coroutine WaitFor;
@@ -58,7 +56,7 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException);
                 return true;
             }
-            if (result is IEnumerator routine && c is MonoBehaviour mb) Host.StartCoroutine(mb, routine, null);
+            if (result is IEnumerator routine && c is MonoBehaviour mb) Host.StartCoroutine(mb, routine);
             return true;
         }
 
@@ -78,7 +76,7 @@ namespace UnityEngine
         {
             public MonoBehaviour Owner;
             public string Method;
-            public float Time, Repeat;
+            public float Time;
         }
 
         static readonly List<GameObject> objects = new List<GameObject>();
@@ -249,20 +247,14 @@ namespace UnityEngine
 
         // ----- Invoke -----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) =>
-            invokes.Add(new Invocation { Owner = owner, Method = method, Time = Time.time + delay, Repeat = repeat });
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay) =>
+            invokes.Add(new Invocation { Owner = owner, Method = method, Time = Time.time + delay });
 
         static void RunInvokes()
         {
             foreach (var inv in invokes.Where(i => i.Time <= Time.time + 1e-5f).OrderBy(i => i.Time).ToList())
             {
-                if (!invokes.Contains(inv)) continue;
-                if (inv.Repeat > 0) inv.Time += inv.Repeat;
-                else invokes.Remove(inv);
-                if (inv.Owner.destroyed) { invokes.Remove(inv); continue; }
+                if (!invokes.Remove(inv) || inv.Owner.destroyed) continue;
                 if (!Messages.Call(inv.Owner, inv.Method))
                     Debug.LogError($"Trying to Invoke method: {inv.Owner.GetType().Name}.{inv.Method} couldn't be called.");
             }
@@ -270,9 +262,9 @@ namespace UnityEngine
 
         // ----- coroutines -----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { Owner = owner, Routine = routine, MethodName = name };
+            var co = new Coroutine { Owner = owner };
             co.Stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -368,7 +360,7 @@ namespace UnityEngine
                 if (active && mb.enabled && mb.awoken) Messages.Call(mb, "OnDisable");
                 if (mb.awoken) Messages.Call(mb, "OnDestroy");
                 StopCoroutines(mb, x => true);
-                CancelInvoke(mb, null);
+                invokes.RemoveAll(i => i.Owner == (object)mb);
             }
             c.destroyed = true;
         }

@@ -221,13 +221,10 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1);
-        public void CancelInvoke() => Host.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
+        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(string methodName)
         {
             var m = Messages.Find(GetType(), methodName);
             if (m == null)
@@ -235,12 +232,9 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
                 return null;
             }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-            return Host.StartCoroutine(this, routine, methodName);
+            return Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
         public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.Routine == routine);
-        public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.MethodName == methodName);
     }
 
     public class Transform : Component, IEnumerable
