@@ -7,22 +7,6 @@ public class GameWorldTests : SceneTest
 {
     // ----- scene pieces -----
 
-    /// <summary>The scene's "GameManager" object, for a new game.</summary>
-    static GameManager Hub()
-    {
-        Title.modeSelect = 0;
-        Mode.modeSelect = 0;
-        return Add<GameManager>("GameManager");
-    }
-
-    static GameObject Player(Vector3 at)
-    {
-        var p = Make("Player", typeof(CapsuleCollider));
-        p.tag = "Player";
-        p.transform.position = at;
-        return p;
-    }
-
     static GameObject Prefab(string name) => Host.Prefab(new GameObject(name));
 
     static int Count(Transform parent, string name) => parent.Cast<Transform>().Count(t => t.name == name + "(Clone)");

@@ -8,22 +8,6 @@ public class ItemTests : SceneTest
 {
     // ----- scene pieces -----
 
-    /// <summary>The scene's "GameManager" object, for a new game.</summary>
-    static GameManager Hub()
-    {
-        Title.modeSelect = 0;
-        Mode.modeSelect = 0;
-        return Add<GameManager>("GameManager");
-    }
-
-    static GameObject Player(Vector3 at)
-    {
-        var p = Make("Player", typeof(CapsuleCollider));
-        p.tag = "Player";
-        p.transform.position = at;
-        return p;
-    }
-
     /// <summary>A chest: its animator, a trigger box and the script, with the given children.</summary>
     static T Chest<T>(params string[] children) where T : MonoBehaviour
     {
