@@ -88,6 +88,30 @@ static class EnemyScene
         Host.Step();
     }
 
+    /// <summary>
+    /// The sword (SwordCollider) hits for the player's full attack; a spell for magic attack
+    /// minus defence and is used up; the third claw for 0.6 of the attack minus defence.
+    /// </summary>
+    public static void AssertSwordMagicAndClawHits(PlayerAction player, GameObject enemy, float hp, float defence)
+    {
+        Swing(player);
+        Assert.Equal(hp - GameManager.totalAttackPoint, Health(enemy));
+        hp = Health(enemy);
+
+        Host.Run(0.25f);
+        var spell = Touch("Magic1", enemy.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - (GameManager.currentMagicAttackPoint - defence), Health(enemy));
+        Assert.True(spell == null);
+        hp = Health(enemy);
+
+        Host.Run(0.25f);
+        Touch("Claw3", enemy.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - (GameManager.totalAttackPoint * 0.6f - defence), Health(enemy), 3);
+        Assert.Empty(Host.Errors);
+    }
+
     // ----- the enemy prefabs -----
 
     /// <summary>The flying angel (EnemyA) with its right-hand sword, fire point and shield effect.</summary>
@@ -310,26 +334,8 @@ public class GroundFighterTests : SceneTest
         float defence = ai.EnemyDP();
         Assert.Equal(GameManager.enemyDefensePoint2[ai.EnemyLV()], defence);
 
-        // The sword (SwordCollider) hits for the player's full attack and closes its box.
-        EnemyScene.Swing(player);
-        Assert.Equal(hp - GameManager.totalAttackPoint, EnemyScene.Health(knight));
+        EnemyScene.AssertSwordMagicAndClawHits(player, knight, hp, defence);
         Assert.False(player.GetComponentsInChildren<SwordCollider>()[0].GetComponent<BoxCollider>().enabled);
-        hp = EnemyScene.Health(knight);
-
-        // A spell hits for magic attack minus defence and is used up.
-        Host.Run(0.25f);
-        var spell = EnemyScene.Touch("Magic1", knight.transform.position + Vector3.up);
-        Host.Step();
-        Assert.Equal(hp - (GameManager.currentMagicAttackPoint - defence), EnemyScene.Health(knight));
-        Assert.True(spell == null);
-        hp = EnemyScene.Health(knight);
-
-        // The third claw hits for 0.6 of the attack minus defence.
-        Host.Run(0.25f);
-        EnemyScene.Touch("Claw3", knight.transform.position + Vector3.up);
-        Host.Step();
-        Assert.Equal(hp - (GameManager.totalAttackPoint * 0.6f - defence), EnemyScene.Health(knight), 3);
-        Assert.Empty(Host.Errors);
     }
 
     // ----- EnemyA2: the Anglerox boss -----
@@ -379,23 +385,7 @@ public class GroundFighterTests : SceneTest
         float defence = ai.EnemyDP();
         Assert.Equal(GameManager.enemyDefensePoint5[ai.EnemyLV()], defence);
 
-        // The sword hits for the player's full attack (no defence) through SwordCollider.
-        EnemyScene.Swing(player);
-        Assert.Equal(hp - GameManager.totalAttackPoint, EnemyScene.Health(boss));
-        hp = EnemyScene.Health(boss);
-
-        Host.Run(0.25f);
-        var spell = EnemyScene.Touch("Magic1", boss.transform.position + Vector3.up);
-        Host.Step();
-        Assert.Equal(hp - (GameManager.currentMagicAttackPoint - defence), EnemyScene.Health(boss));
-        Assert.True(spell == null);
-        hp = EnemyScene.Health(boss);
-
-        Host.Run(0.25f);
-        EnemyScene.Touch("Claw3", boss.transform.position + Vector3.up);
-        Host.Step();
-        Assert.Equal(hp - (GameManager.totalAttackPoint * 0.6f - defence), EnemyScene.Health(boss), 3);
-        Assert.Empty(Host.Errors);
+        EnemyScene.AssertSwordMagicAndClawHits(player, boss, hp, defence);
     }
 
     // ----- Boss1: the Gobbler -----
