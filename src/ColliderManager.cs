@@ -24,17 +24,15 @@ public class ColliderManager : MonoBehaviour
         // すべてのコライダーに対して操作を行う
         foreach (Collider collider in allColliders)
         {
-            if (player != null)
-            {
-                // Measures the player's distance to this manager, not to each tree, so every tree
-                // turns on or off together.
-                dia = player.transform.position - this.transform.position;
-                diz = Vector3.SqrMagnitude(dia);
-                // If no player was ever found, distance stays 0 and trees are enabled.
-                distance = Mathf.Sqrt(diz);
-            }
             if (collider != null)
             {
+                if (player != null)
+                {
+                    dia = player.transform.position - collider.transform.position;
+                    diz = Vector3.SqrMagnitude(dia);
+                    // If no player was ever found, distance stays 0 and trees are enabled.
+                    distance = Mathf.Sqrt(diz);
+                }
                 //コライダーのタグが"Tree"かつ距離が遠い時
                 if ((collider.gameObject.tag == "Tree") && (distance > distanceThreshold))
                 {

@@ -419,19 +419,16 @@ public class DogController : MonoBehaviour
 
         if (monstLen != 0)
         {
+            nearDis = 0;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Dummy"))
             {
                 tmpDis = Vector3.Distance(enemy.transform.position, transform.position);
-                // nearDis is a field that is never reset, so later searches only pick an enemy
-                // that is nearer than the closest one ever seen.
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
                     targetObj = enemy;
                 }
             }
-            // If no candidate beats the stored nearDis, targetObj keeps its earlier value, which
-            // may be null or destroyed.
             enemyTarget2 = targetObj.transform;
 
         }
@@ -447,6 +444,7 @@ public class DogController : MonoBehaviour
 
         if (monstLen != 0)
         {
+            nearDis = 0;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             {
                 tmpDis = Vector3.Distance(enemy.transform.position, transform.position);

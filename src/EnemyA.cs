@@ -237,6 +237,7 @@ public class EnemyA : MonoBehaviour
         // switched off even on a frame that returns early.
         killOnce = killCheck.KillOnce();
         playerDP = GameManager.currentDefensePoint;
+        playerAP = GameManager.totalAttackPoint;
 
         if (killOnce)
         {
@@ -1352,8 +1353,8 @@ public class EnemyA : MonoBehaviour
                     shieldOK = false;
                     Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation),0.8f);
                     
-                    // playerAP and enemyDP are never assigned in the shown code and stay 0, so
-                    // this value depends on their defaults.
+                    // enemyDP is never assigned and stays 0, so this passes half the player's
+                    // attack.
                     GetComponent<EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP) / 2,other,null);
                     anim.SetTrigger("SDamage");
                     audioSource.PlayOneShot(blockSound);
@@ -1386,13 +1387,18 @@ public class EnemyA : MonoBehaviour
 
             if (this.gameObject.tag == "Friend")
             {
+                if (other.gameObject.tag == "BSword" && damageOnce == false)
+                {
+                    enemyAttackPoint = other.gameObject.GetComponent<SwordRooter>().Rooter().GetComponent<EnemyA4>().EnemyAttackP();
+                }
+
                 if (other.gameObject.tag == "BSword" && damageOnce == false && shieldOK == true)
                 {
                     damageOnce = true;
                     shieldOK = false;
                     Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation),0.8f);
-                    // Allies take damage from enemyAttackPoint, which is also unassigned in the
-                    // shown code. A shielded hit halves it.
+                    // Allies take damage from the attack of the sword's owner. A shielded hit
+                    // halves it.
                     GetComponent<EnemyHealth>().TakeDamage3(transform.position, transform.position, enemyAttackPoint / 2,other,null);
                     anim.SetTrigger("SDamage");
                     audioSource.PlayOneShot(blockSound);

@@ -479,6 +479,7 @@ public class EnemyA2 : MonoBehaviour
         }
 
         gameBegin = manager.GameStart();
+        gameOver = manager.GameOverOK();
 
         if (!gameBegin || gameOver)
         {

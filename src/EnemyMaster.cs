@@ -86,6 +86,7 @@ public class EnemyMaster : MonoBehaviour
         {
             enemyA.enabled = false;
             enemyA1.enabled = true;
+            nav.enabled = true;
             animNow.runtimeAnimatorController = anim1;
             wingsAnim.SetBool("Close", true);
         }

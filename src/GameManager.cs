@@ -300,6 +300,7 @@ public class GameManager : MonoBehaviour
         targeting = true;
         foreach (EnemyAI.EnemyHealth enemy in FindObjectsOfType<EnemyAI.EnemyHealth>())
         {
+            enemy.TextColorWhite();
             enemy.GetEnemyNumber(targetNumber);
             enemy.TextColorRed();
         }

@@ -237,6 +237,7 @@ public class MagicGod : MonoBehaviour
 
         killOnce = self.KillOnce();
         playerDP = GameManager.currentDefensePoint;
+        playerAP = GameManager.totalAttackPoint;
 
 
         gameBegin = manager.GameStart();
@@ -1249,9 +1250,9 @@ public class MagicGod : MonoBehaviour
         int randomInt2 = Random.Range(0, 450);  //450の部分が体当たりの発生率
 
 
-        // This compares the tag, not the name, with the string; objects whose tag differs take the
-        // charge path, and only a matching tag reaches the close-range block below.
-        if (gameObject.tag != "ElephantGod(Clone)")
+        // Every other body takes the charge path; only the ElephantGod reaches the close-range
+        // block below.
+        if (gameObject.name != "ElephantGod(Clone)")
         {
             if (randomInt2 < 20 && foward == false && fireOK == false && shieldOK == false && distance > 2.5f && distance < 10 && dodgeLOK == false && dodgeROK == false && dodgeOK == false)
             {

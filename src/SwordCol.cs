@@ -86,6 +86,10 @@ public class SwordCol : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
+        if(rooter.tag == "Player")
+        {
+            attackOK = playerA.AttackOK();
+        }
         // Player blades outside an attack clear their mesh and switch the collider off; other
         // owners keep sweeping.
         if(rooter.tag == "Player"&&attackOK==false&&attackOK2==false) 

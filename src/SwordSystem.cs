@@ -128,6 +128,8 @@ public class SwordSystem : MonoBehaviour
     public void SwordLevelUp()
     {
         cardCount += 1;
+        cardStats[cardCount + 3] = new SwordStats(Random.Range(1, 11), Random.Range(1, 11), Random.Range(1, 11),
+        Random.Range(0.5f, 2f));
     }
 
     public bool SelectedCard()

@@ -44,6 +44,7 @@ public class Title1 : MonoBehaviour
 
     public void ContinueBegin()
     {
+        Title.modeSelect = PlayerPrefs.HasKey("Attack") ? 1 : 0;
         audioSource.PlayOneShot(button);
         Invoke("GameStart",3);
     }

@@ -70,8 +70,8 @@ public class Tresure : MonoBehaviour
             rnb = Random.Range(swordLimit-1,swordLimit);
 
             swordMag =Random.Range(1.0f,1.5f);
-            // Child rnb+1 is shown, so the chest needs more than rnb+1 children.
-            item = transform.GetChild(rnb+1).gameObject;
+            // Child rnb is the display of sword rnb, the tier GetSword awards.
+            item = transform.GetChild(rnb).gameObject;
             item.SetActive(true);
             Invoke("ItemDelay",2.0f);
         }

@@ -169,7 +169,7 @@ static class Program
         var chest = new GameObject("Tresure", typeof(Animator), typeof(BoxCollider));
         chest.GetComponent<BoxCollider>().isTrigger = true;
         chest.transform.position = new Vector3(0, 0, 5);
-        for (int i = 0; i < 23; i++) Scenes.Child(chest, "Sword" + i);
+        for (int i = 0; i < 21; i++) Scenes.Child(chest, "Sword" + i);
         chest.AddComponent<Tresure>().boxOpenSound = new AudioClip { name = "open" };
 
         var point = new GameObject("SpawnPoint");

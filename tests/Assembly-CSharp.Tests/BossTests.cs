@@ -340,6 +340,24 @@ public class BossTests : SceneTest
         Assert.NotNull(Clone("Spell3")); // 6.5 s
         Host.Run(4f);
         Assert.Null(Clone("Spell3"));
+
+        float before = Health(god);
+        Strike(player.GetComponent<PlayerAction>(), god);
+        Assert.Equal(before - GameManager.totalAttackPoint, Health(god));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void ElephantGodCastsWithinOneWhereTheOtherGodsStandStill()
+    {
+        Random.InitState(5);
+        Main(Vector3.zero);
+        HitAnchor();
+        var prefab = MagicGodPrefab();
+        prefab.name = "ElephantGod";
+        var god = Spawn(prefab, new Vector3(0, 0, 0.8f));
+
+        Assert.True(Fight(god, god.GetComponent<MagicGod>().FireOK));
         Assert.Empty(Host.Errors);
     }
 

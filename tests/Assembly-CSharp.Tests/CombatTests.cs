@@ -131,22 +131,30 @@ public class CombatTests : SceneTest
     }
 
     [Fact]
-    public void SwordColSweepsAMeshFromTheOldBladeToTheNewOne()
+    public void SwordColSweepsAMeshFromTheOldBladeToTheNewOneWhileThePlayerAttacks()
     {
+        NewGame();
         TrailObject("TrailCollider1");
         TrailObject("TrailCollider2");
-        var owner = new GameObject("Warrior");
+        var player = Scenes.Player(Vector3.zero, Scenes.Ground());
         var blade = Blade("Blade", typeof(MeshFilter), typeof(MeshCollider), typeof(Rigidbody));
         var col = blade.AddComponent<SwordCol>();
-        col.rooter = owner;
+        col.rooter = player.gameObject;
         col.TipPosition = blade.transform.Find("Tip");
         col.boxC = blade.AddComponent<BoxCollider>();
         Host.Step();
+        var collider = blade.GetComponent<MeshCollider>();
+        Assert.False(collider.enabled); // no attack: no sweep
 
+        Spawn(Scenes.Knight(), new Vector3(0, 0, 2));
+        Host.Step();
+        Input.Press(KeyCode.Joystick1Button8);
+        Host.Step();
+        Input.Press(KeyCode.Joystick1Button0);
+        Host.Step();
         Swing(blade);
         Host.Step();
 
-        var collider = blade.GetComponent<MeshCollider>();
         Assert.Empty(Host.Errors);
         Assert.True(collider.enabled && collider.isTrigger && collider.convex);
         var world = collider.sharedMesh.vertices.Select(v => blade.transform.TransformPoint(v)).ToArray();
@@ -290,12 +298,14 @@ public class CombatTests : SceneTest
     public void SwordCardDrawShowsItsResultThreeSecondsLaterAndTheHeldCardsRise()
     {
         NewGame();
-        var swords = CardTable<SwordSystem>(4);
+        var swords = CardTable<SwordSystem>(8);
         Host.Step();
+        for (int i = 0; i < 4; i++) swords.SwordLevelUp();   // the deck grows to 8 cards
 
         Input.Press(KeyCode.Joystick1Button0);
         Host.Step();
         int first = System.Array.IndexOf(swords.cardData, swords.card1.sprite);
+        Assert.InRange(first, 4, 7);   // a card added by a level-up
         int second = System.Array.IndexOf(swords.cardData, swords.card2.sprite);
         string[] names = { "Normal", "Fire", "Electric", "Poison" };
         var before = names.Select(n => SwordStat(swords, first, n) + (first == second ? 0 : SwordStat(swords, second, n))).ToArray();
@@ -328,7 +338,7 @@ public class CombatTests : SceneTest
         NewGame();
         Scenes.Ground();
         var knight = Scenes.Knight();
-        Spawn(knight, new Vector3(0, 0, -12));   // found first, but farther
+        var far = Spawn(knight, new Vector3(0, 0, -12));   // found first, but farther
         var near = Spawn(knight, new Vector3(0, 0, 6));
         var dog = Spawn(Dog(), new Vector3(0, 3, 0));
         var ai = dog.GetComponent<DogController>();
@@ -343,6 +353,9 @@ public class CombatTests : SceneTest
         Assert.True(dog.transform.Find("ClawR").GetComponent<BoxCollider>().enabled);
         Host.Run(1.1f);
         Assert.False(dog.transform.Find("ClawR").GetComponent<BoxCollider>().enabled);
+
+        Object.Destroy(near);   // after the kill the dog turns to the one left
+        Assert.True(Host.RunUntil(() => ai.Enemytarget() == far.transform, 1f));
         Assert.Empty(Host.Errors);
     }
 
@@ -424,8 +437,11 @@ public class CombatTests : SceneTest
         var knight = Spawn(Scenes.Knight(), new Vector3(0, 0, 10));
         Host.Step();
 
-        Random.InitState(3);   // type 2, the dual-sword knights
+        Random.InitState(1);   // first visit: the knights (type 1)
         manager.ShowTheTarget();
+        Random.InitState(3);   // second visit re-rolls: type 2, the dual-sword knights
+        manager.ShowTheTarget();
+        Assert.Equal(Color.white, LabelColor(knight));
         Hit(knight, 10000);
         Host.Run(3.1f);
 
@@ -433,25 +449,32 @@ public class CombatTests : SceneTest
         Assert.True(manager.TargetingState());
         manager.Save();
         Assert.Equal(0, PlayerPrefs.GetInt("Quest"));
+        Assert.Equal(0, PlayerPrefs.GetInt("DefeatedTarget"));
         Assert.Equal(1, PlayerPrefs.GetInt("Enemy2Data"));
     }
 
     [Fact]
-    public void AFriendHitByAnEnemySwordTakesTheDamageAndFlinches()
+    public void AFriendAngelCutByAKnightsSwordTakesTheKnightsAttackAndFlinches()
     {
-        NewGame();
-        var prefab = Scenes.EnemyBody("Ally");
+        EnemyScene.World(new Vector3(50, 0, 0));
+        var knight = Spawn(Scenes.Knight(), new Vector3(0, 0, 1.5f)).GetComponent<EnemyA4>();
+        Host.Step();   // the knight's blade is off until its swing
+        var prefab = Scenes.EnemyBody("Ally");   // an allied angel on the Friend rig
         prefab.tag = "Friend";
+        EnemyScene.Weapon(prefab, "root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/weapon_hand_r/Sword");
+        var ai = prefab.AddComponent<EnemyA>();
+        ai.shieldP = Scenes.Child(prefab, "ShieldP");
+        ai.bladeEffect = Scenes.Effect("BladeHit");
         var friend = Spawn(Host.Prefab(prefab), Vector3.zero);
         var health = friend.GetComponent<EnemyHealth>();
         Host.Step();
         Assert.Equal(GameManager.HPMax * 20, health.HealthReturn());
         friend.GetComponent<Animator>().Play("No hit", 3);
 
-        // As EnemyA's handler does when an enemy blade (BSword) reaches a Friend.
-        health.TakeDamage3(friend.transform.position, friend.transform.position, 50, null);
+        knight.BoxOn();   // the knight's swing event: its blade (BSword) reaches the Friend
+        Host.Step();
 
-        Assert.Equal(GameManager.HPMax * 20 - 50, health.HealthReturn());
+        Assert.Equal(GameManager.HPMax * 20 - knight.EnemyAttackP(), health.HealthReturn());
         Assert.True(friend.GetComponent<Animator>().GetBool("Hit"));
         Assert.True(friend.transform.Find("HealthHUD(Clone)/Bar").gameObject.activeSelf);
         Assert.Empty(Host.Errors);

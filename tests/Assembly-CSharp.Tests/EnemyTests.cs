@@ -664,8 +664,10 @@ public class AngelTests : SceneTest
         var player = EnemyScene.World(new Vector3(0, Sky, 0), Sky);
         var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 1.5f));
         Host.Run(0.2f);
+        float hp = EnemyScene.Health(angel);
 
         EnemyScene.Swing(player);
+        Assert.Equal(hp - GameManager.totalAttackPoint, EnemyScene.Health(angel));
         Assert.True(angel.GetComponent<EnemyHealth>().KillOnce());
         Assert.True(EnemyScene.Anim(angel).GetBool("Death"));
 
@@ -697,6 +699,7 @@ public class EnemyModeTests : SceneTest
         Assert.True(flyer.GetComponent<EnemyA2>().enabled);
         Assert.Equal("Ground", EnemyScene.Anim(flyer).runtimeAnimatorController.name);
         Assert.True(wings.GetBool("Close"));
+        Assert.True(Host.RunUntil(() => EnemyScene.Goal(flyer) == player.transform.position, 1f)); // on foot it chases
         Assert.Empty(Host.Errors);
     }
 

@@ -47,7 +47,7 @@ public class ItemTests : SceneTest
         Assert.True(chest.GetComponent<Animator>().GetBool("Open"));
         Assert.Equal(new[] { chest.boxOpenSound }, AudioSource.Played);
         Host.Run(1.35f);
-        Assert.Equal(new[] { 4 }, Shown(chest)); // sword m_level, shown as child m_level + 1
+        Assert.Equal(new[] { 3 }, Shown(chest)); // the display of sword m_level
         Host.Run(2f);
         Assert.Empty(Shown(chest));
         Assert.InRange(GameManager.totalAttackPoint - own, 3 * 5 * 1f, 3 * 5 * 1.5f);

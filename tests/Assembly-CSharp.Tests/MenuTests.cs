@@ -252,11 +252,13 @@ public class MenuTests : SceneTest
     {
         Title1Menu(out _, out var cont, out _, out _, out _);
         PlayerPrefs.SetInt("Attack", 10);
+        Title.modeSelect = 0;
         Host.Step();
 
         cont.Press();
         Host.Run(3.1f);
         Assert.True(PlayerPrefs.HasKey("Attack"));
+        Assert.Equal(1, Title.modeSelect); // Main continues the save
         Assert.Equal(new[] { "Main" }, SceneManager.Loaded);
     }
 

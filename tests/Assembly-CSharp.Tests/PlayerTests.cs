@@ -247,10 +247,13 @@ public class PlayerTests : SceneTest
         Assert.Same(player.neckPosition.transform, player.mainCamera.transform.parent);
         Assert.True(Manager.GameOverOK());
 
-        // A dead player takes no more hits.
+        // A dead player takes no more hits, and an Anglerox in chase range stays put.
+        var boss = EnemyScene.Spawn(EnemyScene.Anglerox(), new Vector3(0, 0, 20));
         Host.Run(0.3f);
         Swing(knight);
         Assert.Equal(0f, Health(player));
+        Host.Run(1f);
+        Assert.Null(EnemyScene.Goal(boss));
         Assert.Empty(Host.Errors);
     }
 

@@ -256,19 +256,22 @@ public class WorldTests : SceneTest
     // ----- J31 distance culling -----
 
     [Fact]
-    public void ColliderManagerSwitchesTreeCollidersByPlayerDistanceToTheManager()
+    public void ColliderManagerSwitchesEachTreeColliderByThePlayersDistanceToIt()
     {
-        var player = Marker("Player", new Vector3(50, 0, 0));
-        var tree = Slab("Tree", new Vector3(100, 0, 0), 10, Vector3.one).GetComponent<BoxCollider>();
+        var player = Marker("Player", new Vector3(94, 0, 0));
+        var tree = Slab("Tree", new Vector3(100, 0, 0), 0.5f, Vector3.one).GetComponent<BoxCollider>();
+        var farTree = Slab("Tree", new Vector3(0, 0, 100), 0.5f, Vector3.one).GetComponent<BoxCollider>();
         var rock = Slab("Rock", new Vector3(200, 0, 0), 10, Vector3.one).GetComponent<BoxCollider>();
         Add<ColliderManager>("ColliderManager");
 
         Host.Step();
-        Assert.False(tree.enabled);
-        Assert.True(rock.enabled);
-        player.transform.position = new Vector3(6, 0, 8); // 10 away: on the threshold
-        Host.Step();
         Assert.True(tree.enabled);
+        Assert.False(farTree.enabled);
+        Assert.True(rock.enabled);
+        player.transform.position = new Vector3(6, 0, 92); // 10 from the far tree: on the threshold
+        Host.Step();
+        Assert.False(tree.enabled);
+        Assert.True(farTree.enabled);
         Assert.Empty(Host.Errors);
     }
 
