@@ -199,7 +199,8 @@ namespace UnityEngine
             {
                 if (!InMask(c, layerMask)) continue;
                 Bounds b = c.WorldBounds();
-                if (b.Contains(origin)) continue; // Unity's rays miss colliders they start inside.
+                // Unity's rays miss colliders they start inside; one that starts on a face and heads in hits it.
+                if (b.Contains(origin - dir * 1e-3f)) continue;
                 float d = b.RayDistance(origin, dir);
                 if (d < 0 || d > maxDistance || d >= best) continue;
                 best = d;

@@ -708,6 +708,12 @@ public class EnemyModeTests : SceneTest
 
         Host.Step();
         Assert.InRange(EnemyScene.Flat(flyer.transform.position, player.transform.position), 7f, 8.5f);
+
+        // It lands on the ground beside the player, and its ray down from the feet finds it.
+        Host.Run(0.25f);
+        Assert.Equal(200f, flyer.transform.position.y, 3);
+        Assert.True(flyer.GetComponent<EnemyA2>().enabled);
+        Assert.Equal("Ground", EnemyScene.Anim(flyer).runtimeAnimatorController.name);
         Assert.Empty(Host.Errors);
     }
 
