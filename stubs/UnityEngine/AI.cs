@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.AI: the whole ground is walkable; a NavMeshAgent walks straight to its
-// destination at its speed and turns to face where it goes.
+// Stand-in for UnityEngine.AI: the whole ground (the top of "Ground" colliders) is walkable; a
+// NavMeshAgent walks straight to its destination at its speed and turns to face where it goes.
 namespace UnityEngine.AI
 {
     public struct NavMeshHit
@@ -13,8 +13,20 @@ namespace UnityEngine.AI
         public const int AllAreas = -1;
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, hit = true };
-            return true;
+            // The nearest point on top of a "Ground" collider within maxDistance, if any.
+            hit = default;
+            float best = maxDistance;
+            foreach (var c in Physics.AllColliders())
+            {
+                if (!c.CompareTag("Ground")) continue;
+                Bounds b = c.WorldBounds();
+                var p = new Vector3(Mathf.Clamp(sourcePosition.x, b.min.x, b.max.x), b.max.y, Mathf.Clamp(sourcePosition.z, b.min.z, b.max.z));
+                float d = Vector3.Distance(p, sourcePosition);
+                if (d > best) continue;
+                best = d;
+                hit = new NavMeshHit { position = p, hit = true };
+            }
+            return hit.hit;
         }
     }
 

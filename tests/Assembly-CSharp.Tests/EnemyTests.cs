@@ -564,6 +564,7 @@ public class GroundFighterTests : SceneTest
         var player = EnemyScene.World(Vector3.zero);
         var knight = EnemyScene.Spawn(EnemyScene.KnightA3(), new Vector3(0, 0, 1.5f));
         Host.Run(0.2f);
+        Assert.Equal(0f, EnemyScene.Goal(knight).Value.y, 3); // its first wander point, on the ground
         float hp = EnemyScene.Health(knight);
 
         EnemyScene.Swing(player);
