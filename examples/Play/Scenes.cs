@@ -71,6 +71,7 @@ public static class Scenes
         player.transform.position = position;
         var body = player.AddComponent<CharacterController>();
         body.center = new Vector3(0, 1, 0);
+        player.AddComponent<CapsuleCollider>().center = body.center;   // the body hit under lock-on, when the controller is off
         player.AddComponent<Rigidbody>().isKinematic = true;
         player.AddComponent<Animator>();
         player.AddComponent<AudioSource>();

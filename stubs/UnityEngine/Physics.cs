@@ -232,7 +232,7 @@ namespace UnityEngine
             foreach (var pair in now)
                 Contact(pair.Item1, pair.Item2, touching.Contains(pair) ? "Stay" : "Enter");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
-                if (!pair.Item1.destroyed && !pair.Item2.destroyed) Contact(pair.Item1, pair.Item2, "Exit");
+                Contact(pair.Item1, pair.Item2, "Exit");
             touching.Clear();
             touching.UnionWith(now);
         }
@@ -241,20 +241,21 @@ namespace UnityEngine
         {
             if (a.isTrigger || b.isTrigger)
             {
-                Deliver(a, "OnTrigger" + phase, b);
-                Deliver(b, "OnTrigger" + phase, a);
+                Deliver(a, b, "OnTrigger" + phase, b);
+                Deliver(b, a, "OnTrigger" + phase, a);
             }
             else if (phase == "Enter")
             {
-                Deliver(a, "OnCollisionEnter", new Collision { collider = b });
-                Deliver(b, "OnCollisionEnter", new Collision { collider = a });
+                Deliver(a, b, "OnCollisionEnter", new Collision { collider = b });
+                Deliver(b, a, "OnCollisionEnter", new Collision { collider = a });
             }
         }
 
-        // Unity sends the message to the collider's object and to its Rigidbody's object.
-        static void Deliver(Collider self, string message, object arg)
+        // Unity sends the message to the collider's object and to its Rigidbody's object, while both
+        // colliders are live (a message before may have switched one off).
+        static void Deliver(Collider self, Collider other, string message, object arg)
         {
-            if (self.destroyed || self.gameObject == null || !self.gameObject.activeInHierarchy) return;
+            if (!self.Live || !other.Live) return;
             Messages.Send(self.gameObject, message, arg, SendMessageOptions.DontRequireReceiver);
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject && rb.gameObject.activeInHierarchy)

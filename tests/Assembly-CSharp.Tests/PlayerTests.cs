@@ -217,9 +217,6 @@ public class PlayerTests : SceneTest
     public void ARaisedShieldBlocksTheKnightsSword()
     {
         var player = NewGame();
-        // Under lock-on PlayerController turns the CharacterController off, so the player's body
-        // collider (Scenes.Player has none) is what the sword meets, as PAction's capsule is.
-        player.gameObject.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
         player.blockSound = new AudioClip { name = "block" };
         var knight = Knight();
         LockOn(); // the knight is the target
