@@ -2,6 +2,7 @@
 // PlayerPrefs (kept for the process), Debug (to stdout), Application, Screen, QualitySettings,
 // RenderSettings and Cursor (recorded), Animator (parameters and the state last played), audio
 // (what played is recorded), and plain renderer, camera, light, mesh and material objects.
+// There are no clips, so an animator state's length is 1 s.
 using System;
 using System.Collections.Generic;
 using System.Linq;
