@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Impulse }
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public struct LayerMask
@@ -25,7 +25,6 @@ namespace UnityEngine
         public bool isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal abstract Bounds WorldBounds();
-        public Bounds bounds => WorldBounds();
         public Vector3 ClosestPoint(Vector3 p)
         {
             Bounds b = WorldBounds();
@@ -149,16 +148,7 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                default: velocity += force * Time.fixedDeltaTime / mass; break;
-            }
-        }
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += force / mass; // Impulse, the one mode called
     }
 
     public struct RaycastHit
@@ -180,7 +170,6 @@ namespace UnityEngine
     public static class Physics
     {
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         internal static void Reset() => touching.Clear();
 
@@ -208,8 +197,6 @@ namespace UnityEngine
             }
             return hitInfo.collider != null;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) =>
             Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
