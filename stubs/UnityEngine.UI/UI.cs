@@ -35,7 +35,7 @@ namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
 
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Select, Deselect, Submit, Cancel }
+    public enum EventTriggerType { Select, Deselect }
 
     public class EventTrigger : MonoBehaviour
     {
@@ -43,7 +43,7 @@ namespace UnityEngine.EventSystems
 
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 

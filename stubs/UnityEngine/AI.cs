@@ -34,7 +34,6 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f;
         public float stoppingDistance;
-        public bool updateRotation = true;
         public bool isStopped;
         public Vector3 destination { get; private set; }
         public bool hasPath { get; private set; }
@@ -62,7 +61,7 @@ namespace UnityEngine.AI
             velocity = (next - pos) / dt;
             transform.position = next;
             Vector3 flat = new Vector3(to.x, 0, to.z);
-            if (updateRotation && flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
+            if (flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
         }
     }
 }

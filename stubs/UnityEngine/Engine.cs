@@ -28,9 +28,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, Return, Escape, Alpha0, Alpha1, Alpha2, Alpha3, A, D, E, F, Q, R, S, W,
-        Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4,
-        Joystick1Button5, Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9,
+        Space, Alpha1, Alpha2, Joystick1Button0, Joystick1Button1, Joystick1Button3, Joystick1Button4,
+        Joystick1Button5, Joystick1Button8, Joystick1Button9,
     }
 
     /// <summary>Input as the scripts read it; Press/Hold/Release/SetAxis are the host's side.</summary>
@@ -116,7 +115,6 @@ namespace UnityEngine
     public static class QualitySettings
     {
         static int level = 2;
-        public static void SetQualityLevel(int index) => level = index;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
         public static int GetQualityLevel() => level;
     }
@@ -126,7 +124,7 @@ namespace UnityEngine
         public static Material skybox;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -142,7 +140,6 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object { }
     public class AudioClip : Object { }
     public class Sprite : Object { }
-    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -164,33 +161,14 @@ namespace UnityEngine
     {
         public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
-        public Vector3[] normals = new Vector3[0];
-        public Bounds bounds { get; private set; }
         public void Clear()
         {
             vertices = new Vector3[0];
             triangles = new int[0];
-            normals = new Vector3[0];
         }
-        public void RecalculateBounds()
-        {
-            var b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3)
-            {
-                Vector3 a = vertices[triangles[i]], b = vertices[triangles[i + 1]], c = vertices[triangles[i + 2]];
-                Vector3 f = Vector3.Cross(b - a, c - a);
-                n[triangles[i]] += f;
-                n[triangles[i + 1]] += f;
-                n[triangles[i + 2]] += f;
-            }
-            normals = n.Select(v => v.normalized).ToArray();
-        }
+        // Nothing reads a mesh's bounds or normals: these do nothing.
+        public void RecalculateBounds() { }
+        public void RecalculateNormals() { }
     }
 
     public class MeshFilter : Component
@@ -253,12 +231,11 @@ namespace UnityEngine
         public float pitch = 1f;
         public void Play() => Played.Add(clip);
         public void PlayOneShot(AudioClip c) => Played.Add(c);
-        public void PlayOneShot(AudioClip c, float volumeScale) => Played.Add(c);
         public static void PlayClipAtPoint(AudioClip c, Vector3 position) => Played.Add(c);
         public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) => Played.Add(c);
     }
 
-    public enum HumanBodyBones { Hips, Spine, Chest, Neck, Head }
+    public enum HumanBodyBones { Head }
 
     public struct AnimatorStateInfo
     {
@@ -289,7 +266,6 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
 
         public void Play(string stateName, int layer = 0, float normalizedTime = 0f) => states[Math.Max(layer, 0)] = stateName;
         public void CrossFade(string stateName, float duration, int layer = 0, float normalizedTime = 0f) => Play(stateName, layer);

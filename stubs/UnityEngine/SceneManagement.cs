@@ -10,7 +10,7 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene { name = active };
         public static void LoadScene(string sceneName) => pending = sceneName;
-        public static void LoadScene(int index) => pending = index.ToString();
 
         internal static void EndFrame()
         {
