@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.AI: the whole ground is walkable; a NavMeshAgent walks straight to its
-// destination at its speed and turns to face where it goes.
+// Stand-in for UnityEngine.AI: the whole ground (the top of "Ground" colliders) is walkable; a
+// NavMeshAgent walks straight to its destination at its speed and turns to face where it goes.
 namespace UnityEngine.AI
 {
     public struct NavMeshHit
@@ -13,8 +13,20 @@ namespace UnityEngine.AI
         public const int AllAreas = -1;
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, hit = true };
-            return true;
+            // The nearest point on top of a "Ground" collider within maxDistance, if any.
+            hit = default;
+            float best = maxDistance;
+            foreach (var c in Physics.AllColliders())
+            {
+                if (!c.CompareTag("Ground")) continue;
+                Bounds b = c.WorldBounds();
+                var p = new Vector3(Mathf.Clamp(sourcePosition.x, b.min.x, b.max.x), b.max.y, Mathf.Clamp(sourcePosition.z, b.min.z, b.max.z));
+                float d = Vector3.Distance(p, sourcePosition);
+                if (d > best) continue;
+                best = d;
+                hit = new NavMeshHit { position = p, hit = true };
+            }
+            return hit.hit;
         }
     }
 
@@ -22,7 +34,6 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f;
         public float stoppingDistance;
-        public bool updateRotation = true;
         public bool isStopped;
         public Vector3 destination { get; private set; }
         public bool hasPath { get; private set; }
@@ -50,7 +61,7 @@ namespace UnityEngine.AI
             velocity = (next - pos) / dt;
             transform.position = next;
             Vector3 flat = new Vector3(to.x, 0, to.z);
-            if (updateRotation && flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
+            if (flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
         }
     }
 }

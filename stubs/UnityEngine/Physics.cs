@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Impulse }
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public struct LayerMask
@@ -25,7 +25,6 @@ namespace UnityEngine
         public bool isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal abstract Bounds WorldBounds();
-        public Bounds bounds => WorldBounds();
         public Vector3 ClosestPoint(Vector3 p)
         {
             Bounds b = WorldBounds();
@@ -149,16 +148,7 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                default: velocity += force * Time.fixedDeltaTime / mass; break;
-            }
-        }
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += force / mass; // Impulse, the one mode called
     }
 
     public struct RaycastHit
@@ -180,7 +170,6 @@ namespace UnityEngine
     public static class Physics
     {
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         internal static void Reset() => touching.Clear();
 
@@ -199,7 +188,8 @@ namespace UnityEngine
             {
                 if (!InMask(c, layerMask)) continue;
                 Bounds b = c.WorldBounds();
-                if (b.Contains(origin)) continue; // Unity's rays miss colliders they start inside.
+                // Unity's rays miss colliders they start inside; one that starts on a face and heads in hits it.
+                if (b.Contains(origin - dir * 1e-3f)) continue;
                 float d = b.RayDistance(origin, dir);
                 if (d < 0 || d > maxDistance || d >= best) continue;
                 best = d;
@@ -207,8 +197,6 @@ namespace UnityEngine
             }
             return hitInfo.collider != null;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1) =>
             Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
@@ -231,7 +219,7 @@ namespace UnityEngine
             foreach (var pair in now)
                 Contact(pair.Item1, pair.Item2, touching.Contains(pair) ? "Stay" : "Enter");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
-                if (!pair.Item1.destroyed && !pair.Item2.destroyed) Contact(pair.Item1, pair.Item2, "Exit");
+                Contact(pair.Item1, pair.Item2, "Exit");
             touching.Clear();
             touching.UnionWith(now);
         }
@@ -240,20 +228,21 @@ namespace UnityEngine
         {
             if (a.isTrigger || b.isTrigger)
             {
-                Deliver(a, "OnTrigger" + phase, b);
-                Deliver(b, "OnTrigger" + phase, a);
+                Deliver(a, b, "OnTrigger" + phase, b);
+                Deliver(b, a, "OnTrigger" + phase, a);
             }
             else if (phase == "Enter")
             {
-                Deliver(a, "OnCollisionEnter", new Collision { collider = b });
-                Deliver(b, "OnCollisionEnter", new Collision { collider = a });
+                Deliver(a, b, "OnCollisionEnter", new Collision { collider = b });
+                Deliver(b, a, "OnCollisionEnter", new Collision { collider = a });
             }
         }
 
-        // Unity sends the message to the collider's object and to its Rigidbody's object.
-        static void Deliver(Collider self, string message, object arg)
+        // Unity sends the message to the collider's object and to its Rigidbody's object, while both
+        // colliders are live (a message before may have switched one off).
+        static void Deliver(Collider self, Collider other, string message, object arg)
         {
-            if (self.destroyed || self.gameObject == null || !self.gameObject.activeInHierarchy) return;
+            if (!self.Live || !other.Live) return;
             Messages.Send(self.gameObject, message, arg, SendMessageOptions.DontRequireReceiver);
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject && rb.gameObject.activeInHierarchy)

@@ -564,6 +564,7 @@ public class GroundFighterTests : SceneTest
         var player = EnemyScene.World(Vector3.zero);
         var knight = EnemyScene.Spawn(EnemyScene.KnightA3(), new Vector3(0, 0, 1.5f));
         Host.Run(0.2f);
+        Assert.Equal(0f, EnemyScene.Goal(knight).Value.y, 3); // its first wander point, on the ground
         float hp = EnemyScene.Health(knight);
 
         EnemyScene.Swing(player);
@@ -711,6 +712,12 @@ public class EnemyModeTests : SceneTest
 
         Host.Step();
         Assert.InRange(EnemyScene.Flat(flyer.transform.position, player.transform.position), 7f, 8.5f);
+
+        // It lands on the ground beside the player, and its ray down from the feet finds it.
+        Host.Run(0.25f);
+        Assert.Equal(200f, flyer.transform.position.y, 3);
+        Assert.True(flyer.GetComponent<EnemyA2>().enabled);
+        Assert.Equal("Ground", EnemyScene.Anim(flyer).runtimeAnimatorController.name);
         Assert.Empty(Host.Errors);
     }
 
