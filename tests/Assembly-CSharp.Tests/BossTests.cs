@@ -8,21 +8,12 @@ using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
 /// <summary>
-/// J25 bosses (BossGuard, BossKnight, BossPriest, MagicGod, SatyrArcher), J30 BossSpawn and the
-/// J35 rides (RailMover, RailMover2) in "Main".
+/// J25 bosses (BossGuard, BossKnight, BossPriest, MagicGod, SatyrArcher) and J30 BossSpawn in
+/// "Main".
 /// </summary>
 public class BossTests : SceneTest
 {
     // ----- scene pieces -----
-
-    static PlayerAction Main(Vector3 playerAt)
-    {
-        Title.modeSelect = 0;
-        Mode.modeSelect = 0;
-        var terrain = Scenes.Ground();
-        Scenes.GameManager();
-        return Scenes.Player(playerAt, terrain);
-    }
 
     static AudioClip Clip(string name) => new AudioClip { name = name };
 
@@ -127,9 +118,6 @@ public class BossTests : SceneTest
         return Host.Prefab(satyr);
     }
 
-    /// <summary>The camera's hit-number anchor that MagicGod and SatyrArcher look up.</summary>
-    static void HitAnchor() => Scenes.Child(GameObject.FindGameObjectWithTag("MainCamera"), "Cube");
-
     /// <summary>
     /// Plays frames until the condition holds, ending the boss's move clips as they would: 0.5 s
     /// after a clip's trigger is set, its closing animation event is sent to the boss.
@@ -196,8 +184,8 @@ public class BossTests : SceneTest
     [Fact]
     public void GuardAttacksInReachAndItsClipSpawnsBladeAndTrap()
     {
+        BuildMain();
         Random.InitState(1);
-        Main(Vector3.zero);
         var guard = Spawn(GuardPrefab(), new Vector3(0, 0, 4));
         var ai = guard.GetComponent<BossGuard>();
 
@@ -230,8 +218,8 @@ public class BossTests : SceneTest
     [Fact]
     public void KnightTakesSwordHitsLessItsDefenceAndKicksInFull()
     {
+        var player = BuildMain();
         Random.InitState(2);
-        var player = Main(Vector3.zero);
         var knight = Spawn(KnightPrefab(), new Vector3(0, 0, 4));
         var ai = knight.GetComponent<BossKnight>();
 
@@ -256,8 +244,8 @@ public class BossTests : SceneTest
     [Fact]
     public void PriestCastsItsFourSpells()
     {
+        BuildMain();
         Random.InitState(3);
-        Main(Vector3.zero);
         var priest = Spawn(PriestPrefab(), new Vector3(0, 0, 4));
         var ai = priest.GetComponent<BossPriest>();
 
@@ -288,8 +276,8 @@ public class BossTests : SceneTest
     [Fact]
     public void PriestShieldHalvesTheSwordAndStopsTheKick()
     {
+        var player = BuildMain();
         Random.InitState(4);
-        var player = Main(Vector3.zero);
         var priest = Spawn(PriestPrefab(), new Vector3(0, 0, 4));
         var ai = priest.GetComponent<BossPriest>();
         Host.Step();
@@ -312,9 +300,8 @@ public class BossTests : SceneTest
     [Fact]
     public void MagicGodCastsItsThreeSpells()
     {
+        var player = BuildMain().transform;
         Random.InitState(5);
-        var player = Main(Vector3.zero).transform;
-        HitAnchor();
         var god = Spawn(MagicGodPrefab(), new Vector3(0, 0, 2));
         var ai = god.GetComponent<MagicGod>();
 
@@ -350,9 +337,8 @@ public class BossTests : SceneTest
     [Fact]
     public void ElephantGodCastsWithinOneWhereTheOtherGodsStandStill()
     {
+        BuildMain();
         Random.InitState(5);
-        Main(Vector3.zero);
-        HitAnchor();
         var prefab = MagicGodPrefab();
         prefab.name = "ElephantGod";
         var god = Spawn(prefab, new Vector3(0, 0, 0.8f));
@@ -364,9 +350,8 @@ public class BossTests : SceneTest
     [Fact]
     public void SatyrShootsArrowsFromRangeAndTakesSwordHits()
     {
+        var player = BuildMain();
         Random.InitState(6);
-        var player = Main(Vector3.zero);
-        HitAnchor();
         var satyr = Spawn(SatyrPrefab(), new Vector3(0, 0, 10));
         var ai = satyr.GetComponent<SatyrArcher>();
 
@@ -396,7 +381,7 @@ public class BossTests : SceneTest
     [Fact]
     public void BossSpawnPutsThreeDifferentBossesOnTheirPointsAndTheElephantOnTheCastle()
     {
-        Main(new Vector3(100, 0, 100));
+        BuildMain(new Vector3(100, 0, 100));
         Make("SpawnPoint").tag = "SpawnP";
         var spawn = Add<BossSpawn>("BossSpawn");
         spawn.boss = new[] { GuardPrefab(), KnightPrefab(), PriestPrefab() };
@@ -428,103 +413,6 @@ public class BossTests : SceneTest
         Assert.Equal(180f, elephant.eulerAngles.y, 3);
 
         Host.Run(1f); // the bosses come alive as their clones
-        Assert.Empty(Host.Errors);
-    }
-
-    // ----- J35 rides -----
-
-    static Transform RailPoint(Vector3 at, float yaw = 0)
-    {
-        var point = Make("RailPoint").transform;
-        point.position = at;
-        point.rotation = Quaternion.Euler(0, yaw, 0);
-        return point;
-    }
-
-    /// <summary>A platform with its trigger and the dummy rider that stands on it.</summary>
-    static GameObject Platform(string name)
-    {
-        var platform = Make(name, typeof(MeshRenderer));
-        var trigger = platform.AddComponent<BoxCollider>();
-        trigger.isTrigger = true;
-        trigger.size = new Vector3(3, 1, 3);
-        Scenes.Child(platform, "DummyPlayer");
-        return platform;
-    }
-
-    [Fact]
-    public void RailMoverRidesTheHiddenPlayerOutThenBackOnTheNextRide()
-    {
-        var player = Main(Vector3.zero).gameObject;
-        var mainCamera = player.GetComponent<PlayerAction>().mainCamera2;
-        mainCamera.AddComponent<Aura2API.AuraCamera>();
-        var subCamera = Make("SubCamera", typeof(Camera), typeof(Aura2API.AuraCamera));
-        subCamera.SetActive(false);
-        var platform = Platform("Cube");
-        var rail = platform.AddComponent<RailMover>();
-        rail.railPoints = new[] { RailPoint(new Vector3(0, 0, 10)), RailPoint(new Vector3(10, 0, 10)) };
-        rail.railPoints2 = new[] { RailPoint(new Vector3(0, 0, 10)), RailPoint(Vector3.zero) };
-        rail.player = player;
-        rail.dummyPlayer = platform.transform.Find("DummyPlayer").gameObject;
-        rail.mainCamera = mainCamera;
-        rail.subCamera = subCamera;
-        rail.rideSound = Clip("ride");
-        rail.rideMat = new[] { new Material { name = "Idle" }, new Material { name = "Riding" } };
-        var mesh = platform.GetComponent<MeshRenderer>();
-
-        Host.Step(); // the player stands on the platform
-        Assert.Contains(AudioSource.Played, c => c?.name == "ride");
-        Assert.Equal("Riding", mesh.sharedMaterial.name);
-        Host.Run(1.05f);
-        Assert.False(player.activeSelf);
-        Assert.True(rail.dummyPlayer.activeSelf);
-        Assert.True(subCamera.activeSelf);
-        Assert.False(mainCamera.activeSelf);
-
-        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
-        Assert.True(Vector3.Distance(new Vector3(10, 0, 10), player.transform.position) < 0.2f);
-        Assert.True(mainCamera.activeSelf);
-        Assert.False(subCamera.activeSelf);
-        Assert.False(rail.dummyPlayer.activeSelf);
-        Assert.Equal("Idle", mesh.sharedMaterial.name);
-
-        Host.Run(14f); // the platform stays shut for 15 s
-        Assert.True(player.activeSelf);
-        Assert.True(Host.RunUntil(() => !player.activeSelf, 3f));
-        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
-        Assert.True(Vector3.Distance(Vector3.zero, player.transform.position) < 0.2f); // the way back
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void RailMover2RidesTheHiddenPlayerAlongItsRailAndAgain()
-    {
-        var player = Main(Vector3.zero).gameObject;
-        var platform = Platform("Lift");
-        var rail = platform.AddComponent<RailMover2>();
-        rail.railPoints = new[] { RailPoint(new Vector3(0, 10, 0)), RailPoint(new Vector3(0, 10, 10), 90) };
-        rail.player = player;
-        rail.dummyPlayer = platform.transform.Find("DummyPlayer").gameObject;
-
-        Host.Step();
-        Assert.False(rail.dummyPlayer.activeSelf);
-        Host.Run(1.05f);
-        Assert.False(player.activeSelf);
-        Assert.True(rail.dummyPlayer.activeSelf);
-        Host.Run(1f);
-        Assert.Equal(platform.transform.position, player.transform.position); // the hidden player rides along
-
-        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
-        Assert.True(Vector3.Distance(new Vector3(0, 10, 10), player.transform.position) < 0.2f);
-        Assert.Equal(90f, platform.transform.eulerAngles.y, 3); // snapped to the last point
-        Assert.True(player.GetComponent<CharacterController>().enabled);
-        Assert.False(rail.dummyPlayer.activeSelf);
-
-        // Still standing on the platform, the player boards again and rides the rail from its start.
-        Assert.True(Host.RunUntil(() => !player.activeSelf, 2f));
-        Assert.True(Host.RunUntil(() => Vector3.Distance(new Vector3(0, 10, 0), platform.transform.position) < 0.2f, 4f));
-        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
-        Assert.True(Vector3.Distance(new Vector3(0, 10, 10), player.transform.position) < 0.2f);
         Assert.Empty(Host.Errors);
     }
 }

@@ -13,14 +13,6 @@ using Xunit;
 /// </summary>
 public class CombatTests : SceneTest
 {
-    static GameManager NewGame()
-    {
-        Title.modeSelect = 0;
-        Mode.modeSelect = 0;
-        Random.InitState(1);
-        return Scenes.GameManager();
-    }
-
     static GameObject Spawn(GameObject prefab, Vector3 at) => Object.Instantiate(prefab, at, Quaternion.Euler(0, 180, 0));
 
     static void AssertNear(Vector3[] expected, IEnumerable<Vector3> actual) =>
@@ -39,7 +31,7 @@ public class CombatTests : SceneTest
     /// <summary>The player locked on to a knight and swinging (the clip's BoxOn event).</summary>
     static (PlayerAction player, GameObject knight) LockedOnSwing()
     {
-        var player = Scenes.Player(Vector3.zero, Scenes.Ground());
+        var player = BuildMain();
         var knight = Spawn(Scenes.Knight(), new Vector3(0, 0, 2));
         Host.Step();
         Input.Press(KeyCode.Joystick1Button8);
@@ -53,8 +45,8 @@ public class CombatTests : SceneTest
     [Fact]
     public void SwordSwingHitsTheLockedOnKnightAndGrantsExperience()
     {
-        var manager = NewGame();
         var (player, knight) = LockedOnSwing();
+        var manager = Manager;
         float full = knight.GetComponent<EnemyHealth>().HealthReturn();
 
         player.BoxOn();
@@ -71,7 +63,6 @@ public class CombatTests : SceneTest
     [Fact]
     public void EachSwingHitsOnceAndTheNextSwingHitsAgain()
     {
-        NewGame();
         var (player, knight) = LockedOnSwing();
         var health = knight.GetComponent<EnemyHealth>();
         float full = health.HealthReturn();
@@ -88,23 +79,6 @@ public class CombatTests : SceneTest
         Host.Step();
         Assert.Empty(Host.Errors);
         Assert.Equal(full - 2 * GameManager.totalAttackPoint, health.HealthReturn());
-    }
-
-    [Fact]
-    public void KnightBladeHitsThePlayerThroughItsSwordRooter()
-    {
-        NewGame();
-        var player = Scenes.Player(Vector3.zero, Scenes.Ground());
-        var knight = Spawn(Scenes.Knight(), new Vector3(0, 0, 2));
-        Host.Step();
-        float full = player.GetComponent<SimplePlayerHealth>().PHealth();
-
-        knight.GetComponent<EnemyA4>().BoxOn();   // the knight's swing event
-        Host.Step();
-
-        var ai = knight.GetComponent<EnemyA4>();
-        Assert.Empty(Host.Errors);
-        Assert.Equal(full - (ai.EnemyAttackP() - GameManager.currentDefensePoint), player.GetComponent<SimplePlayerHealth>().PHealth());
     }
 
     // ----- J21 swept blade colliders -----
@@ -133,10 +107,9 @@ public class CombatTests : SceneTest
     [Fact]
     public void SwordColSweepsAMeshFromTheOldBladeToTheNewOneWhileThePlayerAttacks()
     {
-        NewGame();
+        var player = BuildMain();
         TrailObject("TrailCollider1");
         TrailObject("TrailCollider2");
-        var player = Scenes.Player(Vector3.zero, Scenes.Ground());
         var blade = Blade("Blade", typeof(MeshFilter), typeof(MeshCollider), typeof(Rigidbody));
         var col = blade.AddComponent<SwordCol>();
         col.rooter = player.gameObject;
@@ -244,7 +217,7 @@ public class CombatTests : SceneTest
     [Fact]
     public void DrawnCardsShowTheResultThreeSecondsLaterAndTheHeldCardsRise()
     {
-        NewGame();
+        BuildMain();
         var cards = CardTable<CardSystem>(22);
         Host.Step();
         Assert.False(cards.resultText.activeSelf);
@@ -271,7 +244,7 @@ public class CombatTests : SceneTest
     [Fact]
     public void ACardPickIsIgnoredForASecondAfterThePrevious()
     {
-        NewGame();
+        BuildMain();
         var cards = CardTable<CardSystem>(22);
         Host.Step();
 
@@ -297,7 +270,7 @@ public class CombatTests : SceneTest
     [Fact]
     public void SwordCardDrawShowsItsResultThreeSecondsLaterAndTheHeldCardsRise()
     {
-        NewGame();
+        BuildMain();
         var swords = CardTable<SwordSystem>(8);
         Host.Step();
         for (int i = 0; i < 4; i++) swords.SwordLevelUp();   // the deck grows to 8 cards
@@ -335,8 +308,7 @@ public class CombatTests : SceneTest
     [Fact]
     public void DogRunsAtTheNearestEnemyAndAttacksIt()
     {
-        NewGame();
-        Scenes.Ground();
+        BuildMain(new Vector3(100, 0, 100));   // the player out of the knights' reach
         var knight = Scenes.Knight();
         var far = Spawn(knight, new Vector3(0, 0, -12));   // found first, but farther
         var near = Spawn(knight, new Vector3(0, 0, 6));
@@ -364,8 +336,8 @@ public class CombatTests : SceneTest
     [Fact]
     public void KnightHealthComesFromTheTablesShowsItsBarAndTheBodyDissolvesAfterDeath()
     {
-        var manager = NewGame();
-        Host.Step();
+        BuildMain();
+        var manager = Manager;
         manager.AddExp(100);   // level 2
         var prefab = Scenes.Knight();
         var burn = new Material();
@@ -406,7 +378,8 @@ public class CombatTests : SceneTest
     [Fact]
     public void KillingTheBountyTargetCompletesTheQuestAndClearsTheMarks()
     {
-        var manager = NewGame();
+        BuildMain();
+        var manager = Manager;
         var prefab = Scenes.Knight();
         var target = Spawn(prefab, new Vector3(0, 0, 10));
         var other = Spawn(prefab, new Vector3(10, 0, 10));
@@ -433,7 +406,8 @@ public class CombatTests : SceneTest
     [Fact]
     public void ABountyOnAnotherKindLeavesTheKnightsUnmarked()
     {
-        var manager = NewGame();
+        BuildMain();
+        var manager = Manager;
         var knight = Spawn(Scenes.Knight(), new Vector3(0, 0, 10));
         Host.Step();
 
@@ -456,7 +430,7 @@ public class CombatTests : SceneTest
     [Fact]
     public void AFriendAngelCutByAKnightsSwordTakesTheKnightsAttackAndFlinches()
     {
-        EnemyScene.World(new Vector3(50, 0, 0));
+        BuildMain(new Vector3(50, 0, 0));
         var knight = Spawn(Scenes.Knight(), new Vector3(0, 0, 1.5f)).GetComponent<EnemyA4>();
         Host.Step();   // the knight's blade is off until its swing
         var prefab = Scenes.EnemyBody("Ally");   // an allied angel on the Friend rig

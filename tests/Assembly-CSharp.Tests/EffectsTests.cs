@@ -16,13 +16,6 @@ public class EffectsTests : SceneTest
             && Math.Abs(expected.b - actual.b) < 1e-4f && Math.Abs(expected.a - actual.a) < 1e-4f,
             $"expected {expected}, got {actual}");
 
-    static GameObject Tagged(string name, string tag, Vector3 position)
-    {
-        var go = new GameObject(name) { tag = tag };
-        go.transform.position = position;
-        return go;
-    }
-
     // ----- J33 world progress -----
 
     [Fact]
@@ -50,9 +43,9 @@ public class EffectsTests : SceneTest
     {
         var terrainA = new GameObject("TerrainA");
         var normalTree = Host.Prefab(new GameObject("NormalTree"));
-        var dead = Enumerable.Range(0, 4).Select(i => Tagged("DeadTree", "ETree", new Vector3(10 * i, 0, 5))).ToArray();
+        var dead = Enumerable.Range(0, 4).Select(i => Marker("ETree", new Vector3(10 * i, 0, 5))).ToArray();
         var positions = dead.Select(t => t.transform.position).ToArray();
-        for (int i = 0; i < 3; i++) Tagged("Rune", "Rune", new Vector3(0, 0, 10 * i));
+        for (int i = 0; i < 3; i++) Marker("Rune", new Vector3(0, 0, 10 * i));
         var changer = Add<TerrainColorChanger>("TerrainColorChanger");
         changer.normalTreePrefab = new[] { normalTree };
         changer.terrainA = terrainA;
@@ -137,7 +130,7 @@ public class EffectsTests : SceneTest
     public void MeteorLandsNearThePlayerAndBurstsAfterSevenSeconds()
     {
         Random.InitState(7);
-        Tagged("Player", "Player", new Vector3(100, 0, 50));
+        Marker("Player", new Vector3(100, 0, 50));
         var sound = new AudioClip();
         var meteor = Meteor(sound, new Vector3(100, 150, 50));
 
@@ -161,7 +154,7 @@ public class EffectsTests : SceneTest
     public void MeteorBurstsOnItsFirstCollision()
     {
         Random.InitState(7);
-        Tagged("Player", "Player", Vector3.zero);
+        Marker("Player", Vector3.zero);
         var ground = Add<BoxCollider>("Ground");
         ground.size = new Vector3(1000, 1, 1000);
         ground.transform.position = new Vector3(0, -0.5f, 0);
@@ -326,7 +319,7 @@ public class EffectsTests : SceneTest
     public void CreatureChasesANearPlayerAndSpitsFromItsFirePoint()
     {
         Random.InitState(11);
-        Tagged("Player", "Player", new Vector3(0, 0, 30));
+        Marker("Player", new Vector3(0, 0, 30));
         var sound = new AudioClip();
         var creature = Creature(Host.Prefab(new GameObject("Spit")), sound);
 
@@ -348,8 +341,8 @@ public class EffectsTests : SceneTest
     public void CreatureFarFromThePlayerWalksToADummyWaypoint()
     {
         Random.InitState(11);
-        Tagged("Player", "Player", new Vector3(0, 0, 500));
-        var waypoint = Tagged("Waypoint", "Dummy", new Vector3(8, 0, 6));
+        Marker("Player", new Vector3(0, 0, 500));
+        var waypoint = Marker("Dummy", new Vector3(8, 0, 6));
         var creature = Creature(Host.Prefab(new GameObject("Spit")), new AudioClip());
 
         Host.Run(2f); // 6 of the 10 units at 3 per second
@@ -369,7 +362,7 @@ public class EffectsTests : SceneTest
         var ground = Add<BoxCollider>("Ground");
         ground.size = new Vector3(1000, 1, 1000);
         ground.transform.position = new Vector3(0, -0.5f, 0);
-        Tagged("SpawnP", "SpawnP", new Vector3(-60, 0, 0)); // too far to pick
+        Marker("SpawnP", new Vector3(-60, 0, 0)); // too far to pick
         var animal = new GameObject("Deer", typeof(CharacterController), typeof(Animator), typeof(AnimalController));
         animal.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
         animal.GetComponent<AnimalController>().moveSpeed = 4;
@@ -378,7 +371,7 @@ public class EffectsTests : SceneTest
         Near(Vector3.zero, animal.transform.position);
         Assert.False(animal.GetComponent<Animator>().GetBool("Walk"));
 
-        Tagged("SpawnP", "SpawnP", new Vector3(20, 0, 0));
+        Marker("SpawnP", new Vector3(20, 0, 0));
         Host.Run(1f);
 
         Vector3 p = animal.transform.position;
@@ -394,7 +387,7 @@ public class EffectsTests : SceneTest
     {
         Random.InitState(4);
         var places = new[] { new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(0, 0, 10) };
-        var points = places.Select(p => Tagged("SpawnP", "SpawnP", p)).ToArray();
+        var points = places.Select(p => Marker("SpawnP", p)).ToArray();
         Add<SpawnPointController>("SpawnPointController").interval = 5;
         Func<Vector3[]> now = () => points.Select(p => p.transform.position).ToArray();
 
@@ -413,7 +406,7 @@ public class EffectsTests : SceneTest
         Host.Step();
         Near(Vector3.forward, canvas.transform.forward);
 
-        Tagged("Player", "Player", new Vector3(-4, 0, 0));
+        Marker("Player", new Vector3(-4, 0, 0));
         Host.Step();
 
         Near(-Vector3.right, canvas.transform.forward);
@@ -423,7 +416,7 @@ public class EffectsTests : SceneTest
     [Fact]
     public void NavigatorKeepsTurningLevelTowardThePlayer()
     {
-        var player = Tagged("Player", "Player", new Vector3(0, 10, -5));
+        var player = Marker("Player", new Vector3(0, 10, -5));
         var navigator = Add<Navigator>("Navigator");
         Host.Step();
         Near(-Vector3.forward, navigator.transform.forward);
@@ -482,6 +475,120 @@ public class EffectsTests : SceneTest
         foreach (var animationEvent in new[] { "AttackDelay", "ShieldE", "DamageDelay" })
             dummy.SendMessage(animationEvent); // as the player's clips fire them
 
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void ItemGetFliesToThePlayerFasterAndFasterWithoutOvershooting()
+    {
+        Hub();
+        var player = Player(Vector3.zero);
+        var item = Add<ItemGet>("Item");
+        item.moveSpeed = 2;
+        item.transform.position = new Vector3(10, 0, 0);
+        Host.Run(1f);
+        Assert.Equal(10 - 2.5f, item.transform.position.x, 0.05f); // 2 units/s, rising by 1 each second
+        Assert.Equal(0f, item.transform.position.y);
+
+        player.transform.position = new Vector3(0, 0, 5);
+        Assert.True(Host.RunUntil(() => item.transform.position == player.transform.position, 5f));
+        Host.Run(1f);
+        Assert.Equal(player.transform.position, item.transform.position);
+        Assert.Empty(Host.Errors);
+    }
+
+    static Transform RailPoint(Vector3 at, float yaw = 0)
+    {
+        var point = Make("RailPoint").transform;
+        point.position = at;
+        point.rotation = Quaternion.Euler(0, yaw, 0);
+        return point;
+    }
+
+    /// <summary>A platform with its trigger and the dummy rider that stands on it.</summary>
+    static GameObject Platform(string name)
+    {
+        var platform = Make(name, typeof(MeshRenderer));
+        var trigger = platform.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(3, 1, 3);
+        Scenes.Child(platform, "DummyPlayer");
+        return platform;
+    }
+
+    [Fact]
+    public void RailMoverRidesTheHiddenPlayerOutThenBackOnTheNextRide()
+    {
+        var player = BuildMain().gameObject;
+        var mainCamera = player.GetComponent<PlayerAction>().mainCamera2;
+        mainCamera.AddComponent<Aura2API.AuraCamera>();
+        var subCamera = Make("SubCamera", typeof(Camera), typeof(Aura2API.AuraCamera));
+        subCamera.SetActive(false);
+        var platform = Platform("Cube");
+        var rail = platform.AddComponent<RailMover>();
+        rail.railPoints = new[] { RailPoint(new Vector3(0, 0, 10)), RailPoint(new Vector3(10, 0, 10)) };
+        rail.railPoints2 = new[] { RailPoint(new Vector3(0, 0, 10)), RailPoint(Vector3.zero) };
+        rail.player = player;
+        rail.dummyPlayer = platform.transform.Find("DummyPlayer").gameObject;
+        rail.mainCamera = mainCamera;
+        rail.subCamera = subCamera;
+        rail.rideSound = new AudioClip { name = "ride" };
+        rail.rideMat = new[] { new Material { name = "Idle" }, new Material { name = "Riding" } };
+        var mesh = platform.GetComponent<MeshRenderer>();
+
+        Host.Step(); // the player stands on the platform
+        Assert.Contains(AudioSource.Played, c => c?.name == "ride");
+        Assert.Equal("Riding", mesh.sharedMaterial.name);
+        Host.Run(1.05f);
+        Assert.False(player.activeSelf);
+        Assert.True(rail.dummyPlayer.activeSelf);
+        Assert.True(subCamera.activeSelf);
+        Assert.False(mainCamera.activeSelf);
+
+        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
+        Assert.True(Vector3.Distance(new Vector3(10, 0, 10), player.transform.position) < 0.2f);
+        Assert.True(mainCamera.activeSelf);
+        Assert.False(subCamera.activeSelf);
+        Assert.False(rail.dummyPlayer.activeSelf);
+        Assert.Equal("Idle", mesh.sharedMaterial.name);
+
+        Host.Run(14f); // the platform stays shut for 15 s
+        Assert.True(player.activeSelf);
+        Assert.True(Host.RunUntil(() => !player.activeSelf, 3f));
+        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
+        Assert.True(Vector3.Distance(Vector3.zero, player.transform.position) < 0.2f); // the way back
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void RailMover2RidesTheHiddenPlayerAlongItsRailAndAgain()
+    {
+        var player = BuildMain().gameObject;
+        var platform = Platform("Lift");
+        var rail = platform.AddComponent<RailMover2>();
+        rail.railPoints = new[] { RailPoint(new Vector3(0, 10, 0)), RailPoint(new Vector3(0, 10, 10), 90) };
+        rail.player = player;
+        rail.dummyPlayer = platform.transform.Find("DummyPlayer").gameObject;
+
+        Host.Step();
+        Assert.False(rail.dummyPlayer.activeSelf);
+        Host.Run(1.05f);
+        Assert.False(player.activeSelf);
+        Assert.True(rail.dummyPlayer.activeSelf);
+        Host.Run(1f);
+        Assert.Equal(platform.transform.position, player.transform.position); // the hidden player rides along
+
+        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
+        Assert.True(Vector3.Distance(new Vector3(0, 10, 10), player.transform.position) < 0.2f);
+        Assert.Equal(90f, platform.transform.eulerAngles.y, 3); // snapped to the last point
+        Assert.True(player.GetComponent<CharacterController>().enabled);
+        Assert.False(rail.dummyPlayer.activeSelf);
+
+        // Still standing on the platform, the player boards again and rides the rail from its start.
+        Assert.True(Host.RunUntil(() => !player.activeSelf, 2f));
+        Assert.True(Host.RunUntil(() => Vector3.Distance(new Vector3(0, 10, 0), platform.transform.position) < 0.2f, 4f));
+        Assert.True(Host.RunUntil(() => player.activeSelf, 6f));
+        Assert.True(Vector3.Distance(new Vector3(0, 10, 10), player.transform.position) < 0.2f);
         Assert.Empty(Host.Errors);
     }
 }

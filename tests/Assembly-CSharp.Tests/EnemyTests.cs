@@ -5,43 +5,17 @@ using UnityEngine.AI;
 using Xunit;
 
 /// <summary>
-/// The Main scene's pieces the enemy tests share: a fresh game with the player, and the enemy
+/// The Main scene's pieces the enemy tests share: the enemy
 /// prefabs built as the art holds them (the bones each script looks up by its clone name).
 /// </summary>
 static class EnemyScene
 {
-    /// <summary>
-    /// Ground, GameManager and the player; one frame is played so the GameManager has started a
-    /// fresh game (level 1) before anything spawns.
-    /// </summary>
-    public static PlayerAction World(Vector3 playerAt, float groundY = 0f)
-    {
-        Random.InitState(1); // the enemies roll their moves: each test plays one repeatable sequence
-        Title.modeSelect = 0;
-        Mode.modeSelect = 0;
-        var terrain = Scenes.Ground();
-        terrain.transform.position = new Vector3(0, groundY, 0);
-        Scenes.GameManager();
-        var player = Scenes.Player(playerAt, terrain);
-        // The enemies' damage-number anchor, a child of the main camera.
-        Scenes.Child(player.mainCamera, "Cube");
-        Host.Step();
-        return player;
-    }
-
     public static GameObject Spawn(GameObject prefab, Vector3 at) => Object.Instantiate(prefab, at, Quaternion.identity);
-
-    public static GameObject Marker(string tag, Vector3 at)
-    {
-        var go = new GameObject(tag) { tag = tag };
-        go.transform.position = at;
-        return go;
-    }
 
     /// <summary>A trigger of the given tag (a spell, a claw, a tree) with a box of the given size.</summary>
     public static GameObject Touch(string tag, Vector3 at, float size = 1f)
     {
-        var go = Marker(tag, at);
+        var go = SceneTest.Marker(tag, at);
         var box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = Vector3.one * size;
@@ -276,7 +250,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void KnightChasesThePlayerWithItsAgentAndAttacksInRange()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var knight = EnemyScene.Spawn(Scenes.Knight(), new Vector3(0, 0, 12));
 
         Host.Run(0.5f);
@@ -291,9 +265,9 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void KnightFarFromThePlayerWandersToASpawnPointWithinFifty()
     {
-        EnemyScene.World(Vector3.zero);
-        var near = EnemyScene.Marker("SpawnP", new Vector3(20, 0, 40));
-        EnemyScene.Marker("SpawnP", new Vector3(0, 0, 120)); // 80 away: never taken
+        BuildMain(Vector3.zero);
+        var near = Marker("SpawnP", new Vector3(20, 0, 40));
+        Marker("SpawnP", new Vector3(0, 0, 120)); // 80 away: never taken
         var knight = EnemyScene.Spawn(Scenes.Knight(), new Vector3(0, 0, 40));
 
         Host.Run(10f);
@@ -304,7 +278,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void TwoSwordKnightsSlowDownEndsAfterTwoSeconds()
     {
-        EnemyScene.World(Vector3.zero);
+        BuildMain(Vector3.zero);
         var prefab = Scenes.Knight();
         prefab.name = "KnightEnemy2";
         EnemyScene.Weapon(prefab, "root/root.x/spine_01.x/spine_02.x/spine_03.x/shoulder.l/arm_stretch.l/forearm_stretch.l/hand.l/Sword", "BSword");
@@ -326,7 +300,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void KnightTakesSwordMagicAndClawDamage()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var knight = EnemyScene.Spawn(Scenes.Knight(), new Vector3(0, 0, 1.5f));
         var ai = knight.GetComponent<EnemyA4>();
         Host.Run(0.2f);
@@ -343,7 +317,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void BossEnemyChasesWithinTwentyFiveAndAttacksOnlyWithinSix()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var boss = EnemyScene.Spawn(EnemyScene.Anglerox(), new Vector3(0, 0, 20));
         var anim = EnemyScene.Anim(boss);
         Host.Run(0.5f);
@@ -363,9 +337,9 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void BossEnemyFarFromThePlayerWandersToASpawnPointWithinFifty()
     {
-        EnemyScene.World(Vector3.zero);
-        var near = EnemyScene.Marker("SpawnP", new Vector3(-20, 0, 40));
-        EnemyScene.Marker("SpawnP", new Vector3(0, 0, 130)); // 90 away: never taken
+        BuildMain(Vector3.zero);
+        var near = Marker("SpawnP", new Vector3(-20, 0, 40));
+        Marker("SpawnP", new Vector3(0, 0, 130)); // 90 away: never taken
         var boss = EnemyScene.Spawn(EnemyScene.Anglerox(), new Vector3(0, 0, 40));
 
         Host.Run(10f);
@@ -376,7 +350,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void BossEnemyTakesSwordMagicAndClawDamage()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var boss = EnemyScene.Spawn(EnemyScene.Anglerox(), new Vector3(0, 0, 1.5f));
         var ai = boss.GetComponent<EnemyA2>();
         Host.Run(0.2f);
@@ -393,7 +367,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void GobblerChasesFromFifteenAndStopsToAttackWithinSix()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var boss = EnemyScene.Spawn(EnemyScene.Gobbler(), new Vector3(0, 0, 14));
         var agent = boss.GetComponent<NavMeshAgent>();
 
@@ -410,9 +384,9 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void GobblerFarFromThePlayerWandersToASpawnPointWithinFifty()
     {
-        EnemyScene.World(Vector3.zero);
-        var near = EnemyScene.Marker("SpawnP", new Vector3(25, 0, 30));
-        EnemyScene.Marker("SpawnP", new Vector3(0, 0, -60)); // 90 away: never taken
+        BuildMain(Vector3.zero);
+        var near = Marker("SpawnP", new Vector3(25, 0, 30));
+        Marker("SpawnP", new Vector3(0, 0, -60)); // 90 away: never taken
         var boss = EnemyScene.Spawn(EnemyScene.Gobbler(), new Vector3(0, 0, 30));
 
         Host.Run(10f);
@@ -423,7 +397,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void GobblerTakesSwordAndClawDamage()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var boss = EnemyScene.Spawn(EnemyScene.Gobbler(), new Vector3(0, 0, 1.5f));
         int level = boss.GetComponent<Boss1>().EnemyLV();
         Host.Run(0.2f);
@@ -446,7 +420,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void EnemyA1ChasesWithinTenAndSwingsItsTrailBladeInReach()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var knight = EnemyScene.Spawn(EnemyScene.KnightA1(), new Vector3(0, 0, 8));
 
         Assert.True(Host.RunUntil(() => EnemyScene.Anim(knight).GetBool("Walk"), 3f));
@@ -463,9 +437,9 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void EnemyA1FarFromThePlayerWalksToTheNearestDummy()
     {
-        EnemyScene.World(Vector3.zero);
-        var dummy = EnemyScene.Marker("Dummy", new Vector3(8, 0, 30));
-        EnemyScene.Marker("Dummy", new Vector3(-20, 0, 30));
+        BuildMain(Vector3.zero);
+        var dummy = Marker("Dummy", new Vector3(8, 0, 30));
+        Marker("Dummy", new Vector3(-20, 0, 30));
         var knight = EnemyScene.Spawn(EnemyScene.KnightA1(), new Vector3(0, 0, 30));
 
         Host.Run(8f);
@@ -476,7 +450,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void EnemyA1TakesOneSwordHitUntilItsHitClipEnds()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var knight = EnemyScene.Spawn(EnemyScene.KnightA1(), new Vector3(0, 0, 1.5f));
         var ai = knight.GetComponent<EnemyA1>();
         Host.Run(0.2f);
@@ -507,7 +481,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void EnemyA2AChasesAndAttacksOnlyWithinTen()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var knight = EnemyScene.Spawn(EnemyScene.KnightA2A(), new Vector3(0, 0, 20));
         var anim = EnemyScene.Anim(knight);
         bool attacking() => anim.GetBool("Fire") || anim.GetBool("Foward");
@@ -525,7 +499,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void EnemyA2AShieldHalvesASwordHitAndMagicHitsInFull()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var knight = EnemyScene.Spawn(EnemyScene.KnightA2A(), new Vector3(0, 0, 1.5f));
         var ai = knight.GetComponent<EnemyA2A>();
         Host.Run(0.2f);
@@ -550,7 +524,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void EnemyA3WalksInFromWithinFiveAndAttacksInReach()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var knight = EnemyScene.Spawn(EnemyScene.KnightA3(), new Vector3(0, 0, 4.5f));
 
         Assert.True(Host.RunUntil(() => EnemyScene.Anim(knight).GetBool("Fire"), 6f));
@@ -561,7 +535,7 @@ public class GroundFighterTests : SceneTest
     [Fact]
     public void EnemyA3TakesSwordDamage()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var knight = EnemyScene.Spawn(EnemyScene.KnightA3(), new Vector3(0, 0, 1.5f));
         Host.Run(0.2f);
         Assert.Equal(0f, EnemyScene.Goal(knight).Value.y, 3); // its first wander point, on the ground
@@ -581,7 +555,7 @@ public class AngelTests : SceneTest
     [Fact]
     public void AngelChasesThePlayerAndAttacksWithinFifteen()
     {
-        var player = EnemyScene.World(new Vector3(0, Sky, 0), Sky);
+        var player = BuildMain(new Vector3(0, Sky, 0), Sky);
         var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 30));
 
         Host.Run(2f);
@@ -596,7 +570,7 @@ public class AngelTests : SceneTest
     [Fact]
     public void TwoSwordAngelSwitchesItsSecondBladeWithItsOwnEvents()
     {
-        EnemyScene.World(Vector3.zero);
+        BuildMain(Vector3.zero);
         var angel = EnemyScene.Spawn(EnemyScene.Angel2(), new Vector3(0, 300, 300));
         Host.Step();
         const string neck = "000/root/Hips/Spine/Spine1/Neck/";
@@ -617,7 +591,7 @@ public class AngelTests : SceneTest
     [Fact]
     public void AngelsAreHeldBetweenHeightsTwoHundredAndFourHundred()
     {
-        EnemyScene.World(Vector3.zero);
+        BuildMain(Vector3.zero);
         var low = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(300, 50, 0));
         var high = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(-300, 900, 0));
 
@@ -630,7 +604,7 @@ public class AngelTests : SceneTest
     [Fact]
     public void AngelSidestepsOnlyWhileThePlayerAttacks()
     {
-        var player = EnemyScene.World(new Vector3(0, Sky, 0), Sky);
+        var player = BuildMain(new Vector3(0, Sky, 0), Sky);
         var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 6));
         var ai = angel.GetComponent<EnemyA>();
         var anim = EnemyScene.Anim(angel);
@@ -662,7 +636,7 @@ public class AngelTests : SceneTest
     [Fact]
     public void AngelFallsToOneSwordHitAndIsRemoved()
     {
-        var player = EnemyScene.World(new Vector3(0, Sky, 0), Sky);
+        var player = BuildMain(new Vector3(0, Sky, 0), Sky);
         var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 1.5f));
         Host.Run(0.2f);
         float hp = EnemyScene.Health(angel);
@@ -684,7 +658,7 @@ public class EnemyModeTests : SceneTest
     [Fact]
     public void FlyerFliesUntilItDropsNearTheGroundThenFightsOnFoot()
     {
-        var player = EnemyScene.World(new Vector3(0, 200, 0), 200);
+        var player = BuildMain(new Vector3(0, 200, 0), 200);
         var flyer = EnemyScene.Spawn(EnemyScene.Flyer(), new Vector3(0, 230, 10));
         var wings = flyer.transform.Find("root/pelvis/spine_01/WingA").GetComponent<Animator>();
 
@@ -707,7 +681,7 @@ public class EnemyModeTests : SceneTest
     [Fact]
     public void FlyerFarFromThePlayerJumpsBesideIt()
     {
-        var player = EnemyScene.World(new Vector3(0, 200, 0), 200);
+        var player = BuildMain(new Vector3(0, 200, 0), 200);
         var flyer = EnemyScene.Spawn(EnemyScene.Flyer(), new Vector3(0, 320, 400));
 
         Host.Step();
@@ -724,7 +698,7 @@ public class EnemyModeTests : SceneTest
     [Fact]
     public void OnceThePlayerHasLandedTheLandedSpawnGroupsUnlockWithTheLevel()
     {
-        var player = EnemyScene.World(Vector3.zero);
+        var player = BuildMain(Vector3.zero);
         var manager = Object.FindObjectOfType<GameManager>();
         var controller = new GameObject("EnemyController").AddComponent<EnemyController>();
         controller.player = player.gameObject;
@@ -771,7 +745,7 @@ public class TreeEscapeTests : SceneTest
     [Fact]
     public void MagicGodDodgesATreeItsRadarTouches()
     {
-        EnemyScene.World(Vector3.zero);
+        BuildMain(Vector3.zero);
         var god = EnemyScene.Spawn(EnemyScene.MagicGod(), new Vector3(0, 0, 40));
         Host.Run(0.5f);
         Assert.False(Dodging(god));
@@ -785,7 +759,7 @@ public class TreeEscapeTests : SceneTest
     [Fact]
     public void EnemyA1DodgesATreeItsRadarTouchesOnceTheGameHasStarted()
     {
-        EnemyScene.World(Vector3.zero);
+        BuildMain(Vector3.zero);
         var prefab = EnemyScene.KnightA1();
         EnemyScene.Radar(prefab).AddComponent<EnemyRader>();
         var knight = EnemyScene.Spawn(prefab, new Vector3(0, 0, 40));
@@ -801,7 +775,7 @@ public class TreeEscapeTests : SceneTest
     [Fact]
     public void SatyrDodgesARuinButNotOtherThings()
     {
-        EnemyScene.World(Vector3.zero);
+        BuildMain(Vector3.zero);
         var satyr = EnemyScene.Spawn(EnemyScene.Satyr(), new Vector3(0, 0, 40));
         Host.Run(0.5f);
 

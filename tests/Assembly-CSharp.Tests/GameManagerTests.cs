@@ -5,20 +5,11 @@ using Xunit;
 
 public class GameManagerTests : SceneTest
 {
-    static GameManager BuildMain()
-    {
-        var manager = new GameObject("GameManager").AddComponent<GameManager>();
-        manager.expText = new GameObject("ExpText").AddComponent<TMPro.TextMeshProUGUI>();
-        Host.Step();
-        return manager;
-    }
-
     [Fact]
     public void ContinueFromTheTitleLoadsWhatSaveWrote()
     {
-        Title.modeSelect = 0;
-        Mode.modeSelect = 0;
-        var manager = BuildMain();
+        BuildMain();
+        var manager = Manager;
         Assert.True(manager.GameStart());
         manager.AddExp(100);
         manager.GetSword(2, 1.5f);
@@ -35,42 +26,54 @@ public class GameManagerTests : SceneTest
         Host.Step();
         title.Continue();
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 4f));
-        var continued = BuildMain();
+        BuildMain();
         Assert.Equal(2, GameManager.m_level);
         Assert.Equal(GameManager.currentAttackPoint + 15, GameManager.totalAttackPoint);
-        Assert.Equal(2, continued.PotionNum());
+        Assert.Equal(2, Manager.PotionNum());
 
         // A new game starts from fresh progress whatever was saved.
         Title.modeSelect = 0;
         SceneManager.LoadScene("Main");
         Host.Step();
-        var fresh = BuildMain();
+        BuildMain();
         Assert.Equal(1, GameManager.m_level);
         Assert.Equal(GameManager.currentAttackPoint, GameManager.totalAttackPoint);
-        Assert.Equal(3, fresh.PotionNum());
+        Assert.Equal(3, Manager.PotionNum());
+    }
+
+    /// <summary>One swing of the player's sword (the clip's BoxOn) into a fresh knight in front of it.</summary>
+    static void SwingAtAKnight(PlayerAction player, GameObject knightPrefab)
+    {
+        var knight = Object.Instantiate(knightPrefab, new Vector3(0, 0, 2), Quaternion.Euler(0, 180, 0));
+        Host.Step();
+        player.BoxOn();
+        Host.Step();
+        Object.Destroy(knight);
     }
 
     [Fact]
     public void EnoughExperienceRaisesTheLevelAndTheStatsAndTablesFollow()
     {
-        Title.modeSelect = 0;
-        Mode.modeSelect = 0;
-        var manager = BuildMain();
+        var player = BuildMain();
+        var knight = Scenes.Knight();
         float attack = GameManager.totalAttackPoint, hp = GameManager.HPMax, enemyAttack = GameManager.enemyAttackPoint1[0];
 
-        manager.AddExp(99);
+        // Every hit grants m_level experience; level 1 needs 100.
+        for (int i = 0; i < 99; i++) SwingAtAKnight(player, knight);
         Assert.Equal(1, GameManager.m_level);
-        manager.AddExp(1);
-        manager.GetExpText(1);
+        SwingAtAKnight(player, knight);
         Assert.Equal(2, GameManager.m_level);
-        Assert.Equal("EXP +1", manager.expText.text);
+        Assert.Equal("EXP +1", Manager.expText.text);
         Assert.True(GameManager.totalAttackPoint > attack);
         Assert.True(GameManager.HPMax > hp);
         Assert.True(GameManager.enemyAttackPoint1[0] > enemyAttack);
         Assert.True(GameManager.enemyHPMax1[19] > GameManager.enemyHPMax1[0]);
 
-        // Level 2 needs 200 more; a large gain can raise several levels at once.
-        manager.AddExp(200 + 300);
-        Assert.Equal(4, GameManager.m_level);
+        // Level 2 needs 200 more, two a hit.
+        for (int i = 0; i < 99; i++) SwingAtAKnight(player, knight);
+        Assert.Equal(2, GameManager.m_level);
+        SwingAtAKnight(player, knight);
+        Assert.Equal(3, GameManager.m_level);
+        Assert.Empty(Host.Errors);
     }
 }

@@ -10,20 +10,6 @@ public class PlayerTests : SceneTest
 {
     // ----- scene pieces -----
 
-    /// <summary>A new game's Main: ground, GameManager and the player at the origin, one frame run.</summary>
-    static PlayerAction NewGame()
-    {
-        Title.modeSelect = 0;
-        Mode.modeSelect = 0;
-        var terrain = Scenes.Ground();
-        Scenes.GameManager();
-        var player = Scenes.Player(Vector3.zero, terrain);
-        Host.Step();
-        return player;
-    }
-
-    static GameManager Manager => GameObject.Find("GameManager").GetComponent<GameManager>();
-
     static float Health(PlayerAction player) => player.GetComponent<SimplePlayerHealth>().PHealth();
 
     /// <summary>A trigger box with the given tag, as the scene's areas and pickups are.</summary>
@@ -36,14 +22,6 @@ public class PlayerTests : SceneTest
         box.isTrigger = true;
         box.size = Vector3.one * size;
         return zone;
-    }
-
-    static GameObject Enemy(Vector3 at)
-    {
-        var enemy = new GameObject("Dummy");
-        enemy.tag = "Enemy";
-        enemy.transform.position = at;
-        return enemy;
     }
 
     /// <summary>Button 8 locks the camera on; the player reads the new state on the next frame.</summary>
@@ -83,7 +61,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void AxesMoveThePlayerRelativeToTheCameraAtNinePerSecondInTheField()
     {
-        var player = NewGame();
+        var player = BuildMain();
         // The camera looks along +x and down; its pitch must not slow the step.
         player.mainCamera2.transform.rotation = Quaternion.Euler(30, 90, 0);
         Input.SetAxis("Vertical", 1);
@@ -97,8 +75,8 @@ public class PlayerTests : SceneTest
     [Fact]
     public void UnderLockOnThePlayerClosesOnTheTargetAndStopsWithinOne()
     {
-        var player = NewGame();
-        var enemy = Enemy(new Vector3(0, 0, 6));
+        var player = BuildMain();
+        var enemy = Marker("Enemy", new Vector3(0, 0, 6));
         LockOn();
         Input.SetAxis("Vertical", 1);
         Host.Run(0.2f);
@@ -113,10 +91,10 @@ public class PlayerTests : SceneTest
     [Fact]
     public void LockedOnTheButtonsAttackCastMagicAndRaiseTheShield()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var anim = player.GetComponent<Animator>();
         var sword = player.GetComponentInChildren<SwordCollider>().GetComponent<BoxCollider>();
-        Enemy(new Vector3(0, 0, 5));
+        Marker("Enemy", new Vector3(0, 0, 5));
         Press(KeyCode.Joystick1Button0);
         Assert.False(anim.GetBool("Attack")); // not locked on: combat buttons do nothing
 
@@ -153,8 +131,8 @@ public class PlayerTests : SceneTest
     [Fact]
     public void DodgeButtonDashesSidewaysWithTheStickAndForwardWhenPushedForward()
     {
-        var player = NewGame();
-        Enemy(new Vector3(0, 0, 20));
+        var player = BuildMain();
+        Marker("Enemy", new Vector3(0, 0, 20));
         LockOn();
         Input.SetAxis("Horizontal", 1);
         Press(KeyCode.Joystick1Button1);
@@ -177,8 +155,8 @@ public class PlayerTests : SceneTest
     [Fact]
     public void StaminaSpentToTenOrLessBlocksCombatAndRefillsUpToStaminaMax()
     {
-        var player = NewGame();
-        Enemy(new Vector3(0, 0, 5));
+        var player = BuildMain();
+        Marker("Enemy", new Vector3(0, 0, 5));
         LockOn();
         Manager.AddExp(100); // level 2: staminaMax 100 -> 110
         for (int i = 0; i < 9; i++) player.StaminaMinus(); // the attack clips' events
@@ -199,7 +177,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void AKnightsSwordHitsThePlayerForItsAttackMinusDefence()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var knight = Knight();
         float full = Health(player);
         Assert.Equal(GameManager.HPMax, full);
@@ -216,7 +194,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void ARaisedShieldBlocksTheKnightsSword()
     {
-        var player = NewGame();
+        var player = BuildMain();
         player.blockSound = new AudioClip { name = "block" };
         var knight = Knight();
         LockOn(); // the knight is the target
@@ -233,7 +211,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void AtZeroHealthThePlayerDiesAndTheGameIsOver()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var knight = Knight();
         knight.AttackPointSet(1000);
 
@@ -259,12 +237,12 @@ public class PlayerTests : SceneTest
     [Fact]
     public void MusicAndAnimatorSetFollowLockOnAndTheHome()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var anim = player.GetComponent<Animator>();
         player.animController1 = new RuntimeAnimatorController();
         player.animController2 = new RuntimeAnimatorController();
         player.animController4 = new RuntimeAnimatorController();
-        Enemy(new Vector3(0, 0, 5));
+        Marker("Enemy", new Vector3(0, 0, 5));
         Host.Step();
         Assert.True(player.bgm1.activeSelf);
         Assert.False(player.bgm2.activeSelf);
@@ -291,7 +269,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void LTRTTogglesTheVoiceLabelAtMostOnceInOneAndAHalfSeconds()
     {
-        var player = NewGame();
+        var player = BuildMain();
         player.voiceSound = new AudioClip { name = "voice" };
         var label = player.voiceText.GetComponent<TextMeshProUGUI>();
         Assert.Equal("VOICE ON", label.text);
@@ -321,7 +299,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void Button9GlidesTheAnimCameraFromTheFreeCameraToTheTargetInOneSecond()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var animCamera = player.animCamera.GetComponent<Camera>();
         Vector3 from = player.mainCamera2.transform.position, to = player.target.position;
         Press(KeyCode.Joystick1Button9);
@@ -345,7 +323,7 @@ public class PlayerTests : SceneTest
     public void InsideHome1ThePlayerWalksAtTwoAndLeavingReturnsToTheField()
     {
         Zone("Home1", Vector3.zero, 6f);
-        var player = NewGame();
+        var player = BuildMain();
         Input.SetAxis("Vertical", 1);
         Host.Run(1f);
         Assert.False(Manager.InField());
@@ -361,7 +339,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void Home2RefillsPotionsAndHome3SetsATargetButNotWithinThreeSecondsOfEachOther()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var manager = Manager;
         manager.UsePotionA();
         Zone("Home2", new Vector3(10, 0, 0));
@@ -396,7 +374,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void DPadRightDrinksAPotionThatHealsToFull()
     {
-        var player = NewGame();
+        var player = BuildMain();
         player.GetComponent<SimplePlayerHealth>().TakeDamage(Vector3.zero, Vector3.zero, 70, null);
         Input.SetAxis("D_PADH", 1);
         Host.Step();
@@ -414,7 +392,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void HealRestoresFiftyAndSavesAndAGemIsTaken()
     {
-        var player = NewGame();
+        var player = BuildMain();
         player.GetComponent<SimplePlayerHealth>().TakeDamage(Vector3.zero, Vector3.zero, 70, null);
         var heal = Zone("Heal", new Vector3(0, 1, 0));
         var gem = Zone("Gem", new Vector3(0, 1, 0));
@@ -434,7 +412,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void ACageFreesItsCreatureBesideThePlayerOneCageAtATime()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var cage1 = new GameObject("Cage");
         Zone("Cage1", new Vector3(0, 1, 0)).transform.SetParent(cage1.transform);
         var cage2 = new GameObject("Cage");
@@ -458,7 +436,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void TerminalPanelShowsWhileThePlayerStandsInIt()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var manager = Manager;
         Zone("Terminal", new Vector3(10, 0, 0));
         player.transform.position = new Vector3(10, 0, 0);
@@ -473,7 +451,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void TheShopOpensAndAfterShopOffStaysShutForTenSecondsWhileThePlayerStaysInIt()
     {
-        var player = NewGame();
+        var player = BuildMain();
         var manager = Manager;
         var shop = new GameObject("Shop");
         shop.tag = "Shop";
