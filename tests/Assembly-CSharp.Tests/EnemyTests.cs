@@ -5,8 +5,8 @@ using UnityEngine.AI;
 using Xunit;
 
 /// <summary>
-/// The Main scene's pieces the enemy tests share: the enemy
-/// prefabs built as the art holds them (the bones each script looks up by its clone name).
+/// The Main scene's pieces the enemy tests share: the enemy prefabs built as the art holds them
+/// (the bones each script looks up by its clone name).
 /// </summary>
 static class EnemyScene
 {
