@@ -32,6 +32,12 @@ public class CombatTests : SceneTest
     static (PlayerAction player, GameObject knight) LockedOnSwing()
     {
         var player = BuildMain();
+        return (player, LockOnAndAttack(player));
+    }
+
+    /// <summary>A knight in front of the player, locked on to, and the attack button pressed.</summary>
+    static GameObject LockOnAndAttack(PlayerAction player)
+    {
         var knight = Spawn(Scenes.Knight(), new Vector3(0, 0, 2));
         Host.Step();
         Input.Press(KeyCode.Joystick1Button8);
@@ -39,7 +45,7 @@ public class CombatTests : SceneTest
         Input.Press(KeyCode.Joystick1Button0);
         Host.Step();
         Assert.True(player.GetComponent<Animator>().GetBool("Attack"));
-        return (player, knight);
+        return knight;
     }
 
     [Fact]
@@ -119,12 +125,7 @@ public class CombatTests : SceneTest
         var collider = blade.GetComponent<MeshCollider>();
         Assert.False(collider.enabled); // no attack: no sweep
 
-        Spawn(Scenes.Knight(), new Vector3(0, 0, 2));
-        Host.Step();
-        Input.Press(KeyCode.Joystick1Button8);
-        Host.Step();
-        Input.Press(KeyCode.Joystick1Button0);
-        Host.Step();
+        LockOnAndAttack(player);
         Swing(blade);
         Host.Step();
 

@@ -46,8 +46,7 @@ public class GameManagerTests : SceneTest
     {
         var knight = Object.Instantiate(knightPrefab, new Vector3(0, 0, 2), Quaternion.Euler(0, 180, 0));
         Host.Step();
-        player.BoxOn();
-        Host.Step();
+        EnemyScene.Swing(player);
         Object.Destroy(knight);
     }
 

@@ -13,16 +13,7 @@ public class PlayerTests : SceneTest
     static float Health(PlayerAction player) => player.GetComponent<SimplePlayerHealth>().PHealth();
 
     /// <summary>A trigger box with the given tag, as the scene's areas and pickups are.</summary>
-    static GameObject Zone(string tag, Vector3 at, float size = 2f)
-    {
-        var zone = new GameObject(tag);
-        zone.tag = tag;
-        zone.transform.position = at;
-        var box = zone.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = Vector3.one * size;
-        return zone;
-    }
+    static GameObject Zone(string tag, Vector3 at, float size = 2f) => EnemyScene.Touch(tag, at, size);
 
     /// <summary>Button 8 locks the camera on; the player reads the new state on the next frame.</summary>
     static void LockOn()
