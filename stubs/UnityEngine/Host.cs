@@ -12,6 +12,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour Owner;
+        internal string Method;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal float WaitUntil;
         internal Coroutine WaitFor;
@@ -249,6 +250,9 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay) =>
             invokes.Add(new Invocation { Owner = owner, Method = method, Time = Time.time + delay });
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
+            invokes.Any(i => i.Owner == (object)owner && i.Method == method);
 
         static void RunInvokes()
         {

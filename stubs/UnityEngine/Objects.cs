@@ -218,6 +218,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
+        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName)
@@ -228,9 +229,12 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
                 return null;
             }
-            return Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
+            var co = Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
+            co.Method = methodName;
+            return co;
         }
         public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
+        public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.Method == methodName);
     }
 
     public class Transform : Component, IEnumerable
