@@ -155,7 +155,7 @@ public class BossGuard : MonoBehaviour
         firePoint = transform.Find("firePoint").gameObject;
         firePoint2 = transform.Find("firePoint2").gameObject;
         // The sword path is resolved only when the object carries this exact clone name. Otherwise
-        // swordB stays null, and the BoxOn/BoxOff events guard for that.
+        // swordB stays null, and the BoxOn/BoxOff events and the death step guard for that.
         if (gameObject.name == "BossGuard(Clone)")
         {
             sword = transform.Find("000/root/Hips/Spine/Spine1/Neck/LeftShoulder/LeftArm/LeftForeArm/LeftHand/Sword").gameObject;
@@ -234,7 +234,10 @@ public class BossGuard : MonoBehaviour
         // frame so a dying guard cannot land hits.
         if (killOnce)
         {
-            swordB.enabled = false;
+            if (swordB != null)
+            {
+                swordB.enabled = false;
+            }
 
             if (sword2!=null)
             {
@@ -281,14 +284,15 @@ public class BossGuard : MonoBehaviour
 
 
 
-        // A side step sets its destination and schedules its end on every physics step while the
-        // flag is set. RightEnd/LeftEnd clear both animator bools so either one ends the step.
+        // A side step sets its destination on every physics step while the flag is set and
+        // schedules its end once. RightEnd/LeftEnd clear both animator bools so either one ends
+        // the step.
         if (rightWalk)
         {
             navMeshAgent.SetDestination(rightPos);
 
             anim.SetBool("Right", true);
-            Invoke("RightEnd", 2.0f);
+            if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2.0f);
 
 
         }
@@ -297,7 +301,7 @@ public class BossGuard : MonoBehaviour
             navMeshAgent.SetDestination(leftPos);
 
             anim.SetBool("Left", true);
-            Invoke("LeftEnd", 2.0f);
+            if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2.0f);
 
 
         }
@@ -327,6 +331,7 @@ public class BossGuard : MonoBehaviour
         // while tagged "Enemy" and with no Dummy3 target held.
         if (enemyTarget == null && gameObject.tag == "Enemy"&& enemyTarget2==null || (aimTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null || player == null && gameObject.tag == "Enemy" && enemyTarget2 == null))
         {
+            StopCoroutine("SearchEnemy2");
             StartCoroutine("SearchEnemy2");
         }
 
@@ -360,9 +365,9 @@ public class BossGuard : MonoBehaviour
                     navMeshAgent.SetDestination(enemyTarget.position);
                 }
             }
-            // actor is read here without a null check, so this block expects the Player-tagged
-            // object to exist whenever player is set.
-            playerDistance = Vector3.Distance(actor.transform.position, transform.position);
+            // With no Player-tagged object the player counts as out of reach, so only the friend
+            // can be chosen.
+            playerDistance = actor != null ? Vector3.Distance(actor.transform.position, transform.position) : Mathf.Infinity;
             if (friend==null&&playerDistance < 20f)
             {
                 anim.SetBool("Walk", true);
@@ -744,8 +749,8 @@ public class BossGuard : MonoBehaviour
 
     /// <summary>
     /// A 1 in 10 chance picks the player and otherwise the friend, and the choice is held for 20 s
-    /// before all three target fields are cleared. With i at 0, actor must be non-null or
-    /// player.transform throws.
+    /// before all three target fields are cleared. With no Player-tagged object the roll of 0
+    /// keeps the last aim.
     /// </summary>
     IEnumerator SearchEnemy2()
     {
@@ -754,7 +759,10 @@ public class BossGuard : MonoBehaviour
         {
 
             player = actor;
-            aimTarget = player.transform;
+            if (actor != null)
+            {
+                aimTarget = player.transform;
+            }
 
         }
         if (i!=0)
@@ -1308,14 +1316,14 @@ public class BossGuard : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends a block early and drops the shield collider. shieldB is used unchecked here, unlike in
-    /// SBoxOn/SBoxOff.
+    /// Ends a block early and drops the shield collider, when the guard has one (as in
+    /// SBoxOn/SBoxOff).
     /// </summary>
     public void ShieldE()
     {
         shieldOK = false;
        
-        if (gameObject.tag == "Enemy")
+        if (gameObject.tag == "Enemy" && shieldB != null)
         {
             shieldB.enabled = false;
         }

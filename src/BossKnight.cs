@@ -230,12 +230,16 @@ public class BossKnight : MonoBehaviour
                 chara.Move(mov * Time.deltaTime);
             }
         }
-        // Gravity accumulates in mov.y without reset, so falls speed up each frame until the
-        // controller reports ground; off the agent this branch runs twice per frame.
-        if (!chara.isGrounded)
+        // While the agent steers with the controller on (a sidestep) gravity pulls here; off the
+        // agent the branch above does. Landing clears the fall speed.
+        if (navMeshAgent.enabled && chara.enabled && !chara.isGrounded)
         {
             mov.y -= gravity;
             chara.Move(mov * Time.deltaTime);
+        }
+        if (chara.isGrounded)
+        {
+            mov.y = 0;
         }
         if (fireOK || shieldOK)
         {
@@ -339,9 +343,7 @@ public class BossKnight : MonoBehaviour
             }
 
             anim.SetBool("Right", true);
-            // Invoke is scheduled again on every physics step while rightWalk holds, so several
-            // RightEnd calls can queue before the first clears the flag.
-            Invoke("RightEnd", 2f);
+            if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2f);
         }
         if (leftWalk)
         {
@@ -355,7 +357,7 @@ public class BossKnight : MonoBehaviour
             }
 
             anim.SetBool("Left", true);
-            Invoke("LeftEnd", 2f);
+            if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2f);
         }
 
         // Blood and hit effects spawn about chest height, 1 unit above the pivot.
@@ -375,10 +377,11 @@ public class BossKnight : MonoBehaviour
             friendTransform = friend.transform;
         }
 
-        // Any missing target field starts a new SearchEnemy2 coroutine; each one clears the
-        // targets again after 20 seconds.
+        // Any missing target field restarts the one SearchEnemy2 coroutine; it clears the targets
+        // again 20 seconds after its pick.
         if (((enemyTarget == null && gameObject.tag == "Enemy") || (aimTarget == null && gameObject.tag == "Enemy") || (player == null && gameObject.tag=="Enemy")))
         {
+            StopCoroutine("SearchEnemy2");
             StartCoroutine("SearchEnemy2");
         }
 
@@ -588,7 +591,7 @@ public class BossKnight : MonoBehaviour
                 DBack();
                 // Chara re-enables the controller and clears all dodge flags after 0.4 seconds;
                 // until then the dodge nudge repeats each physics step.
-                Invoke("Chara", 0.4f);
+                if (!IsInvoking("Chara")) Invoke("Chara", 0.4f);
             }
 
             if (dodgeLOK)
@@ -602,7 +605,7 @@ public class BossKnight : MonoBehaviour
                 chara.enabled = false;
 
                 DLeft();
-                Invoke("Chara", 0.4f);
+                if (!IsInvoking("Chara")) Invoke("Chara", 0.4f);
             }
 
             if (dodgeROK)
@@ -617,7 +620,7 @@ public class BossKnight : MonoBehaviour
 
                 DRight();
 
-                Invoke("Chara", 0.4f);
+                if (!IsInvoking("Chara")) Invoke("Chara", 0.4f);
             }
 
             if (foward)
@@ -632,7 +635,7 @@ public class BossKnight : MonoBehaviour
 
                 DFoward();
 
-                Invoke("Chara", 0.4f);
+                if (!IsInvoking("Chara")) Invoke("Chara", 0.4f);
             }
         }
 
@@ -857,7 +860,10 @@ public class BossKnight : MonoBehaviour
         if(rna == 0)
         {
             player = actor;
-            aimTarget = player.transform;
+            if (actor != null)
+            {
+                aimTarget = player.transform;
+            }
             enemyTarget = this.aimTarget;
         }
 

@@ -200,6 +200,7 @@ public class BossTests : SceneTest
         ai.Trap();
         ai.BoxOff();
         ai.AttackDelay();
+        ai.ShieldE(); // the Shield clip's end: this guard has no shield collider
         Assert.False(sword.enabled);
         Assert.False(ai.FireOK());
         Assert.Contains(AudioSource.Played, c => c?.name == "swing");
@@ -212,6 +213,46 @@ public class BossTests : SceneTest
         Host.Run(0.75f);
         Assert.Null(Clone("GuardBlade"));
         Assert.Null(Clone("Trap"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void GuardSideStepsLastTwoSecondsEach()
+    {
+        BuildMain();
+        var guard = Spawn(GuardPrefab(), new Vector3(0, 0, 4));
+        var anim = guard.GetComponent<Animator>();
+        var clips = new[] { ("Fire", "AttackDelay"), ("Combo", "AttackDelay"), ("Combo2", "AttackDelay"), ("Dodge", "Dodge1"), ("DodgeL", "Dodge2"), ("DodgeR", "Dodge3"), ("Foward", "Dodge4") };
+        float start = 0;
+        bool was = false;
+        bool SideStepEnds()
+        {
+            bool side = anim.GetBool("Right") || anim.GetBool("Left");
+            if (side && !was) start = Time.time;
+            bool ended = was && !side;
+            was = side;
+            return ended;
+        }
+
+        for (int i = 0; i < 6; i++) // some start right after the last one ended
+        {
+            Assert.True(Fight(guard, SideStepEnds, clips));
+            Assert.InRange(Time.time - start, 1.95f, 2.05f);
+        }
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void GuardPlacedInTheSceneDiesQuietly()
+    {
+        BuildMain();
+        var guard = Spawn(GuardPrefab(), new Vector3(0, 0, 4));
+        guard.name = "BossGuard"; // as placed by hand, not a clone
+        Host.Step();
+
+        guard.GetComponent<EnemyHealth>().Kill();
+        Host.Run(0.5f);
+        Assert.True(guard.GetComponent<Animator>().GetBool("Death"));
         Assert.Empty(Host.Errors);
     }
 
@@ -238,6 +279,33 @@ public class BossTests : SceneTest
         Kick(player, knight);
         Assert.Equal(300f, Health(knight)); // the kick ignores the defence
         Assert.Null(Clone("KnightBlade"));
+        Assert.Empty(Host.Errors);
+    }
+
+    /// <summary>With no Friend the knight searches until it picks the player, then holds it 20 s.</summary>
+    [Fact]
+    public void KnightHoldsEachPickForTwentySeconds()
+    {
+        var player = BuildMain().transform;
+        var knight = Spawn(KnightPrefab(), Vector3.zero);
+        var agent = knight.GetComponent<UnityEngine.AI.NavMeshAgent>();
+        var holds = new List<float>();
+        Vector3 at = player.position = new Vector3(0, 0, 10);
+        float since = 0;
+        bool was = false;
+
+        // The player keeps 10 units ahead, out of the knight's reach; the knight heads for it while held.
+        Host.RunUntil(() =>
+        {
+            bool held = Vector3.Distance(agent.destination, at) < 1e-3f;
+            if (held && !was) since = Time.time;
+            if (!held && was) holds.Add(Time.time - since);
+            was = held;
+            at = player.position = knight.transform.position + new Vector3(0, 0, 10);
+            return holds.Count == 2;
+        }, 50f);
+        Assert.Equal(2, holds.Count);
+        Assert.All(holds, h => Assert.InRange(h, 19.95f, 20.05f));
         Assert.Empty(Host.Errors);
     }
 
