@@ -48,7 +48,7 @@ public class Creature : MonoBehaviour
         }
 
         //移動
-        if(moveOK)
+        if(moveOK && player != null)
         {
             //3回に1回追跡する
             if(Random.Range(0,3)==0)
@@ -75,7 +75,7 @@ public class Creature : MonoBehaviour
         }
 
         // Spits on about 1 frame in 300 while within 50 units.
-        if(distance < 50.0f)
+        if(distance < 50.0f && player != null)
         {
             if(Random.Range(0,300)==0)
             {

@@ -101,24 +101,25 @@ public class PlayerController : MonoBehaviour
                 // Camera forward is flattened onto XZ and renormalized, so camera pitch does not
                 // shorten or tilt the step. Lock-on movement follows freeCam2, not freeCam1.
                 Vector3 camF = Vector3.Scale(camPos2.forward, new Vector3(1, 0, 1)).normalized;
-                Vector3 ido2 = v * camF * moveSpeed + h * camPos2.right * moveSpeed;
+                Vector3 ido2 = input.y * camF * moveSpeed + input.x * camPos2.right * moveSpeed;
 
                 // Relies on LockTarget() returning an object whenever the camera state is LockOn.
                 float distance = Vector3.Distance(lockOnTarget.transform.position, transform.position);
+                bool away = Vector3.Distance(lockOnTarget.transform.position, transform.position + ido2 * Time.deltaTime) > distance;
 
-                // Movement is applied only while farther than 1 unit from the target, or 2 units
-                // when the target's exact name is "Troll(Clone)". At or inside that range no step
-                // is applied this frame.
+                // Movement is applied while farther than 1 unit from the target, or 2 units when the
+                // target's exact name is "Troll(Clone)". At or inside that range only a step that
+                // takes the player farther from the target is applied.
                 if(lockOnTarget.name!="Troll(Clone)")
                 {
-                    if (distance > 1f)
+                    if (distance > 1f || away)
                     {
                         transform.position += ido2 * Time.deltaTime;
                     }
                 }
                 if (lockOnTarget.name == "Troll(Clone)")
                 {
-                    if (distance > 2f)
+                    if (distance > 2f || away)
                     {
                         transform.position += ido2 * Time.deltaTime;
                     }
@@ -166,7 +167,7 @@ public class PlayerController : MonoBehaviour
 
                 camPos = freeCam1.transform;
                 Camforward = Vector3.Scale(camPos.forward, new Vector3(1, 0, 1)).normalized;
-                ido = v * Camforward * moveSpeed + h * camPos.right * moveSpeed;
+                ido = input.y * Camforward * moveSpeed + input.x * camPos.right * moveSpeed;
 
                 if (controller.enabled == true)
                 {

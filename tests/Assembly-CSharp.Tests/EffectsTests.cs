@@ -338,6 +338,16 @@ public class EffectsTests : SceneTest
     }
 
     [Fact]
+    public void CreatureWithNoPlayerStaysAndThrowsNothing()
+    {
+        Random.InitState(11);
+        var creature = Creature(Host.Prefab(new GameObject("Spit")), new AudioClip());
+        Host.Run(2f);
+        Near(Vector3.zero, creature.transform.position);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void CreatureFarFromThePlayerWalksToADummyWaypoint()
     {
         Random.InitState(11);

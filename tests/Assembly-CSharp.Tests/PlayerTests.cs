@@ -60,6 +60,10 @@ public class PlayerTests : SceneTest
         Assert.InRange(player.transform.position.x, 8.8f, 9.2f);
         Assert.InRange(player.transform.position.z, -0.1f, 0.1f);
         Assert.True(player.transform.forward.x > 0.95f); // turned to face the way it walks
+        Vector3 from = player.transform.position;
+        Input.SetAxis("Horizontal", 1); // diagonally no faster
+        Host.Run(1f);
+        Assert.InRange(Vector3.Distance(from, player.transform.position), 8.8f, 9.2f);
         Assert.Empty(Host.Errors);
     }
 
@@ -74,6 +78,11 @@ public class PlayerTests : SceneTest
         Assert.InRange(player.transform.position.z, 1.8f, 2.2f); // 10 per second
         Host.Run(1f);
         Assert.InRange(Vector3.Distance(player.transform.position, enemy.transform.position), 0.8f, 1.0f);
+        Vector3 from = player.transform.position;
+        Input.SetAxis("Vertical", -1); // backing away, diagonally, is allowed and no faster
+        Input.SetAxis("Horizontal", 1);
+        Host.Run(0.2f);
+        Assert.InRange(Vector3.Distance(from, player.transform.position), 1.8f, 2.2f);
         Assert.Empty(Host.Errors);
     }
 
