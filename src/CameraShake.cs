@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class CameraShake : MonoBehaviour
 {
+    int shakes;
+    Vector3 originalPosition;
+
     // シェイクの強さと持続時間
     public void Shake(float duration, float magnitude)
     {
@@ -12,8 +15,8 @@ public class CameraShake : MonoBehaviour
     private IEnumerator DoShake(float duration, float magnitude)
     {
         // Offsets are taken from the starting position each frame, so the shake never drifts and
-        // ends exactly where it began.
-        Vector3 originalPosition = transform.localPosition;
+        // ends exactly where it began; a shake started during another keeps the first one's start.
+        if (shakes++ == 0) originalPosition = transform.localPosition;
         float elapsed = 0.0f;
 
         while (elapsed < duration)
@@ -27,8 +30,7 @@ public class CameraShake : MonoBehaviour
             yield return null;
         }
 
-        // Overlapping Shake calls each capture the current, possibly shaken, position as their
-        // origin.
         transform.localPosition = originalPosition;
+        shakes--;
     }
 }

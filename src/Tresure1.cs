@@ -49,7 +49,7 @@ public class Tresure1 : MonoBehaviour {
             // after that, about 5.3 s in all.
             Invoke("Select", 1.3f);
         }
-        if (other.gameObject.tag == "Box" && other.gameObject != gameObject)
+        if (other.gameObject.tag == "Box" && other.gameObject.GetInstanceID() < gameObject.GetInstanceID())
         {
                 Destroy(other.gameObject);
         }
@@ -78,9 +78,9 @@ public class Tresure1 : MonoBehaviour {
 
     void OnTriggerStay(Collider other)
     {
-        // Whichever overlapping chest runs this first destroys the others, so stacked chests are
+        // Only the chest with the highest instance ID destroys the others, so stacked chests are
         // left as one.
-        if (other.gameObject.tag == "Box" && other.gameObject != gameObject)
+        if (other.gameObject.tag == "Box" && other.gameObject.GetInstanceID() < gameObject.GetInstanceID())
         {
                 Destroy(other.gameObject);
         }

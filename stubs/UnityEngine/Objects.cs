@@ -18,6 +18,7 @@ namespace UnityEngine
         public override string ToString() => $"{name} ({GetType().Name})";
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => id;
+        public int GetInstanceID() => id;
 
         static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static bool operator ==(Object a, Object b)
