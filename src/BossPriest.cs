@@ -324,20 +324,21 @@ public class BossPriest : MonoBehaviour
 
         }
 
-        // A side step keeps setting its destination each step. Invoke schedules RightEnd or
-        // LeftEnd 2 seconds later to clear the flag and the animator bool.
+        // A side step keeps setting its destination each step. One Invoke, scheduled on its
+        // first step, calls RightEnd or LeftEnd 2 seconds later to clear the flag and the
+        // animator bool.
         if (rightWalk)
         {
             navMeshAgent.SetDestination(rightPos);
             anim.SetBool("Right", true);
-            Invoke("RightEnd", 2f);
+            if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2f);
         }
 
         if (leftWalk)
         {
             navMeshAgent.SetDestination(leftPos);
             anim.SetBool("Left", true);
-            Invoke("LeftEnd", 2f);
+            if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2f);
         }
 
         bloodPos = transform.position + new Vector3(0, 1, 0);
@@ -362,11 +363,12 @@ public class BossPriest : MonoBehaviour
         }
 
 
-        // When no target is held and no Dummy3 target is set, a search starts. It runs every step
-        // until one of these fields is filled.
+        // When no target is held and no Dummy3 target is set, a search starts. It restarts every
+        // step until one of these fields is filled, replacing the search still running.
         if (enemyTarget == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null || aimTarget == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null || player == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null)
         {
-            StartCoroutine(SearchEnemy2());
+            StopCoroutine("SearchEnemy2");
+            StartCoroutine("SearchEnemy2");
 
         }
 
@@ -388,7 +390,7 @@ public class BossPriest : MonoBehaviour
 
         // The chase runs only while the agent is enabled and on the NavMesh, because
         // SetDestination needs an active agent placed on the mesh.
-        if (player != null && navMeshAgent.enabled == true && this.gameObject.tag != "Friend" && navMeshAgent.isOnNavMesh == true)//friendにしないと、スタックする
+        if (player != null && actor != null && navMeshAgent.enabled == true && this.gameObject.tag != "Friend" && navMeshAgent.isOnNavMesh == true)//friendにしないと、スタックする
         {
             if (friend != null)
             {
@@ -408,8 +410,8 @@ public class BossPriest : MonoBehaviour
                 }
             }
 
-            // actor is non-null here only if a Player-tagged object exists. player is set from
-            // actor or friend.
+            // actor is non-null here, as the block needs a Player-tagged object. player is set
+            // from actor or friend.
             playerDistance = Vector3.Distance(actor.transform.position, transform.position);
 
             if (friend == null)
@@ -802,6 +804,7 @@ public class BossPriest : MonoBehaviour
         {
             if (GameObject.FindGameObjectsWithTag("Dummy3").Length != 0)
             {
+                nearDis = 0;
                 foreach (GameObject gos in GameObject.FindGameObjectsWithTag("Dummy3"))
                 {
                     if (gos != null)
@@ -809,8 +812,7 @@ public class BossPriest : MonoBehaviour
                         tmpDis = Vector3.Distance(gos.transform.position, transform.position);
                     }
 
-                    // A nearDis of zero means "not set yet". It is never reset, so later searches
-                    // only accept objects closer than the closest one found so far.
+                    // A nearDis of zero means "not set yet"; each search starts from zero.
                     if (nearDis == 0f || nearDis > tmpDis)
                     {
                         nearDis = tmpDis;
@@ -828,13 +830,13 @@ public class BossPriest : MonoBehaviour
     }
 
     /// <summary>
-    /// With a 1 in 10 chance the target is the player, otherwise the companion. The choice is
-    /// cleared after 20 seconds, which starts a new search.
+    /// With a 1 in 10 chance the target is the player, if there is one, otherwise the companion.
+    /// The choice is cleared after 20 seconds, which starts a new search.
     /// </summary>
     IEnumerator SearchEnemy2()
     {
         int roll = Random.Range(0, 10);
-        if (roll == 0)
+        if (roll == 0 && actor != null)
         {
             player = actor;
             aimTarget = player.transform;

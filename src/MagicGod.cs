@@ -274,8 +274,8 @@ public class MagicGod : MonoBehaviour
 
         if (navMeshAgent.isOnNavMesh)
         {
-            // A strafe lasts until RightEnd or LeftEnd clears the flag. Invoke is called again
-            // every frame of the strafe, so several calls are queued and the first to run ends it.
+            // A strafe lasts until RightEnd or LeftEnd clears the flag, 2 seconds after its first
+            // frame.
             if (rightWalk)
             {
                 navMeshAgent.SetDestination(rightPos);
@@ -286,7 +286,7 @@ public class MagicGod : MonoBehaviour
                 }
 
                 anim.SetBool("Right", true);
-                Invoke("RightEnd", 2.0f);
+                if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2.0f);
             }
             if (leftWalk)
             {
@@ -298,7 +298,7 @@ public class MagicGod : MonoBehaviour
                 }
 
                 anim.SetBool("Left", true);
-                Invoke("LeftEnd", 2.0f);
+                if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2.0f);
 
 
             }
@@ -328,13 +328,16 @@ public class MagicGod : MonoBehaviour
         }
 
         // An Enemy with no main target and no decoy target starts SearchEnemy2. Since this runs
-        // each frame, a new coroutine can start on every frame until a target is set.
+        // each frame, the search restarts on every frame until a target is set, replacing the
+        // one still running.
         if (enemyTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null || aimTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null || player == null && gameObject.tag == "Enemy" && enemyTarget2 == null)
         {
+            StopCoroutine("SearchEnemy2");
             StartCoroutine("SearchEnemy2");
         }
         if (gameObject.tag == "Friend" && player == null)
         {
+            StopCoroutine("SearchEnemy3");
             StartCoroutine("SearchEnemy3");
         }
 
@@ -355,7 +358,7 @@ public class MagicGod : MonoBehaviour
         }
 
 
-        if (player != null && navMeshAgent.enabled == true && gameObject.tag != "Friend")
+        if (player != null && actor != null && navMeshAgent.enabled == true && gameObject.tag != "Friend")
         {
             if (navMeshAgent.isOnNavMesh == true)
             {
@@ -378,7 +381,6 @@ public class MagicGod : MonoBehaviour
 
                 }
 
-                // actor must be non-null here; this line reads its position without a check.
                 playerDistance = Vector3.Distance(actor.transform.position, transform.position);
                 if (friend == null && playerDistance < 20)
                 {
@@ -492,7 +494,7 @@ public class MagicGod : MonoBehaviour
             }
 
 
-            if (player != actor)
+            if (player != actor && actor != null)
             {
 
 
@@ -532,6 +534,7 @@ public class MagicGod : MonoBehaviour
                     player = null;
                     aimTarget = null;
                     enemyTarget = null;
+                    StopCoroutine("SearchEnemy3");
                     StartCoroutine("SearchEnemy3");
                 }
 
@@ -824,8 +827,6 @@ public class MagicGod : MonoBehaviour
     }
     /// <summary>
     /// About 29 in 30 calls pick the nearest Dummy as decoy target and drop it after 10 seconds.
-    /// nearDis is a field and is never reset here, so later searches only accept a decoy closer
-    /// than the best one found before.
     /// </summary>
     IEnumerator SearchEnemy()
     {
@@ -834,6 +835,7 @@ public class MagicGod : MonoBehaviour
         if (ok != 0 && GameObject.FindGameObjectsWithTag("Dummy").Length != 0)
         {
             GameObject[] objs = GameObject.FindGameObjectsWithTag("Dummy");
+            nearDis = 0;
             foreach (GameObject obj in objs)
             {
                 // If obj is null, tmpDis keeps the previous value and the comparison below reuses
@@ -860,14 +862,14 @@ public class MagicGod : MonoBehaviour
     }
 
     /// <summary>
-    /// One in ten picks the Player, otherwise the ally found last frame; the choice is cleared
-    /// after 20 seconds so targeting is rolled again.
+    /// One in ten picks the Player, if there is one, otherwise the ally found last frame; the
+    /// choice is cleared after 20 seconds so targeting is rolled again.
     /// </summary>
     IEnumerator SearchEnemy2()
     {
         int ok = Random.Range(0, 10);
 
-        if (ok == 0)
+        if (ok == 0 && actor != null)
         {
             player = actor;
             aimTarget = player.transform;
@@ -893,7 +895,7 @@ public class MagicGod : MonoBehaviour
 
     /// <summary>
     /// Seven in ten pick the nearest Enemy, unless the Player is closer than that Enemy; otherwise
-    /// the Player. The choice is cleared after 20 seconds.
+    /// the Player, if there is one. The choice is cleared after 20 seconds.
     /// </summary>
     IEnumerator SearchEnemy3()
     {
@@ -908,13 +910,14 @@ public class MagicGod : MonoBehaviour
             if (tmp != 0)
             {
                 GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
+                nearDis = 0;
                 foreach (GameObject obj in objs)
                 {
                     tmpDis = Vector3.Distance(obj.transform.position, this.transform.position);
 
 
-                    // actor must be set by Update before this coroutine starts.
-                    playerDistance = Vector3.Distance(actor.transform.position, transform.position);
+                    if (actor != null)
+                        playerDistance = Vector3.Distance(actor.transform.position, transform.position);
 
 
                     if (nearDis == 0 || nearDis > tmpDis)
@@ -924,7 +927,7 @@ public class MagicGod : MonoBehaviour
                         aimTarget = player.transform;
                         enemyTarget = aimTarget;
 
-                        if (playerDistance < tmpDis)
+                        if (actor != null && playerDistance < tmpDis)
                         {
                             player = actor;
                             aimTarget = player.transform;
@@ -936,7 +939,7 @@ public class MagicGod : MonoBehaviour
 
             }
         }
-        else
+        else if (actor != null)
         {
             player = actor;
             aimTarget = player.transform;
@@ -1092,7 +1095,7 @@ public class MagicGod : MonoBehaviour
             // Every action checks the other busy flags so a cast, shield, dodge or charge never
             // starts while another is running; the flags are cleared by animation events or the
             // delayed Invoke calls.
-            if (tmp < 40 && fireOK == false && dodgeOK == false && dodgeLOK == false && dodgeROK == false && foward == false) //発射率ここで調整してね
+            if (tmp < 40 && fireOK == false && dodgeOK == false && dodgeLOK == false && dodgeROK == false && foward == false && shieldOK == false) //発射率ここで調整してね
             {
                 fireOK = true;
                 navMeshAgent.isStopped = true;

@@ -200,13 +200,15 @@ public class SatyrArcher : MonoBehaviour {
             friendTransform = friend.transform;
         }
         // An Enemy with no roaming point goes looking for a combat target whenever any one of
-        // target, aim or player is missing.
+        // target, aim or player is missing, replacing the search still running.
         if (enemyTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null || aimTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null||player==null && gameObject.tag == "Enemy" && enemyTarget2 == null) {
 
+            StopCoroutine("SearchEnemy2");
             StartCoroutine("SearchEnemy2");
         }
         if(gameObject.tag=="Friend" && player == null)
         {
+            StopCoroutine("SearchEnemy3");
             StartCoroutine("SearchEnemy3");
         }
         if(gameObject.tag=="Enemy" && player!=null && friend != null) {
@@ -294,7 +296,7 @@ public class SatyrArcher : MonoBehaviour {
                     }
                 }
             }
-            if(player != actor)
+            if(player != actor && actor != null)
             {
                 playerDistance = Vector3.Distance(actor.transform.position, this.transform.position);
                 if ( playerDistance <= 3)
@@ -327,6 +329,7 @@ public class SatyrArcher : MonoBehaviour {
                     player = null;
                     aimTarget = null;
                     enemyTarget = null;
+                    StopCoroutine("SearchEnemy3");
                     StartCoroutine("SearchEnemy3");
                 }
                 GameObject enAct = GameObject.FindGameObjectWithTag("Player");
@@ -550,7 +553,7 @@ public class SatyrArcher : MonoBehaviour {
         if (ran != 0&&GameObject.FindGameObjectsWithTag("SpawnP").Length!=0)
         {
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("SpawnP");
- 
+            nearDis = 0;
 
             foreach (GameObject target in enemies)
             {
@@ -559,9 +562,7 @@ public class SatyrArcher : MonoBehaviour {
                     tmpDis = Vector3.Distance(target.transform.position, transform.position);
                 }
                 
-                // nearDis is a field and is never reset, so it keeps the smallest distance seen
-                // across all calls. A later spawn point only replaces the target if it is nearer
-                // than every earlier one.
+                // nearDis starts from zero on each search, so the nearest spawn point wins.
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
@@ -599,9 +600,8 @@ public class SatyrArcher : MonoBehaviour {
             }
             enemyTarget = aimTarget;
         }
-        // After 20 seconds the target is cleared, whatever was chosen. Update calls this every
-        // frame while its condition holds, so several instances can run at once, and any of them
-        // may clear a target that a later instance picked.
+        // After 20 seconds the target is cleared, whatever was chosen. Update restarts this every
+        // frame while its condition holds, so only the latest instance can clear it.
         yield return new WaitForSeconds(20f);
         player = null;
         aimTarget = null;
@@ -617,14 +617,12 @@ public class SatyrArcher : MonoBehaviour {
         {
             if (a != 0)
             {
+                nearDis = 0;
                 foreach (GameObject target in enemies)
                 {
                     tmpDis = Vector3.Distance(target.transform.position, transform.position);
-                    // actor must be non-null here, or this throws, since it is read on every loop
-                    // pass.
-                    playerDistance = Vector3.Distance(actor.transform.position, transform.position);
-                    // This shares the same nearDis as SearchEnemy, so a distance recorded there
-                    // also limits which enemy can be picked here.
+                    if (actor != null)
+                        playerDistance = Vector3.Distance(actor.transform.position, transform.position);
                     if (nearDis == 0 || nearDis > tmpDis)
                     {
                         nearDis = tmpDis;
@@ -633,7 +631,7 @@ public class SatyrArcher : MonoBehaviour {
                         enemyTarget = aimTarget;
                         // If the player is nearer than the closest enemy found so far, the player
                         // wins the target slot instead.
-                        if(playerDistance < tmpDis)
+                        if(actor != null && playerDistance < tmpDis)
                         {
                             player = actor;
                             aimTarget = player.transform;
@@ -645,7 +643,7 @@ public class SatyrArcher : MonoBehaviour {
                 
             }
         }
-        else
+        else if (actor != null)
         {
             player = actor;
             aimTarget = player.transform;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using EnemyAI;
 using UnityEngine;
 using Xunit;
@@ -373,6 +374,55 @@ public class BossTests : SceneTest
         float before = Health(satyr);
         Strike(player, satyr);
         Assert.Equal(before - 15f, Health(satyr)); // the satyr's fixed 15 per sword hit
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void PriestAndAFriendSatyrFightOnWhenThePlayerIsGone()
+    {
+        BuildMain().tag = "Untagged"; // no Player-tagged object
+        Spawn(PriestPrefab(), new Vector3(0, 0, 4)); // goes for the Friend
+        Spawn(SatyrPrefab(), new Vector3(0, 0, 8)).tag = "Friend"; // goes for the priest
+
+        Host.Run(1f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void SatyrAndGodRoamToTheNearestPointOnEverySearch()
+    {
+        BuildMain();
+        var satyr = Spawn(SatyrPrefab(), new Vector3(0, 0, 40));
+        var god = Spawn(MagicGodPrefab(), new Vector3(40, 0, 0));
+        Host.Step();
+        // Far from the player, each reaches a first point half a unit away and drops it; the
+        // next one is farther.
+        var spawn = Marker("SpawnP", satyr.transform.position + new Vector3(0, 0, 0.5f));
+        var dummy = Marker("Dummy", god.transform.position + new Vector3(0.5f, 0, 0));
+        Host.Run(1f);
+        Object.Destroy(spawn);
+        Object.Destroy(dummy);
+        spawn = Marker("SpawnP", satyr.transform.position + new Vector3(0, 0, 5));
+        dummy = Marker("Dummy", god.transform.position + new Vector3(5, 0, 0));
+
+        Assert.True(Host.RunUntil(() => EnemyScene.Goal(satyr) == spawn.transform.position, 2f));
+        Assert.True(Host.RunUntil(() => EnemyScene.Goal(god) == dummy.transform.position, 2f));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void GodHoldsThePlayerItPicksAfterSearchingWithoutOne()
+    {
+        var player = BuildMain();
+        player.tag = "Untagged";
+        var god = Spawn(MagicGodPrefab(), new Vector3(0, 0, 5)).GetComponent<MagicGod>();
+        Host.Run(2f); // a search every frame finds no one
+        player.tag = "Player";
+        Host.Run(18f, 0.1f);
+
+        // The god holds the player until 20 s after the search that picked it.
+        var target = typeof(MagicGod).GetField("enemyTarget", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.False(Host.RunUntil(() => target.GetValue(god) == null, 1.5f));
         Assert.Empty(Host.Errors);
     }
 
