@@ -189,8 +189,8 @@ public class Boss1 : MonoBehaviour
             enemyLevel = Random.Range(0 , levelLimit);
         }
 
-        // The blood position is read once here, in world space, so hits taken later still report
-        // the spawn-time position.
+        // The blood position is read here and again each physics step, so hits report where the
+        // boss stands now.
         bloodPos = transform.Find("Blood").gameObject.transform.position;
         deathAP = 1f;
         BoxOff();
@@ -260,6 +260,7 @@ public class Boss1 : MonoBehaviour
         playerAP = GameManager.totalAttackPoint;
         playerDP = GameManager.currentDefensePoint;
         defenseP = GameManager.currentDefensePoint;
+        bloodPos = transform.Find("Blood").gameObject.transform.position;
 
         gameBegin = manager.GameStart();
 
@@ -276,9 +277,11 @@ public class Boss1 : MonoBehaviour
         killOnce = ene.KillOnce();
         if (killOnce)
         {
-            // swordB is only assigned for the named clone, so this line needs that object to have
-            // been found in Awake.
-            swordB.enabled = false;
+            // swordB is only assigned for the named clone.
+            if (sword != null)
+            {
+                swordB.enabled = false;
+            }
             if (sword2 != null)
             {
                 swordB2.enabled = false;

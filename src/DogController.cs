@@ -135,8 +135,7 @@ public class DogController : MonoBehaviour
     /// </summary>
     protected virtual void Awake()
     {
-        // The blood point is captured once at spawn, half a unit above the start position, and
-        // does not follow the dog as it moves.
+        // The blood point is half a unit above the dog; EnemyHit2 takes it again at each hit.
         bloodPos = transform.position + new Vector3(0, 0.5f, 0);
         // Claw hitboxes start disabled so they only deal contact while an attack animation event
         // turns them on.
@@ -318,10 +317,8 @@ public class DogController : MonoBehaviour
         {
             Quaternion rotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
             transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * rotateSpeed);
+            navMeshAgent.SetDestination(enemyTarget.position);
         }
-        // enemyTarget is dereferenced here without a null check, so a destroyed or missing target
-        // throws.
-        navMeshAgent.SetDestination(enemyTarget.position);
     }
     
 
@@ -767,8 +764,9 @@ public class DogController : MonoBehaviour
             EnemyAI.EnemyHealth health = GetComponent<EnemyAI.EnemyHealth>();
 
 
-            // Damage uses the fixed playerAP of 15, set each Update, and the spawn-time blood
+            // Damage uses the fixed playerAP of 15, set each Update, and the dog's current blood
             // point.
+            bloodPos = transform.position + new Vector3(0, 0.5f, 0);
             health.TakeDamage(bloodPos, bloodPos, playerAP, other.gameObject.GetComponent<MeshCollider>());
             Invoke("DamageDelay", 0.2f);
             return;

@@ -621,9 +621,8 @@ public class EnemyA3 : MonoBehaviour
         }
         anim.SetBool("Right", true);
 
-        // This is invoked every tick while rightWalk stays set, so several RightEnd calls are
-        // queued. The first one to run ends the step about 2 s in.
-        Invoke("RightEnd", 2);
+        // One RightEnd is pending at a time; it ends the step 2 s after its first tick.
+        if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2);
       }
       if (leftWalk)
       {
@@ -644,7 +643,7 @@ public class EnemyA3 : MonoBehaviour
         }
         anim.SetBool("Left", true);
 
-        Invoke("LeftEnd", 2);
+        if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2);
       }
     }
 
@@ -768,8 +767,9 @@ public class EnemyA3 : MonoBehaviour
 
 
   /// <summary>
-  /// Wanders toward a NavMesh point sampled within 20 units of a random offset of up to 20. If
-  /// sampling fails, hit.position stays at its default.
+  /// Wanders toward a NavMesh point sampled within 20 units of a random offset of up to 20, a new
+  /// one every changePositionDelay seconds (idleTime holds when). If sampling fails, hit.position
+  /// stays at its default.
   /// </summary>
   void RandomMovement()
   {
@@ -787,6 +787,10 @@ public class EnemyA3 : MonoBehaviour
     {
       anim.SetBool("Walk", true);
     }
+    if (Time.time < idleTime)
+    {
+      return;
+    }
     // ランダムな方向に動かす
 
     UnityEngine.AI.NavMeshHit hit;
@@ -798,6 +802,7 @@ public class EnemyA3 : MonoBehaviour
       if (navMeshAgent.enabled)
       {
         navMeshAgent.SetDestination(hit.position);
+        idleTime = Time.time + changePositionDelay;
       }
       else
       {

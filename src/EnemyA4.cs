@@ -607,9 +607,11 @@ public class EnemyA4 : MonoBehaviour
 			}
 		}
 		// This gravity step runs on top of the one above whenever the agent is off, so an airborne
-		// enemy without an agent falls twice as fast.
-		if (!chara.isGrounded)
+		// enemy without an agent falls twice as fast. It starts from rest each step and skips a
+		// controller the agent has turned off.
+		if (!chara.isGrounded && chara.enabled)
 		{
+			mov = Vector3.zero;
 			mov.y -= gravity;
 			chara.Move(mov * Time.deltaTime);
 		}
@@ -627,6 +629,7 @@ public class EnemyA4 : MonoBehaviour
 			return;
 		}
 		gameBegin = manager.GameStart();
+		bloodPos = transform.Find("Blood").gameObject.transform.position;
 		if (!fireOK)
 		{
 			if (rightWalk)
@@ -640,10 +643,8 @@ public class EnemyA4 : MonoBehaviour
 					base.transform.LookAt(player.transform);
 				}
 				anim.SetBool("Walk", false);
-				// Each step during a sidestep schedules another RightEnd after 2 seconds; the
-				// first one to fire ends the sidestep, and the rest only reset flags that are
-				// already clear.
-				Invoke("RightEnd", 2f);
+				// The sidestep ends 2 seconds after its first step; one RightEnd is pending at a time.
+				if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2f);
 			}
 			if (leftWalk)
 			{
@@ -656,7 +657,7 @@ public class EnemyA4 : MonoBehaviour
 					base.transform.LookAt(player.transform);
 				}
 				anim.SetBool("Walk", false);
-				Invoke("LeftEnd", 2f);
+				if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2f);
 			}
 		}
 		// A sidestep, or the game not having started yet, blocks chasing and attacking.
@@ -684,6 +685,7 @@ public class EnemyA4 : MonoBehaviour
 			dia = actor.transform.position - base.transform.position;
 			diz = Vector3.SqrMagnitude(dia);
 			enemyPos = Mathf.Sqrt(diz);
+			playerDistance = Vector3.Distance(actor.transform.position, base.transform.position);
 			// The player is chased within 15 units and attacked within 3.5; the boss skips the 3.5
 			// check and uses its own 7-unit roll below.
 			if (enemyPos <= 15f)
@@ -794,7 +796,7 @@ public class EnemyA4 : MonoBehaviour
 			}
 		}
 		// One dodge flag wins and clears the others each step; the transform is nudged every step
-		// until Chara runs 0.4 seconds later and resets all flags.
+		// until Chara runs 0.4 seconds after the dodge began and resets all flags.
 		if (base.gameObject.name == "BossKnight(Clone)")
 		{
 			if (dodgeOK)
@@ -807,7 +809,7 @@ public class EnemyA4 : MonoBehaviour
 				foward = false;
 				chara.enabled = false;
 				DBack();
-				Invoke("Chara", 0.4f);
+				if (!IsInvoking("Chara")) Invoke("Chara", 0.4f);
 			}
 			if (dodgeLOK)
 			{
@@ -819,7 +821,7 @@ public class EnemyA4 : MonoBehaviour
 				foward = false;
 				chara.enabled = false;
 				DLeft();
-				Invoke("Chara", 0.4f);
+				if (!IsInvoking("Chara")) Invoke("Chara", 0.4f);
 			}
 			if (dodgeROK)
 			{
@@ -831,7 +833,7 @@ public class EnemyA4 : MonoBehaviour
 				foward = false;
 				chara.enabled = false;
 				DRight();
-				Invoke("Chara", 0.4f);
+				if (!IsInvoking("Chara")) Invoke("Chara", 0.4f);
 			}
 			if (foward)
 			{
@@ -842,7 +844,7 @@ public class EnemyA4 : MonoBehaviour
 				dodgeOK = false;
 				chara.enabled = false;
 				DFoward();
-				Invoke("Chara", 0.4f);
+				if (!IsInvoking("Chara")) Invoke("Chara", 0.4f);
 			}
 		}
 		// These overwrite the inspector values every step, so their serialized values have no
@@ -934,7 +936,10 @@ public class EnemyA4 : MonoBehaviour
 		{
 			inBatTime = true;
 			swordB.enabled = false;
-			swordB2.enabled = false;
+			if (sword2 != null)
+			{
+				swordB2.enabled = false;
+			}
 			anim.speed = 0.1f;
 			StartCoroutine("BatTime");
 		}
@@ -1452,8 +1457,8 @@ public class EnemyA4 : MonoBehaviour
 				manager.SwordAttackOK();
 			}
 			// Here blocking is decided by the shield collider's enabled state, not by shieldOK;
-			// shieldB is set only for the single-sword knight.
-			if (other.gameObject.tag == "SwordF" && !damageOnce && shieldB.enabled)
+			// shieldB is set only for the single-sword knight, the others never block.
+			if (other.gameObject.tag == "SwordF" && !damageOnce && shieldB != null && shieldB.enabled)
 			{
 				damageOnce = true;
 				shieldOK = false;
@@ -1462,7 +1467,7 @@ public class EnemyA4 : MonoBehaviour
 				anim.SetTrigger("SDamage");
 				audioSource.PlayOneShot(blockSound);
 			}
-			if (other.gameObject.tag == "SwordF" && !damageOnce && !shieldB.enabled)
+			if (other.gameObject.tag == "SwordF" && !damageOnce && (shieldB == null || !shieldB.enabled))
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);

@@ -50,8 +50,8 @@ public class EnemyMaster : MonoBehaviour
     {
         if (chara.enabled == true)
         {
-            // ido.y is never reset, so the fall speed keeps growing while the controller is
-            // enabled. For example, after 10 frames ido.y is -1500.
+            // The fall starts from rest each frame, so it moves at gravity units per second.
+            ido = Vector3.zero;
             ido.y -= gravity;
             chara.Move(ido * Time.deltaTime);
         }

@@ -163,10 +163,19 @@ namespace EnemyAI
 
 			hud = Instantiate(healthHUD, transform).transform;
 
-			// Resets the burn so the dissolve starts from 0 even if these materials were left
-			// burned by an earlier death.
+			// Each enemy burns its own copies of these materials, and its renderers show the copies,
+			// so one death does not dissolve every enemy that shares them. The burn starts from 0.
 			for (int i = 0; i < enemyMat.Length; i++)
 			{
+				Material shared = enemyMat[i];
+				enemyMat[i] = new Material(shared);
+				foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
+				{
+					if (r.sharedMaterial == shared)
+					{
+						r.sharedMaterial = enemyMat[i];
+					}
+				}
 				enemyMat[i].SetFloat("_BurnAmount", 0f);
 			}
 
@@ -176,49 +185,49 @@ namespace EnemyAI
 				// points.
 				health = GameManager.enemyHPMax1[enemyLV] + GameManager.m_level * 20;
 
-				enemyNumber = 1;
+				enemyNumber = 0;
 			}
 
 			if (gameObject.name == "KnightEnemy(Clone)")
             {
 				health = GameManager.enemyHPMax2[enemyLV] + GameManager.m_level * 40;
 
-				enemyNumber = 2;
+				enemyNumber = 1;
 			}
 
 			if (gameObject.name == "KnightEnemy2(Clone)")
 			{
 				health = GameManager.enemyHPMax3[enemyLV] + GameManager.m_level * 40;
 
-				enemyNumber = 3;
+				enemyNumber = 2;
 			}
 
 			if (gameObject.name == "BossKnight(Clone)")
 			{
 				health = GameManager.enemyHPMax4[enemyLV] + GameManager.m_level * 50;
 
-				enemyNumber = 4;
+				enemyNumber = 3;
 			}
 
 			if (gameObject.name == "BossEnemy(Clone)")
 			{
 				health = GameManager.enemyHPMax5[enemyLV] + GameManager.m_level * 60;
 
-				enemyNumber = 5;
+				enemyNumber = 4;
 			}
 
 			if (gameObject.name == "BossEnemy2(Clone)")
 			{
 				health = GameManager.enemyHPMax6[enemyLV] + GameManager.m_level * 60;
 
-				enemyNumber = 6;
+				enemyNumber = 5;
 			}
 
 			if (gameObject.name == "BigBoss(Clone)")
 			{
 				health = GameManager.enemyHPMax7[enemyLV] + GameManager.m_level * 70;
 
-				enemyNumber = 7;
+				enemyNumber = 6;
 			}
 
 			// These checks run in order and later ones overwrite health. Friend and EnemyS tags
@@ -884,7 +893,10 @@ namespace EnemyAI
 
 		public void HealthLevel(float he)
         {
-			// Sets both current and maximum health so the bar starts full.
+			// The old HUD is destroyed before a new one is built, so only one bar remains. Sets both
+			// current and maximum health so the bar starts full.
+			Destroy(hud.gameObject);
+
 			health = he;
 			totalHealth = health;
 

@@ -343,9 +343,12 @@ public class CombatTests : SceneTest
         var prefab = Scenes.Knight();
         var burn = new Material();
         prefab.GetComponent<EnemyHealth>().enemyMat = new[] { burn };
+        Scenes.Child(prefab, "Body", typeof(SkinnedMeshRenderer)).GetComponent<Renderer>().sharedMaterial = burn;
         var knight = Spawn(prefab, new Vector3(0, 0, 10));
+        var other = Spawn(prefab, new Vector3(0, 0, 60));   // the same material asset, alive throughout
         var health = knight.GetComponent<EnemyHealth>();
         Host.Step();
+        burn = knight.GetComponentInChildren<Renderer>().sharedMaterial;   // the knight's own copy
 
         int level = knight.GetComponent<EnemyA4>().EnemyLV();
         float full = GameManager.enemyHPMax2[level] + 2 * 40;
@@ -372,6 +375,7 @@ public class CombatTests : SceneTest
         Assert.Equal(1, PlayerPrefs.GetInt("Enemy2Data"));
         Assert.True(Host.RunUntil(() => knight == null, 6f));
         Assert.Equal(1f, burn.GetFloat("_BurnAmount"));
+        Assert.Equal(0f, other.GetComponentInChildren<Renderer>().sharedMaterial.GetFloat("_BurnAmount"));
         Assert.InRange(Time.time - killed, 7.9f, 8.1f);
         Assert.Empty(Host.Errors);
     }

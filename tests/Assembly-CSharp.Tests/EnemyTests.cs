@@ -294,6 +294,28 @@ public class GroundFighterTests : SceneTest
         Assert.Equal(1f, anim.speed);
         knight.GetComponent<EnemyA4>().InBatTime();   // and it can begin again
         Assert.Equal(0.1f, anim.speed);
+
+        var single = EnemyScene.Spawn(Scenes.Knight(), new Vector3(20, 0, 40));   // one sword slows down too
+        Host.Step();
+        single.GetComponent<EnemyA4>().InBatTime();
+        Assert.Equal(0.1f, EnemyScene.Anim(single).speed);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TwoSwordKnightTakesAnAlliesSwordHit()
+    {
+        BuildMain(Vector3.zero);
+        var prefab = Scenes.Knight();
+        prefab.name = "KnightEnemy2";   // no shield to block with
+        EnemyScene.Weapon(prefab, "root/root.x/spine_01.x/spine_02.x/spine_03.x/shoulder.l/arm_stretch.l/forearm_stretch.l/hand.l/Sword", "BSword");
+        var knight = EnemyScene.Spawn(prefab, new Vector3(0, 0, 40));
+        Host.Step();
+        float hp = EnemyScene.Health(knight);
+
+        EnemyScene.Touch("SwordF", knight.transform.position + Vector3.up);
+        Host.Step();
+        Assert.True(EnemyScene.Health(knight) < hp);
         Assert.Empty(Host.Errors);
     }
 
@@ -415,6 +437,21 @@ public class GroundFighterTests : SceneTest
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void Boss1UnderAnotherNameDies()
+    {
+        BuildMain(Vector3.zero);
+        var prefab = EnemyScene.Gobbler();
+        prefab.name = "Troll";   // no head box of its own
+        var boss = EnemyScene.Spawn(prefab, new Vector3(0, 0, 30));
+        Host.Step();
+
+        boss.GetComponent<EnemyHealth>().Kill();
+        Host.Step();
+        Assert.True(EnemyScene.Anim(boss).GetBool("Death"));
+        Assert.Empty(Host.Errors);
+    }
+
     // ----- EnemyA1 -----
 
     [Fact]
@@ -529,6 +566,20 @@ public class GroundFighterTests : SceneTest
 
         Assert.True(Host.RunUntil(() => EnemyScene.Anim(knight).GetBool("Fire"), 6f));
         Assert.InRange(EnemyScene.Flat(knight.transform.position, player.transform.position), 0f, 2.7f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA3WithNoTargetKeepsItsWanderPointForThreeSeconds()
+    {
+        BuildMain(Vector3.zero);
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA3(), new Vector3(0, 0, 40));
+        Host.Run(0.2f);
+        var goal = EnemyScene.Goal(knight);
+
+        Host.Run(2.5f);
+        Assert.Equal(goal, EnemyScene.Goal(knight));
+        Assert.True(Host.RunUntil(() => EnemyScene.Goal(knight) != goal, 1f));
         Assert.Empty(Host.Errors);
     }
 
