@@ -191,8 +191,7 @@ public class EnemyA2 : MonoBehaviour
         // Collected once here; SearchEnemy picks from this array, so spawn points created later
         // are never wander targets.
         spawnPoints = GameObject.FindGameObjectsWithTag("SpawnP");
-        // Stores the Blood child's world position at this moment; EnemyHit2 passes this stored
-        // point as the hit position.
+        // Stores the Blood child's world position at this moment.
         bloodPos = transform.Find("Blood").gameObject.transform.position;
         ene = GetComponent<EnemyAI.EnemyHealth>();
         rigid = GetComponent<Rigidbody>();
@@ -302,7 +301,7 @@ public class EnemyA2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Goblins report goblinAP instead of the value set through AttackPointSet.
+    /// Goblins report goblinAP, which AttackPointSet sets together with enemyAttackPoint.
     /// </summary>
     public float EnemyAP()
     {
@@ -318,6 +317,7 @@ public class EnemyA2 : MonoBehaviour
     public void AttackPointSet(float at)
     {
         enemyAttackPoint = at;
+        goblinAP = at;
     }
 
     public void DefesenPointSet(float de)
@@ -436,13 +436,15 @@ public class EnemyA2 : MonoBehaviour
             chara.enabled = true;
             if (!chara.isGrounded)
             {
+                mov = Vector3.zero;
                 mov.y -= gravity;
                 chara.Move(mov * Time.deltaTime);
             }
         }
 
-        if (!chara.isGrounded)
+        if (navMeshAgent.enabled && !chara.isGrounded)
         {
+            mov = Vector3.zero;
             mov.y -= gravity;
             chara.Move(mov * Time.deltaTime);
         }
@@ -471,7 +473,7 @@ public class EnemyA2 : MonoBehaviour
         killOnce = ene.KillOnce();
          if (killOnce)
          {
-            swordB.enabled = false;
+            if (swordB != null) swordB.enabled = false;
             if(sword2 != null)
             {
                 swordB2.enabled = false;
@@ -511,7 +513,7 @@ public class EnemyA2 : MonoBehaviour
             }
 
 
-            if (swordB.enabled)
+            if (swordB != null && swordB.enabled)
             {
                 Debug.Log("GIANTON");
             }
@@ -804,7 +806,7 @@ public class EnemyA2 : MonoBehaviour
 
             if (killOnce)
             {
-                swordB.enabled = false;
+                if (swordB != null) swordB.enabled = false;
                 if (sword2 != null)
                 {
                     swordB2.enabled = false;
@@ -1155,8 +1157,7 @@ public class EnemyA2 : MonoBehaviour
         distance = Vector3.Distance(transform.position, enemyTarget.position);
 
         // Speed tiers: up to 5 units walk, up to 7 run, up to 11 sprint. Beyond 11 the previous
-        // speed is kept. Only UpdateFollow writes `distance`, so UpdateAttack's distance checks
-        // use the value from its last run.
+        // speed is kept.
         navMeshAgent.stoppingDistance = stoppingFollowDistance;
 
         if (distance <= followWalkDistance)
@@ -1228,6 +1229,7 @@ public class EnemyA2 : MonoBehaviour
         {
             return;
         }
+        distance = Vector3.Distance(transform.position, enemyTarget.position);
 
         int AttackCh = UnityEngine.Random.Range(0, 105);
         if (AttackCh < 80)
@@ -1477,7 +1479,7 @@ public class EnemyA2 : MonoBehaviour
 
     /// <summary>
     /// The hit makes the sword's owner (Rooter) the new chase target and switches that sword
-    /// collider off, so one swing registers once. The hit position is the stored Blood point.
+    /// collider off, so one swing registers once. The hit position is the body's current one.
     /// </summary>
     public void EnemyHit2(Vector3 other2, GameObject other)
     {
@@ -1495,7 +1497,7 @@ public class EnemyA2 : MonoBehaviour
             player = swordC.Rooter();
             swordC.Off();
             enemyTarget = player.transform;
-            GetComponent<EnemyAI.EnemyHealth>().TakeDamage(bloodPos, bloodPos, playerAP * damageMG, other.gameObject.GetComponent<MeshCollider>(), null);
+            GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP * damageMG, other.gameObject.GetComponent<MeshCollider>(), null);
             Invoke("DamageDelay", 0.2f);
         }
 

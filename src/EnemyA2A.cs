@@ -11,8 +11,8 @@ using System.Collections;
 public class EnemyA2A : MonoBehaviour
 {
     /// <summary>
-    /// Subtracted from mov.y on every FixedUpdate while airborne and never reset on landing, so
-    /// fall speed keeps building for as long as the character stays off the ground.
+    /// The fall speed while airborne: mov is zeroed and this subtracted from mov.y on every
+    /// FixedUpdate, so each fall starts afresh at the same speed.
     /// </summary>
     private float gravity = 50.0f;
     [SerializeField] private float walkSpeed = 1.0f;	
@@ -213,8 +213,7 @@ public class EnemyA2A : MonoBehaviour
             pos4 = sword.transform.Find ("P4").gameObject;
         }
 
-        // No shield is assigned for this type, so shieldB stays null. The shield-on-hit checks in
-        // OnTriggerEnter that read shieldB.enabled would throw for it.
+        // No shield is assigned for this type, so shieldB stays null.
         if (gameObject.name == "Juggernaut(Clone)")
         {
             sword = transform.Find("Juggernaut_Reference/Juggernaut_Hips/Juggernaut_Spine/Juggernaut_Spine1/Juggernaut_Spine2/Juggernaut_RightShoulder/Juggernaut_RightArm/Juggernaut_RightForeArm/Juggernaut_RightHand/transform1/Juggernaut_Club1/Juggernaut_Club2/Cube").gameObject;
@@ -295,8 +294,7 @@ public class EnemyA2A : MonoBehaviour
     }
 
     /// <summary>
-    /// Goblins report goblinAP instead of enemyAttackPoint. Nothing shown ever assigns goblinAP, so
-    /// it stays at its default.
+    /// Goblins report goblinAP, which AttackPointSet sets together with enemyAttackPoint.
     /// </summary>
     public float EnemyAP()
     {
@@ -310,6 +308,7 @@ public class EnemyA2A : MonoBehaviour
     public void AttackPointSet(float at)
 	{
 		enemyAttackPoint = at;
+		goblinAP = at;
 	}
 
 	public void DefesenPointSet(float de)
@@ -370,6 +369,7 @@ public class EnemyA2A : MonoBehaviour
         // as isGrounded is true.
         if (chara.isGrounded == false)
         {
+            mov = Vector3.zero;
             mov.y -= gravity;
             chara.Move(mov * Time.deltaTime);
             navMeshAgent.enabled = false;
@@ -544,12 +544,11 @@ public class EnemyA2A : MonoBehaviour
 
         actor = GameObject.FindGameObjectWithTag("Player");
 
-        // actor is dereferenced before the null check below, so this line throws once no object is
-        // tagged "Player".
-        playerT = actor.transform;
+        if (actor != null) playerT = actor.transform;
 
 		if(gameObject.tag == "Enemy" && friend == null)
 		{
+			StopCoroutine ("SearchEnemy4");
 			StartCoroutine ("SearchEnemy4");
 		}
 
@@ -574,7 +573,7 @@ public class EnemyA2A : MonoBehaviour
 		// Only enemies run this chase branch. Friends move through UpdateAIStates and
 		// UpdateFollow. The distance bands below are measured to the player even when the chosen
 		// target is a friend.
-		if (player != null && navMeshAgent.enabled == true && gameObject.tag != "Friend" && navMeshAgent.isOnNavMesh)
+		if (player != null && actor != null && navMeshAgent.enabled == true && gameObject.tag != "Friend" && navMeshAgent.isOnNavMesh)
 		{
 			// Guards against an enemy targeting another enemy by dropping the target and rolling a
 			// new one.
@@ -1035,8 +1034,7 @@ public class EnemyA2A : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Range(0, 0) always returns 0, so the pick runs every time. nearDis is a field and is never
-	/// reset, so after one close find, farther enemies are never chosen again.
+	/// Range(0, 0) always returns 0, so the pick runs every time, nearest first.
 	/// </summary>
 	IEnumerator SearchEnemy3()
 	{
@@ -1047,6 +1045,7 @@ public class EnemyA2A : MonoBehaviour
 
 		if (num == 0 && count != 0) 
 		{
+			nearDis = 0;
 			foreach (GameObject enemy3 in enemys2)
 			{
 				tmpDis = Vector3.Distance(enemy3.transform.position, this.transform.position);
@@ -1066,8 +1065,8 @@ public class EnemyA2A : MonoBehaviour
 
 	/// <summary>
 	/// Stores the nearest "Friend" in friend with 40% odds. Once the 20 s wait ends, it clears the
-	/// current target, forcing a fresh SearchEnemy2 roll. It is started from every FixedUpdate
-	/// while friend is null, so many of these can overlap.
+	/// current target, forcing a fresh SearchEnemy2 roll. FixedUpdate restarts it on every step
+	/// while friend is null, so only one runs and it clears once a friend has been found.
 	/// </summary>
 	IEnumerator SearchEnemy4()
 	{
@@ -1077,10 +1076,11 @@ public class EnemyA2A : MonoBehaviour
 
 		if (Random.Range (0, 10) < 4 && count != 0) 
 		{
+			nearDis = 0;
 			foreach (GameObject friend2 in friends)
 			{
 				tmpDis = Vector3.Distance(friend2.transform.position, this.transform.position);
-				playerDistance = Vector3.Distance(actor.transform.position, this.transform.position);
+				if (actor != null) playerDistance = Vector3.Distance(actor.transform.position, this.transform.position);
 
 				if(nearDis == 0 || nearDis > tmpDis)
 				{
@@ -1188,8 +1188,8 @@ public class EnemyA2A : MonoBehaviour
         if ((enemyTarget != null) && navMeshAgent.enabled == true && !leftWalk && !rightWalk && navMeshAgent.isOnNavMesh)
         {
             // Random.Range(0, 5) < 5 is always true, so this close-range branch depends only on
-            // distance between 0.5 and 3.5. distance is refreshed only in UpdateFollow, so on the
-            // enemy path it can be stale.
+            // distance between 0.5 and 3.5, measured here as the enemy path skips UpdateFollow.
+            distance = Vector3.Distance (transform.position, enemyTarget.position);
             if (Random.Range (0, 5) < 5 && distance > 0.5f && distance < 3.5f) 
 			{
 				int num = Random.Range (0, 100);
@@ -1565,11 +1565,10 @@ public class EnemyA2A : MonoBehaviour
                 manager.SwordAttackOK();
             }
 
-            // These SwordF checks read shieldB.enabled directly and throw on types with no shield.
-            // The first two SwordF branches consume damageOnce, so the later SwordF branches that
-            // retarget the attacker run only when damageOnce was already false and the first ones
-            // did not match.
-            if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldB.enabled == true)
+            // A type with no shield takes SwordF hits unblocked. The first two SwordF branches
+            // consume damageOnce, so the later SwordF branches that retarget the attacker run only
+            // when damageOnce was already false and the first ones did not match.
+            if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldB != null && shieldB.enabled == true)
             {
                 damageOnce = true;
 
@@ -1584,7 +1583,7 @@ public class EnemyA2A : MonoBehaviour
                 audioSource.PlayOneShot(blockSound);
             }
 
-            if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldB.enabled == false)
+            if (other.gameObject.tag == "SwordF" && damageOnce == false && (shieldB == null || shieldB.enabled == false))
             {
                 damageOnce = true;
                 anim.CrossFade("damage_A", 0.2f);

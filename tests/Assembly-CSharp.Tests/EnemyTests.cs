@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using EnemyAI;
 using UnityEngine;
 using UnityEngine.AI;
@@ -362,6 +363,20 @@ public class GroundFighterTests : SceneTest
         EnemyScene.AssertSwordMagicAndClawHits(player, boss, hp, defence);
     }
 
+    [Fact]
+    public void AGoblinOnEnemyA2WithoutASwordRunsAndReportsTheAttackItWasSet()
+    {
+        BuildMain(Vector3.zero);
+        var body = Scenes.EnemyBody("Goblin");
+        body.AddComponent<EnemyA2>();
+        var ai = EnemyScene.Spawn(Host.Prefab(body), new Vector3(0, 0, 10)).GetComponent<EnemyA2>();
+        ai.AttackPointSet(12f);
+
+        Host.Run(1f);
+        Assert.Equal(12f, ai.EnemyAP());
+        Assert.Empty(Host.Errors);
+    }
+
     // ----- Boss1: the Gobbler -----
 
     [Fact]
@@ -493,6 +508,72 @@ public class GroundFighterTests : SceneTest
         // A lunge from 4.5 to 10 units, a swing within 5.
         Assert.True(Host.RunUntil(attacking, 8f));
         Assert.InRange(EnemyScene.Flat(knight.transform.position, player.transform.position), 0f, 10f);
+        // A swing from 0.5 to 3.5 units brings out its trail blade.
+        Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<TrailColliderE>().Length == 1, 8f));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA2AKeepsThePlayerAsItsTargetPastTwentySeconds()
+    {
+        var player = BuildMain(Vector3.zero);
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA2A(), new Vector3(0, 0, 20));
+
+        Host.Run(21f);
+        foreach (var x in new[] { 10f, -10f, 12f })
+        {
+            player.transform.position = new Vector3(x, 0, 0);
+            Host.Step();
+            Assert.Equal(player.transform.position, EnemyScene.Goal(knight));
+        }
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA2AWithNoPlayerInTheSceneWaitsWithoutErrors()
+    {
+        var player = BuildMain(Vector3.zero);
+        Marker("Friend", new Vector3(5, 0, 5));
+        EnemyScene.Spawn(EnemyScene.KnightA2A(), new Vector3(0, 0, 10));
+        player.gameObject.tag = "Untagged";
+
+        Host.Run(1f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AFriendEnemyA2ATurnsToTheNextNearestEnemyOnceItsTargetIsGone()
+    {
+        BuildMain(Vector3.zero);
+        var near = Marker("Enemy", new Vector3(0, 0, 23));
+        var far = Marker("Enemy", new Vector3(0, 0, 40));
+        var prefab = EnemyScene.KnightA2A();
+        prefab.tag = "Friend";
+        var ai = EnemyScene.Spawn(prefab, new Vector3(0, 0, 20)).GetComponent<EnemyA2A>();
+        var target = typeof(EnemyA2A).GetField("player", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        Host.Step();
+        Assert.Same(near, target.GetValue(ai));
+        Object.Destroy(near);
+        Host.Run(0.1f);
+        Assert.Same(far, target.GetValue(ai));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AShieldlessTrollTakesAFriendsBladeInFull()
+    {
+        BuildMain(Vector3.zero);
+        var body = Scenes.EnemyBody("Troll");
+        EnemyScene.Weapon(body, "Armature/ROOT/Hips/Spine1/Spine2/Spine3/Scapula.R/Shoulder.R/Arm.R/Hand.R/weapon", "BSword").AddComponent<Tiny.Trail>();
+        body.AddComponent<EnemyA2A>();
+        var troll = EnemyScene.Spawn(Host.Prefab(body), new Vector3(0, 0, 20));
+        Host.Run(0.2f);
+        float hp = EnemyScene.Health(troll);
+
+        EnemyScene.Touch("SwordF", troll.transform.position + Vector3.up);
+        Host.Step();
+        Assert.Equal(hp - GameManager.totalAttackPoint, EnemyScene.Health(troll));
         Assert.Empty(Host.Errors);
     }
 
