@@ -292,25 +292,25 @@ public class Boss1 : MonoBehaviour
 
         if (navMeshAgent.isOnNavMesh)
         {
-            // These walk flags set a destination and schedule their end callback on every
-            // FixedUpdate they stay true, so several end calls can be queued for one walk.
+            // These walk flags set a destination on every FixedUpdate they stay true and schedule
+            // their end callback once.
             if (rightWalk)
             {
                 navMeshAgent.SetDestination(rightPos);
                 anim.SetBool("Right", true);
-                Invoke("RightEnd", 2f);
+                if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2f);
             }
             if (leftWalk)
             {
                 navMeshAgent.SetDestination(leftPos);
                 anim.SetBool("Left", true);
-                Invoke("LeftEnd", 2f);
+                if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2f);
             }
             if (backWalk)
             {
                 navMeshAgent.SetDestination(backPos);
                 anim.SetBool("Back", true);
-                Invoke("BackEnd", 3f);
+                if (!IsInvoking("BackEnd")) Invoke("BackEnd", 3f);
             }
         }
      

@@ -1048,15 +1048,15 @@ public class EnemyA2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the nearest "Enemy" across all calls, because nearDis is never reset. After the first
-    /// pick, only something closer than every earlier find replaces the target. Range(0, 0) always
-    /// returns 0, so the search always runs.
+    /// Picks the nearest "Enemy"; each search starts from nearDis 0. Range(0, 0) always returns 0,
+    /// so the search always runs.
     /// </summary>
     IEnumerator SearchEnemy3()
     {
         var px = GameObject.FindGameObjectsWithTag("Enemy").Length;
         if (UnityEngine.Random.Range(0, 0) == 0)
         {
+            nearDis = 0;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             {
                 if (px != 0)
@@ -1086,12 +1086,13 @@ public class EnemyA2 : MonoBehaviour
         var px = GameObject.FindGameObjectsWithTag("Friend").Length;
         if (UnityEngine.Random.Range(0, 10) < 4)
         {
+            nearDis = 0;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Friend"))
             {
                 if (px != 0)
                 {
                     tmpDis = Vector3.Distance(enemy.transform.position, this.transform.position);
-                    playerDistance = Vector3.Distance(actor.transform.position, this.transform.position);
+                    if (actor != null) playerDistance = Vector3.Distance(actor.transform.position, this.transform.position);
 
                     // 가장 가까이에 찾은 경우
                     if ((nearDis == 0) || (nearDis > tmpDis))

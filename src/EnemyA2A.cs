@@ -518,14 +518,14 @@ public class EnemyA2A : MonoBehaviour
             }
 
             // Sidesteps re-issue their destination every physics step. RightEnd and LeftEnd are
-            // invoked after 2 s to end them. During a sidestep the early return below skips
+            // invoked once, 2 s after the first step, to end them. During a sidestep the early return below skips
             // targeting and attack logic.
             if (rightWalk)
             {
                 navMeshAgent.SetDestination(rightPos);
 
                 anim.SetBool("Right", true);
-                Invoke("RightEnd", 2.0f);
+                if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2.0f);
             }
 
             if (leftWalk)
@@ -533,7 +533,7 @@ public class EnemyA2A : MonoBehaviour
                 navMeshAgent.SetDestination(leftPos);
 
                 anim.SetBool("Left", true);
-                Invoke("LeftEnd", 2.0f);           
+                if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2.0f);
             }
         }
 
