@@ -143,7 +143,7 @@ public class EnemyA : MonoBehaviour
         audioSource = GetComponent<AudioSource>();
 
         // The sword path depends on the exact clone name of each prefab. Other enemy prefabs leave
-        // swordB null, and Update later uses it when the death flag is set.
+        // swordB null.
         if(this.gameObject.name == "EnemyAngel(Clone)")
         {
             sword = transform.transform.Find("000/root/Hips/Spine/Spine1/Spine2/Neck/RightShoulder/RightArm/RightForeArm/RightHand/Sword").gameObject;
@@ -241,7 +241,10 @@ public class EnemyA : MonoBehaviour
 
         if (killOnce)
         {
-            swordB.enabled = false;
+            if (swordB != null)
+            {
+                swordB.enabled = false;
+            }
             if(sword2 != null)
             {
                 swordB2.enabled = false;
@@ -315,10 +318,9 @@ public class EnemyA : MonoBehaviour
                     transform.LookAt(player.transform);
                 }
                 anim.SetBool("Right", true);
-                // Invoke is scheduled again on every frame of the circling walk. Each call clears
-                // the flag, so the walk ends about 2 seconds after the first frame. Later pending
-                // calls only reset flags that are already false.
-                Invoke("RightEnd", 2f);
+                // One end call is scheduled per circling walk, so it ends 2 seconds after its
+                // first frame.
+                if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2f);
             }
 
             //左に回り込み
@@ -333,7 +335,7 @@ public class EnemyA : MonoBehaviour
                     transform.LookAt(player.transform);
                 }
                 anim.SetBool("Left", true);
-                Invoke("LeftEnd", 2f);
+                if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2f);
             }
 
             //右左回り込みアニメーション貫通
@@ -413,9 +415,10 @@ public class EnemyA : MonoBehaviour
                             transform.LookAt(enemyTarget.position);
                         }
                     }
-                    // actor is non-null whenever player is non-null here only if a Player-tagged
-                    // object exists, because actor was looked up by tag this frame.
-                    playerDistance = Vector3.Distance(actor.transform.position, transform.position);
+                    if (actor != null)
+                    {
+                        playerDistance = Vector3.Distance(actor.transform.position, transform.position);
+                    }
 
                     if (friend == null && playerDistance < 100f)
                     {
@@ -439,7 +442,7 @@ public class EnemyA : MonoBehaviour
                     {
                         // When the distances are exactly equal, neither branch runs and the
                         // current target is kept.
-                        if (playerDistance < friendDistance && playerDistance < 100f)
+                        if (actor != null && playerDistance < friendDistance && playerDistance < 100f)
                         {
                             aimTarget2 = null;
                             enemyTarget2 = null;
@@ -556,7 +559,7 @@ public class EnemyA : MonoBehaviour
 
                     }
 
-                    if (player != actor)
+                    if (player != actor && actor != null)
                     {
                         playerDistance = Vector3.Distance(actor.transform.position, transform.position);
 
@@ -854,11 +857,11 @@ public class EnemyA : MonoBehaviour
 
     IEnumerator SearchEnemy() //ターゲットになるオブジェクトを探し出す
     {
-        // There is a 1 in 30 chance to skip the search. nearDis is never reset between calls, so a
-        // later search only takes a dummy that is closer than the nearest one found before.
+        // There is a 1 in 30 chance to skip the search. Otherwise the nearest dummy is taken.
         int rndDummySearch = UnityEngine.Random.Range(0, 30);//０なら終了
         if (rndDummySearch != 0 && GameObject.FindGameObjectsWithTag("Dummy").Length != 0)
         {
+            nearDis = 0;
             foreach (GameObject player in GameObject.FindGameObjectsWithTag("Dummy"))
             {
                 if (player != null)
@@ -886,9 +889,9 @@ public class EnemyA : MonoBehaviour
     IEnumerator SearchEnemy2()
     {
         // An enemy picks the player with a 1 in 10 chance. Otherwise it picks the ally found this
-        // frame. With no ally, aimTarget keeps its previous value.
+        // frame. With no ally, or no player on the 1 in 10, aimTarget keeps its previous value.
         int rndActor = UnityEngine.Random.Range(0, 10);
-        if (rndActor == 0)
+        if (rndActor == 0 && actor != null)
         {
         player = actor;
         aimTarget = player.transform;
@@ -921,13 +924,17 @@ public class EnemyA : MonoBehaviour
         {
             if (searchEnemyNumber != 0)
             {
+                nearDis = 0;
                 foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
                 {
                     tmpDis = Vector3.Distance(enemy.transform.position, transform.position);
 
                     // When the player is closer than the nearest enemy found so far, the player
                     // takes that pick instead.
-                    playerDistance = Vector3.Distance(actor.transform.position, transform.position);
+                    if (actor != null)
+                    {
+                        playerDistance = Vector3.Distance(actor.transform.position, transform.position);
+                    }
 
                     if (nearDis == 0 || nearDis > tmpDis)
                     {
@@ -936,7 +943,7 @@ public class EnemyA : MonoBehaviour
                         aimTarget = player.transform;
                         enemyTarget = aimTarget;
 
-                        if (playerDistance < tmpDis)
+                        if (actor != null && playerDistance < tmpDis)
                         {
                             player = actor;
                             aimTarget = player.transform;
@@ -947,7 +954,7 @@ public class EnemyA : MonoBehaviour
 
             }
         }
-        else
+        else if (actor != null)
         {
             player = actor;
             aimTarget = player.transform;
@@ -1023,9 +1030,7 @@ public class EnemyA : MonoBehaviour
                 return;
             }
 
-            // player can be null here while enemyTarget is set, for example when a SearchEnemy2
-            // copy has already cleared it.
-            if(this.gameObject.tag == "Enemy" && player.tag == "Dummy")
+            if(this.gameObject.tag == "Enemy" && player != null && player.tag == "Dummy")
             {
                 //敵キャラがダミーを追いかけない処置
                 return;

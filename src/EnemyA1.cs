@@ -286,7 +286,7 @@ public class EnemyA1 : MonoBehaviour {
                         transform.LookAt(player.transform);
                     }
                     anim.SetBool("Right",true);
-                    Invoke("RightEnd",2.0f);
+                    if(!IsInvoking("RightEnd")) Invoke("RightEnd",2.0f);
             }
             if(leftWalk) {
                     navMeshAgent.SetDestination(leftPos);
@@ -294,7 +294,7 @@ public class EnemyA1 : MonoBehaviour {
                         transform.LookAt(player.transform);
                     }
                     anim.SetBool("Left",true);
-                    Invoke("LeftEnd",2.0f);
+                    if(!IsInvoking("LeftEnd")) Invoke("LeftEnd",2.0f);
             }
         }
         //第一時間用左右閃系統(避免打中和被攻擊受傷)
@@ -359,7 +359,9 @@ public class EnemyA1 : MonoBehaviour {
                 // Distance is measured to the player actor, not to the current target. The attack
                 // and chase bands below therefore depend on the player's position even when
                 // chasing an ally.
-                playerDistance=Vector3.Distance(actor.transform.position,transform.position);
+                if(actor!=null) {
+                    playerDistance=Vector3.Distance(actor.transform.position,transform.position);
+                }
                 // With no ally present, the enemy locks on to the player only between 1.8 and 10
                 // units.
                 if(friend==null&&playerDistance<10&&playerDistance>1.8f) {
@@ -375,7 +377,7 @@ public class EnemyA1 : MonoBehaviour {
                     // With an ally present, whichever of player or ally is nearer wins, as long as
                     // it is within 10 units. On an exact tie neither branch runs and the earlier
                     // choice stands.
-                    if(playerDistance<friendDistance&&playerDistance<10) {
+                    if(actor!=null&&playerDistance<friendDistance&&playerDistance<10) {
                         aimTarget2=null;
                         enemyTarget2=null;
                         player=actor;
@@ -449,7 +451,7 @@ public class EnemyA1 : MonoBehaviour {
             // When the ally is targeting something other than the player, distances here are still
             // measured to the player. Within 3 units it stops walking, beyond 20 it drops the
             // target and searches again.
-            if(player!=actor) {
+            if(player!=actor&&actor!=null) {
                 playerDistance=Vector3.Distance(actor.transform.position,transform.position);
                 if(playerDistance<=3f) {
                     anim.SetBool("Walk",false);
@@ -552,6 +554,9 @@ public class EnemyA1 : MonoBehaviour {
             if(fireOK||shieldOK) {
                 navMeshAgent.isStopped=true;
                 anim.SetBool("Walk",false);
+            }
+            else if(navMeshAgent.isOnNavMesh) {
+                navMeshAgent.isStopped=false;
             }
         }
 
@@ -778,13 +783,12 @@ public class EnemyA1 : MonoBehaviour {
         if(x!=0) {
 
             if(GameObject.FindGameObjectsWithTag("Dummy").Length>0) {
+                nearDis=0;
                 foreach(GameObject dummy in GameObject.FindGameObjectsWithTag("Dummy")) {
                     if(dummy!=null) {
                         tmpDis=Vector3.Distance(dummy.transform.position,transform.position);
                     }
                     
-                    // nearDis carries over between runs, so a dummy is only picked when it is
-                    // closer than the closest distance recorded before.
                     if (nearDis==0 || nearDis>tmpDis)
                     {
                         nearDis = tmpDis;
@@ -805,7 +809,7 @@ public class EnemyA1 : MonoBehaviour {
     /// </summary>
     IEnumerator SearchEnemy2 () {
         int x=Random.Range(0,10);
-        if(x==0) {
+        if(x==0&&actor!=null) {
             player=actor;
             aimTarget=player.transform;
             enemyTarget=aimTarget;
@@ -837,11 +841,12 @@ public class EnemyA1 : MonoBehaviour {
         int x=Random.Range(0,10);
         if(x<7) {
             if(count1>0) {
+                nearDis=0;
                 foreach(GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy")) {
                     tmpDis=Vector3.Distance(enemy.transform.position,transform.position);
-                    playerDistance=Vector3.Distance(actor.transform.position,transform.position);
-                    // As in SearchEnemy, nearDis is shared and never reset here, so only an enemy
-                    // closer than any distance seen before replaces the target.
+                    if(actor!=null) {
+                        playerDistance=Vector3.Distance(actor.transform.position,transform.position);
+                    }
                     if (nearDis==0 || nearDis>tmpDis)
                     {
                         nearDis = tmpDis;
@@ -849,7 +854,7 @@ public class EnemyA1 : MonoBehaviour {
                         aimTarget=player.transform;
                         enemyTarget=aimTarget;
 
-                        if(playerDistance<tmpDis) {
+                        if(actor!=null&&playerDistance<tmpDis) {
                             player=actor;
                             aimTarget=player.transform;
                             enemyTarget=aimTarget;
@@ -858,7 +863,7 @@ public class EnemyA1 : MonoBehaviour {
                 }
             }
         }
-        else{
+        else if(actor!=null) {
             player=actor;
             aimTarget=player.transform;
             enemyTarget=aimTarget;
@@ -946,8 +951,9 @@ public class EnemyA1 : MonoBehaviour {
                 anim.SetBool("Walk",true);
                 if(chance<40&&fireOK==false&&dodgeOK==false&&dodgeLOK==false&&dodgeROK==false&&foward==false) {
                     // The trail collider is created once per fighter, on its first attack, and
-                    // reused after that. OnDisable destroys it.
-                    if(firstAttack==false) {
+                    // reused after that. OnDisable destroys it. The ElephantGod has no sword points
+                    // and attacks without one.
+                    if(firstAttack==false&&gameObject.name!="ElephantGod(Clone)") {
                         firstAttack=true;
                         swordSource=Instantiate(trailColliderE,transform.position,transform.rotation);
                         trailE=swordSource.GetComponent<TrailColliderE>();
@@ -1027,7 +1033,7 @@ public class EnemyA1 : MonoBehaviour {
                         Invoke("DodgeDelayR",0.4f);
                     }
                     if(attackOK&&attack2Chance==4&&fireOK==false&&dodgeLOK==false&&dodgeROK==false&&foward==false&&shieldOK==false&&dodgeOK==false) {
-                        if(firstAttack==false) {
+                        if(firstAttack==false&&gameObject.name!="ElephantGod(Clone)") {
                             firstAttack=true;
                             swordSource=Instantiate(trailColliderE,transform.position,transform.rotation);
                             trailE=swordSource.GetComponent<TrailColliderE>();
@@ -1038,7 +1044,7 @@ public class EnemyA1 : MonoBehaviour {
                     }
 
                     if(attackOK&&attack2Chance==5&&fireOK==false&&dodgeLOK==false&&dodgeROK==false&&foward==false&&shieldOK==false&&dodgeOK==false) {
-                        if(firstAttack==false) {
+                        if(firstAttack==false&&gameObject.name!="ElephantGod(Clone)") {
                             firstAttack=true;
                             swordSource=Instantiate(trailColliderE,transform.position,transform.rotation);
                             trailE=swordSource.GetComponent<TrailColliderE>();
@@ -1092,7 +1098,7 @@ public class EnemyA1 : MonoBehaviour {
                     
                     int chance=Random.Range(0,100);
                     if(chance<40&&fireOK==false&&dodgeOK==false&&dodgeLOK==false&&dodgeROK==false&&foward==false&&shieldOK==false) {
-                        if(firstAttack==false) {
+                        if(firstAttack==false&&gameObject.name!="ElephantGod(Clone)") {
                                 firstAttack=true;
                                 swordSource=Instantiate(trailColliderE,transform.position,transform.rotation);
                                 trailE=swordSource.GetComponent<TrailColliderE>();
@@ -1180,7 +1186,7 @@ public class EnemyA1 : MonoBehaviour {
                             anim.SetTrigger("Combo");
                         }
                         if(attackOK&&attack2Chance==5&&fireOK==false&&dodgeLOK==false&&dodgeROK==false&&foward==false&&shieldOK==false&&dodgeOK==false) {
-                            if(firstAttack==false) {
+                            if(firstAttack==false&&gameObject.name!="ElephantGod(Clone)") {
                                 firstAttack=true;
                                 swordSource=Instantiate(trailColliderE,transform.position,transform.rotation);
                                 trailE=swordSource.GetComponent<TrailColliderE>();

@@ -431,6 +431,12 @@ public class GroundFighterTests : SceneTest
         Host.Step();
         var trail = Object.FindObjectsOfType<TrailColliderE>().Single();
         Assert.Equal("BSword", trail.tag);
+
+        // Its swing and guard end (the clips' events); it walks after the player again.
+        knight.GetComponent<EnemyA1>().AttackDelay();
+        knight.GetComponent<EnemyA1>().ShieldE();
+        player.transform.position = knight.transform.position + new Vector3(0, 0, 6);
+        Assert.True(Host.RunUntil(() => EnemyScene.Flat(knight.transform.position, player.transform.position) < 3f, 5f));
         Assert.Empty(Host.Errors);
     }
 
@@ -473,6 +479,51 @@ public class GroundFighterTests : SceneTest
         Host.Step();
         EnemyScene.Swing(player);
         Assert.Equal(hp - 30f, EnemyScene.Health(knight));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheElephantGodOnEnemyA1AttacksWithoutSwordPoints()
+    {
+        BuildMain(Vector3.zero);
+        var prefab = EnemyScene.KnightA1();
+        prefab.name = "ElephantGod";   // Start finds no sword or sword points under this name
+        var god = EnemyScene.Spawn(prefab, new Vector3(0, 0, 1.5f));
+        Assert.True(Host.RunUntil(() => EnemyScene.Attacking(god), 8f));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EnemyA1KeepsToAnAllyOnceThePlayerIsGone()
+    {
+        var player = BuildMain(new Vector3(0, 0, -30));
+        var ally = Marker("Friend", new Vector3(0, 0, 10));
+        var knight = EnemyScene.Spawn(EnemyScene.KnightA1(), new Vector3(0, 0, 5));
+        Host.Step();
+        Object.Destroy(player.gameObject);
+        Host.Run(2f);
+        Assert.Equal(ally.transform.position, EnemyScene.Goal(knight));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AnEnemyA1AllyTakesTheNearestEnemyOnceItsTargetIsGone()
+    {
+        BuildMain(new Vector3(0, 0, -12));
+        var prefab = Scenes.EnemyBody("Ally");
+        prefab.tag = "Friend";
+        EnemyScene.Weapon(prefab, "root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/weapon_hand_r/Sword");
+        prefab.AddComponent<EnemyA1>();
+        var first = Marker("Enemy", new Vector3(0, 0, 2));
+        var ally = EnemyScene.Spawn(Host.Prefab(prefab), Vector3.zero);
+        Host.Run(0.5f);
+        Assert.Equal(first.transform.position, EnemyScene.Goal(ally));
+
+        var nearest = Marker("Enemy", new Vector3(0, 0, 5));
+        Marker("Enemy", new Vector3(0, 0, 9));
+        Object.Destroy(first);
+        Host.Run(0.5f);
+        Assert.Equal(nearest.transform.position, EnemyScene.Goal(ally));
         Assert.Empty(Host.Errors);
     }
 
@@ -648,6 +699,49 @@ public class AngelTests : SceneTest
 
         Host.Run(9f);
         Assert.True(angel == null);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AFlyerThatIsNotAnAngelFallsToASpellInTheAir()
+    {
+        BuildMain(new Vector3(0, 200, 0), 200);
+        var flyer = EnemyScene.Spawn(EnemyScene.Flyer(), new Vector3(0, 260, 10));   // EnemyA finds no sword on it
+        Host.Step();
+        EnemyScene.Touch("Magic1", flyer.transform.position + Vector3.up, 3f);
+        Host.Step();
+        Assert.True(flyer.GetComponent<EnemyHealth>().KillOnce());
+        Assert.True(flyer.GetComponent<EnemyA>().enabled);   // still in the air
+        Host.Step();
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AngelKeepsToAnAllyOnceThePlayerIsGone()
+    {
+        var player = BuildMain(new Vector3(0, Sky, -30), Sky);
+        var ally = Marker("Friend", new Vector3(0, Sky, 10));
+        var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 5));
+        Host.Step();
+        Object.Destroy(player.gameObject);
+        Host.Run(4f);
+        Assert.InRange(Vector3.Distance(angel.transform.position, ally.transform.position), 0f, 3.5f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AngelFarFromThePlayerFliesToTheNextDummyOnceItsDummyIsGone()
+    {
+        BuildMain(new Vector3(0, Sky, 0), Sky);
+        var near = Marker("Dummy", new Vector3(0, Sky, 704));
+        Marker("Dummy", new Vector3(0, Sky, 730));
+        var angel = EnemyScene.Spawn(EnemyScene.Angel(), new Vector3(0, Sky, 700));
+        Host.Run(2f);
+        Object.Destroy(near);
+        Host.Step();
+        float z = angel.transform.position.z;
+        Host.Run(3f);
+        Assert.InRange(angel.transform.position.z - z, 2f, 4f);
         Assert.Empty(Host.Errors);
     }
 }
