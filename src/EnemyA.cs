@@ -362,14 +362,16 @@ public class EnemyA : MonoBehaviour
             if (((enemyTarget == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null) || (aimTarget == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null)
                 || (player == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null)) )
             {
-                // StartCoroutine runs again on every frame while the condition holds. Each running
-                // copy clears player and its targets 20 seconds after it started.
+                // The search restarts on every frame while the condition holds, replacing the one
+                // still running, so only the latest clears player and its targets 20 seconds later.
+                StopCoroutine("SearchEnemy2");
                 StartCoroutine("SearchEnemy2");
             }
 
             //プレイヤーが倒されたとき味方もターゲットを再検索する
             if ((this.gameObject.tag == "Friend" && player == null) || (this.gameObject.tag == "Friend" && enemyTarget == null))
             {
+                StopCoroutine("SearchEnemy3");
                 StartCoroutine("SearchEnemy3");
             }
 

@@ -312,14 +312,16 @@ public class EnemyA1 : MonoBehaviour {
             friendTransform=friend.transform;
         }
 
-        // An enemy with no valid target and no dummy target rolls a new one. SearchEnemy2 clears
-        // its choice after 20 seconds, which forces a new roll then.
+        // An enemy with no valid target and no dummy target rolls a new one, replacing the roll
+        // still running. SearchEnemy2 clears its choice after 20 seconds, which forces a new roll then.
         if((enemyTarget==null&&gameObject.tag=="Enemy"&&enemyTarget2==null) || (aimTarget==null&&gameObject.tag=="Enemy"&&enemyTarget2==null) || (player==null&&gameObject.tag=="Enemy"&&enemyTarget2==null)) {
+            StopCoroutine("SearchEnemy2");
             StartCoroutine("SearchEnemy2");
         }
 
         if(gameObject.tag=="Friend") {
             if(player==null) {
+                StopCoroutine("SearchEnemy3");
                 StartCoroutine("SearchEnemy3");
             }
         }
@@ -940,6 +942,8 @@ public class EnemyA1 : MonoBehaviour {
                 anim.SetTrigger("Death");
         }
         else if(enemyTarget!=null&&leftWalk==false&&rightWalk==false) {
+            // Measured here too, as the enemy path calls this without UpdateFollow.
+            distance=Vector3.Distance(transform.position,enemyTarget.position);
 
             //攻擊距離判斷模組
             int attackReady=UnityEngine.Random.Range(0,5);
