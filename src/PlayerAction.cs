@@ -1257,17 +1257,17 @@ public class PlayerAction : MonoBehaviour
             }
             EnemyA4 enemy = other.gameObject.GetComponent<SwordRooter>().Rooter().GetComponent<EnemyA4>();
             enemyAttackP2 = enemy.EnemyAttackP();
-            SimplePlayerHealth other2 = gameObject.GetComponent<SimplePlayerHealth>();
+            SimplePlayerHealth playerHealth = gameObject.GetComponent<SimplePlayerHealth>();
             if (attackPlus == false)
             {
                 // Damage is the enemy attack value minus defenseP with no floor, so a defense
                 // above the attack passes zero or a negative amount to TakeDamage. Example: attack
                 // 30, defense 10 gives 20; with attackPlus 30 * 1.2 - 10 = 26.
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP2 - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP2 - defenseP, other, null);
             }
             else
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP2 * 1.20f - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP2 * 1.20f - defenseP, other, null);
 
             }
 
@@ -1293,10 +1293,10 @@ public class PlayerAction : MonoBehaviour
             }
             EnemyA4 enemy = other.gameObject.GetComponent<SwordRooter>().Rooter().GetComponent<EnemyA4>();
             enemyAttackP1 = enemy.EnemyAttackP();
-            SimplePlayerHealth other2 = gameObject.GetComponent<SimplePlayerHealth>();
+            SimplePlayerHealth playerHealth = gameObject.GetComponent<SimplePlayerHealth>();
             // Punch hits go through TakeDamage2 and skip the attackPlus multiplier that the other
             // weapon tags apply.
-            other2.TakeDamage2(transform.position, transform.position, enemyAttackP1 - defenseP, other, null);
+            playerHealth.TakeDamage2(transform.position, transform.position, enemyAttackP1 - defenseP, other, null);
             anim.CrossFade("LightHit", 0.2f);
             Invoke("DamageDelay", 0.2f);
         }
@@ -1320,14 +1320,14 @@ public class PlayerAction : MonoBehaviour
             }
             EnemyA4 enemy = other.gameObject.GetComponent<SwordRooter>().Rooter().GetComponent<EnemyA4>();
             enemyAttackP3 = enemy.EnemyAttackP();
-            SimplePlayerHealth other2 = gameObject.GetComponent<SimplePlayerHealth>();
+            SimplePlayerHealth playerHealth = gameObject.GetComponent<SimplePlayerHealth>();
             if (attackPlus == false)
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP3 - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP3 - defenseP, other, null);
             }
             else
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP3 * 1.20f - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP3 * 1.20f - defenseP, other, null);
 
             }
             anim.CrossFade("LightHit", 0.2f);
@@ -1355,14 +1355,14 @@ public class PlayerAction : MonoBehaviour
             // or EnemyA2; a missing component on the root makes this line throw.
             Boss1 enemy = other.gameObject.GetComponent<SwordRooter>().Rooter().GetComponent<Boss1>();
             enemyAttackP3 = enemy.EnemyAttackP();
-            SimplePlayerHealth other2 = gameObject.GetComponent<SimplePlayerHealth>();
+            SimplePlayerHealth playerHealth = gameObject.GetComponent<SimplePlayerHealth>();
             if (attackPlus == false)
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP3 - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP3 - defenseP, other, null);
             }
             else
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP3 * 1.20f - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP3 * 1.20f - defenseP, other, null);
             }
 
             anim.CrossFade("LightHit", 0.2f);
@@ -1389,14 +1389,14 @@ public class PlayerAction : MonoBehaviour
             }
             EnemyA4 enemy = other.gameObject.GetComponent<SwordRooter>().Rooter().GetComponent<EnemyA4>();
             enemyAttackP4 = enemy.EnemyAttackP();
-            SimplePlayerHealth other2 = gameObject.GetComponent<SimplePlayerHealth>();
+            SimplePlayerHealth playerHealth = gameObject.GetComponent<SimplePlayerHealth>();
             if (attackPlus == false)
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP4 - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP4 - defenseP, other, null);
             }
             else
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP4 * 1.20f - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP4 * 1.20f - defenseP, other, null);
             }
             anim.CrossFade("LightHit", 0.2f);
             Invoke("DamageDelay", 0.2f);
@@ -1447,14 +1447,14 @@ public class PlayerAction : MonoBehaviour
             }
             EnemyA2 enemy = other.gameObject.GetComponent<SwordRooter>().Rooter().GetComponent<EnemyA2>();
             enemyAttackP5 = enemy.EnemyAttackP();
-            SimplePlayerHealth other2 = gameObject.GetComponent<SimplePlayerHealth>();
+            SimplePlayerHealth playerHealth = gameObject.GetComponent<SimplePlayerHealth>();
             if (attackPlus == false)
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP5 - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP5 - defenseP, other, null);
             }
             else
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP5 * 1.20f - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP5 * 1.20f - defenseP, other, null);
 
             }
             anim.CrossFade("LightHit", 0.2f);
@@ -1484,14 +1484,14 @@ public class PlayerAction : MonoBehaviour
             // registering after the first unblocked hit.
             enemy.ColOff();
             enemyAttackP6 = enemy.EnemyAttackP();
-            SimplePlayerHealth other2 = gameObject.GetComponent<SimplePlayerHealth>();
+            SimplePlayerHealth playerHealth = gameObject.GetComponent<SimplePlayerHealth>();
             if (attackPlus == false)
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP6 - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP6 - defenseP, other, null);
             }
             else
             {
-                other2.TakeDamage(transform.position, transform.position, enemyAttackP6 * 1.20f - defenseP, other, null);
+                playerHealth.TakeDamage(transform.position, transform.position, enemyAttackP6 * 1.20f - defenseP, other, null);
 
             }
             anim.CrossFade("LightHit", 0.2f);
