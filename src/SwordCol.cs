@@ -14,7 +14,7 @@ public class SwordCol : MonoBehaviour
     public GameObject rooter;
 
     PlayerAction playerA;
-    EnemyA3 playerB;
+    EnemyA3 warrior;
 
     bool attackOK;
 
@@ -51,23 +51,23 @@ public class SwordCol : MonoBehaviour
         }
         if(rooter.name == "EnemyWarriorA(Clone)")
         {
-            playerB = rooter.GetComponent<EnemyA3>();
+            warrior = rooter.GetComponent<EnemyA3>();
         }
         if(rooter.name == "EnemyWarriorAB(Clone)")
         {
-            playerB = rooter.GetComponent<EnemyA3>();
+            warrior = rooter.GetComponent<EnemyA3>();
         }
         if(rooter.name == "EnemyWarriorAC(Clone)")
         {
-            playerB = rooter.GetComponent<EnemyA3>();
+            warrior = rooter.GetComponent<EnemyA3>();
         }
         if(rooter.name == "Boss3")
         {
-            playerB = rooter.GetComponent<EnemyA3>();
+            warrior = rooter.GetComponent<EnemyA3>();
         }
         if(rooter.tag =="Friend")
         {
-            playerB = rooter.GetComponent<EnemyA3>();
+            warrior = rooter.GetComponent<EnemyA3>();
         }
         mesh = GetComponent<MeshFilter>().mesh;
         meshCollider = GetComponent<MeshCollider>();
