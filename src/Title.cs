@@ -26,10 +26,10 @@ public class Title : MonoBehaviour
         Cursor.visible = false;
         startButton.Select();
         audioSource = GetComponent<AudioSource>();
-        foreach (var button in buttons)
+        foreach (var buttonObject in buttons)
         {
             // Plays a sound whenever a button gains selection, including by gamepad navigation.
-            EventTrigger trigger = button.AddComponent<EventTrigger>();
+            EventTrigger trigger = buttonObject.AddComponent<EventTrigger>();
             EventTrigger.Entry entry = new EventTrigger.Entry
             {
                 eventID = EventTriggerType.Select
