@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static System.Math;
 
 /// <summary>
 /// The blade's sweep since the last physics step becomes a convex trigger mesh, rebuilt each
