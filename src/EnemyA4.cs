@@ -1155,16 +1155,15 @@ public class EnemyA4 : MonoBehaviour
 		// Random.Range(0, 0) always returns 0, so this branch runs whenever any Enemy exists.
 		if (Random.Range(0, 0) == 0 && length != 0)
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Enemy");
-			foreach (GameObject gameObject in array)
+			foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
 			{
-				tmpDis = Vector3.Distance(gameObject.transform.position, base.transform.position);
+				tmpDis = Vector3.Distance(enemy.transform.position, base.transform.position);
 				// nearDis is a field and is never reset, so later searches only accept targets
 				// closer than the closest ever found.
 				if (nearDis == 0f || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
-					player = gameObject;
+					player = enemy;
 					aimTarget = player.transform;
 					enemyTarget = aimTarget;
 				}
@@ -1178,15 +1177,14 @@ public class EnemyA4 : MonoBehaviour
 		int length = GameObject.FindGameObjectsWithTag("Friend").Length;
 		if (Random.Range(0, 10) < 4 && length != 0)
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Friend");
-			foreach (GameObject gameObject in array)
+			foreach (GameObject friendObj in GameObject.FindGameObjectsWithTag("Friend"))
 			{
-				tmpDis = Vector3.Distance(gameObject.transform.position, base.transform.position);
+				tmpDis = Vector3.Distance(friendObj.transform.position, base.transform.position);
 				playerDistance = Vector3.Distance(actor.transform.position, base.transform.position);
 				if (nearDis == 0f || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
-					friend = gameObject;
+					friend = friendObj;
 				}
 			}
 		}
