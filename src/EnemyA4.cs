@@ -328,7 +328,7 @@ public class EnemyA4 : MonoBehaviour
 		}
 		// Each prefab is recognised only by its instantiated name, so renaming a prefab or
 		// spawning it without the "(Clone)" suffix skips its weapon setup and leaves sword null.
-		if (base.gameObject.name == "KnightEnemy(Clone)")
+		if (gameObject.name == "KnightEnemy(Clone)")
 		{
 			enemyLevel = Random.Range(0, levelLimit);
 			sword = transform.Find("root/root.x/spine_01.x/spine_02.x/spine_03.x/shoulder.r/arm_stretch.r/forearm_stretch.r/hand.r/Sword").gameObject;
@@ -344,7 +344,7 @@ public class EnemyA4 : MonoBehaviour
 			shieldB = shield.GetComponent<BoxCollider>();
 			shieldB.enabled = false;
 		}
-		if (base.gameObject.name == "KnightEnemy2(Clone)")
+		if (gameObject.name == "KnightEnemy2(Clone)")
 		{
 			enemyLevel = Random.Range(0, levelLimit);
 			sword = transform.Find("root/root.x/spine_01.x/spine_02.x/spine_03.x/shoulder.r/arm_stretch.r/forearm_stretch.r/hand.r/Sword").gameObject;
@@ -358,7 +358,7 @@ public class EnemyA4 : MonoBehaviour
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
 		}
-		if (base.gameObject.name == "Draugr(Clone)")
+		if (gameObject.name == "Draugr(Clone)")
 		{
 			// The upper bound 5 is exclusive, so this rolls levels enemy1Limit to 4; if
 			// enemy1Limit is 5 or more, Random.Range returns the lower bound.
@@ -376,7 +376,7 @@ public class EnemyA4 : MonoBehaviour
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
 		}
-		if (base.gameObject.name == "Troll(Clone)")
+		if (gameObject.name == "Troll(Clone)")
 		{
 			enemyLevel = Random.Range(GameManager.enemy4Limit, 5);
 			sword = transform.Find("Armature/ROOT/Hips/Spine1/Spine2/Spine3/Scapula.R/Shoulder.R/Arm.R/Hand.R/weapon").gameObject;
@@ -387,7 +387,7 @@ public class EnemyA4 : MonoBehaviour
 			pos3 = sword.transform.Find("P3").gameObject;
 			pos4 = sword.transform.Find("P4").gameObject;
 		}
-		if (base.gameObject.name == "BossKnight(Clone)")
+		if (gameObject.name == "BossKnight(Clone)")
 		{
 			// The boss starts with its dodge body hidden; it is shown only while a dodge is
 			// running.
@@ -456,7 +456,7 @@ public class EnemyA4 : MonoBehaviour
 	/// </summary>
 	public float EnemyAP()
 	{
-		if (base.gameObject.name == "Goblin(Clone)")
+		if (gameObject.name == "Goblin(Clone)")
 		{
 			return goblinAP;
 		}
@@ -535,7 +535,7 @@ public class EnemyA4 : MonoBehaviour
 	/// </summary>
 	private void SetEnemyStats()
 	{
-		string name = base.gameObject.name;
+		string name = gameObject.name;
 		if (!(name == "KnightEnemy(Clone)"))
 		{
 			if (!(name == "KnightEnemy2(Clone)"))
@@ -640,7 +640,7 @@ public class EnemyA4 : MonoBehaviour
 				}
 				if (player != null)
 				{
-					base.transform.LookAt(player.transform);
+					transform.LookAt(player.transform);
 				}
 				anim.SetBool("Walk", false);
 				// The sidestep ends 2 seconds after its first step; one RightEnd is pending at a time.
@@ -654,7 +654,7 @@ public class EnemyA4 : MonoBehaviour
 				}
 				if (player != null)
 				{
-					base.transform.LookAt(player.transform);
+					transform.LookAt(player.transform);
 				}
 				anim.SetBool("Walk", false);
 				if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2f);
@@ -669,7 +669,7 @@ public class EnemyA4 : MonoBehaviour
 		playerAP2 = GameManager.currentMagicAttackPoint;
 		// Each clause needs the Enemy tag and no roaming target; then any missing chase reference
 		// is restored from the player.
-		if ((enemyTarget == null && base.gameObject.tag == "Enemy" && enemyTarget2 == null) || (aimTarget == null && base.gameObject.tag == "Enemy" && enemyTarget2 == null) || (player == null && base.gameObject.tag == "Enemy" && enemyTarget2 == null))
+		if ((enemyTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null) || (aimTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null) || (player == null && gameObject.tag == "Enemy" && enemyTarget2 == null))
 		{
 			if (actor != null)
 			{
@@ -678,14 +678,14 @@ public class EnemyA4 : MonoBehaviour
 				aimTarget = enemyTarget;
 			}
 		}
-		if (player != null && base.gameObject.tag != "Friend")
+		if (player != null && gameObject.tag != "Friend")
 		{
 			enemyTarget2 = null;
 			aimTarget2 = null;
-			dia = actor.transform.position - base.transform.position;
+			dia = actor.transform.position - transform.position;
 			diz = Vector3.SqrMagnitude(dia);
 			enemyPos = Mathf.Sqrt(diz);
-			playerDistance = Vector3.Distance(actor.transform.position, base.transform.position);
+			playerDistance = Vector3.Distance(actor.transform.position, transform.position);
 			// The player is chased within 15 units and attacked within 3.5; the boss skips the 3.5
 			// check and uses its own 7-unit roll below.
 			if (enemyPos <= 15f)
@@ -703,19 +703,19 @@ public class EnemyA4 : MonoBehaviour
 				{
 					if (enemyTarget != null)
 					{
-						Quaternion b = Quaternion.LookRotation(enemyTarget.position - base.transform.position);
-						base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b, Time.deltaTime * rotateSpeed);
+						Quaternion b = Quaternion.LookRotation(enemyTarget.position - transform.position);
+						transform.rotation = Quaternion.Slerp(transform.rotation, b, Time.deltaTime * rotateSpeed);
 					}
-					base.transform.position = Vector3.MoveTowards(base.transform.position, enemyTarget.position, walkSpeed * Time.deltaTime);
+					transform.position = Vector3.MoveTowards(transform.position, enemyTarget.position, walkSpeed * Time.deltaTime);
 				}
-				if (enemyPos <= 3.5f && base.gameObject.name != "BossKnight(Clone)")
+				if (enemyPos <= 3.5f && gameObject.name != "BossKnight(Clone)")
 				{
 					walkOK = false;
 					anim.SetBool("Walk", false);
 					UpdateAttack();
 				}
 			}
-			if (base.gameObject.name == "BossKnight(Clone)" && !fireOK && !shieldOK)
+			if (gameObject.name == "BossKnight(Clone)" && !fireOK && !shieldOK)
 			{
 				// Out of 0 to 99: under 10 dodges back, 10 to 24 left, 25 to 39 right, all within
 				// 5 units; 40 and up attacks within 7 units.
@@ -763,10 +763,10 @@ public class EnemyA4 : MonoBehaviour
 					}
 					else
 					{
-						base.transform.position = Vector3.MoveTowards(base.transform.position, enemyTarget2.position, walkSpeed * Time.deltaTime);
+						transform.position = Vector3.MoveTowards(transform.position, enemyTarget2.position, walkSpeed * Time.deltaTime);
 					}
 				}
-				if (enemyTarget2 != null && Vector3.Distance(base.transform.position, enemyTarget2.position) > 50f)
+				if (enemyTarget2 != null && Vector3.Distance(transform.position, enemyTarget2.position) > 50f)
 				{
 					enemyS = false;
 					enemyTarget2 = null;
@@ -784,8 +784,8 @@ public class EnemyA4 : MonoBehaviour
 		}
 		if (enemyTarget != null)
 		{
-			Quaternion b2 = Quaternion.LookRotation(enemyTarget.position - base.transform.position);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b2, Time.deltaTime * rotateSpeed);
+			Quaternion b2 = Quaternion.LookRotation(enemyTarget.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, b2, Time.deltaTime * rotateSpeed);
 		}
 		if (navMeshAgent.velocity.magnitude < 0.1f)
 		{
@@ -797,7 +797,7 @@ public class EnemyA4 : MonoBehaviour
 		}
 		// One dodge flag wins and clears the others each step; the transform is nudged every step
 		// until Chara runs 0.4 seconds after the dodge began and resets all flags.
-		if (base.gameObject.name == "BossKnight(Clone)")
+		if (gameObject.name == "BossKnight(Clone)")
 		{
 			if (dodgeOK)
 			{
@@ -869,7 +869,7 @@ public class EnemyA4 : MonoBehaviour
 			}
 			else
 			{
-				base.transform.position = Vector3.MoveTowards(base.transform.position, enemyTarget2.position, walkSpeed * Time.deltaTime);
+				transform.position = Vector3.MoveTowards(transform.position, enemyTarget2.position, walkSpeed * Time.deltaTime);
 			}
 		}
 	}
@@ -887,25 +887,25 @@ public class EnemyA4 : MonoBehaviour
 	private void DBack()
 	{
 		dodgeBody.SetActive(true);
-		base.transform.position -= base.transform.forward * 0.1f;
+		transform.position -= transform.forward * 0.1f;
 	}
 
 	private void DLeft()
 	{
 		dodgeBody.SetActive(true);
-		base.transform.position -= base.transform.right * 0.3f;
+		transform.position -= transform.right * 0.3f;
 	}
 
 	private void DRight()
 	{
 		dodgeBody.SetActive(true);
-		base.transform.position += base.transform.right * 0.3f;
+		transform.position += transform.right * 0.3f;
 	}
 
 	private void DFoward()
 	{
 		dodgeBody.SetActive(true);
-		base.transform.position += base.transform.forward * 0.2f;
+		transform.position += transform.forward * 0.2f;
 	}
 
 	public float EnemyAttackP()
@@ -1037,7 +1037,7 @@ public class EnemyA4 : MonoBehaviour
 		if ((bool)swordSwingSound)
 		{
 			audioSource.PlayOneShot(swordSwingSound);
-			if (base.gameObject.name == "BossKnight(Clone)")
+			if (gameObject.name == "BossKnight(Clone)")
 			{
 				Object.Destroy(Object.Instantiate(bossBlade, firePoint.transform.position, firePoint.transform.rotation), 0.6f);
 			}
@@ -1046,7 +1046,7 @@ public class EnemyA4 : MonoBehaviour
 
 	public void FootP()
 	{
-		AudioSource.PlayClipAtPoint(footSound, base.transform.position);
+		AudioSource.PlayClipAtPoint(footSound, transform.position);
 	}
 
 	public void FootL()
@@ -1132,7 +1132,7 @@ public class EnemyA4 : MonoBehaviour
 		int num = Random.Range(0, spawnPoints.Length);
 		// Only spawn points within 50 units count (2500 is 50 squared); a miss leaves the target
 		// unchanged until the next call.
-		if (!(spawnPoints[num] == null) && (base.transform.position - spawnPoints[num].transform.position).sqrMagnitude <= 2500f)
+		if (!(spawnPoints[num] == null) && (transform.position - spawnPoints[num].transform.position).sqrMagnitude <= 2500f)
 		{
 			aimTarget2 = spawnPoints[num].transform;
 			enemyTarget2 = aimTarget2;
@@ -1157,7 +1157,7 @@ public class EnemyA4 : MonoBehaviour
 		{
 			foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
 			{
-				tmpDis = Vector3.Distance(enemy.transform.position, base.transform.position);
+				tmpDis = Vector3.Distance(enemy.transform.position, transform.position);
 				// nearDis is a field and is never reset, so later searches only accept targets
 				// closer than the closest ever found.
 				if (nearDis == 0f || nearDis > tmpDis)
@@ -1179,8 +1179,8 @@ public class EnemyA4 : MonoBehaviour
 		{
 			foreach (GameObject friendObj in GameObject.FindGameObjectsWithTag("Friend"))
 			{
-				tmpDis = Vector3.Distance(friendObj.transform.position, base.transform.position);
-				playerDistance = Vector3.Distance(actor.transform.position, base.transform.position);
+				tmpDis = Vector3.Distance(friendObj.transform.position, transform.position);
+				playerDistance = Vector3.Distance(actor.transform.position, transform.position);
 				if (nearDis == 0f || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
@@ -1208,7 +1208,7 @@ public class EnemyA4 : MonoBehaviour
 				navMeshAgent.speed = runSpeed;
 			}
 		}
-		if (player == null && base.gameObject.tag == "Friend")
+		if (player == null && gameObject.tag == "Friend")
 		{
 			StartCoroutine("SearchEnemy3");
 		}
@@ -1228,9 +1228,9 @@ public class EnemyA4 : MonoBehaviour
 			{
 				return;
 			}
-			Quaternion b = Quaternion.LookRotation(enemyTarget.position - base.transform.position);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b, Time.deltaTime * rotateSpeed);
-			distance = Vector3.Distance(base.transform.position, enemyTarget.position);
+			Quaternion b = Quaternion.LookRotation(enemyTarget.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, b, Time.deltaTime * rotateSpeed);
+			distance = Vector3.Distance(transform.position, enemyTarget.position);
 			navMeshAgent.stoppingDistance = stoppingFollowDistance;
 			if (distance <= followWalkDistance)
 			{
@@ -1247,17 +1247,17 @@ public class EnemyA4 : MonoBehaviour
 			if (player != null)
 			{
 				GameObject x = GameObject.FindGameObjectWithTag("Player");
-				if (base.gameObject.tag == "Friend" && player == x)
+				if (gameObject.tag == "Friend" && player == x)
 				{
 					return;
 				}
-				if (base.gameObject.tag == "Enemy" && player.tag == "Dummy")
+				if (gameObject.tag == "Enemy" && player.tag == "Dummy")
 				{
 					return;
 				}
 			}
 			UpdateAttack();
-			if (player == null && base.gameObject.tag == "Friend")
+			if (player == null && gameObject.tag == "Friend")
 			{
 				StartCoroutine("SearchEnemy3");
 			}
@@ -1301,7 +1301,7 @@ public class EnemyA4 : MonoBehaviour
 			int num2 = Random.Range(1, 15);
 			if (num2 < 6)
 			{
-				if (base.gameObject.name == "BossKnight(Clone)")
+				if (gameObject.name == "BossKnight(Clone)")
 				{
 					dodgeBody.SetActive(false);
 				}
@@ -1310,7 +1310,7 @@ public class EnemyA4 : MonoBehaviour
 			}
 			else if (num2 >= 6 && num2 <= 10)
 			{
-				if (base.gameObject.name == "BossKnight(Clone)")
+				if (gameObject.name == "BossKnight(Clone)")
 				{
 					dodgeBody.SetActive(false);
 				}
@@ -1319,7 +1319,7 @@ public class EnemyA4 : MonoBehaviour
 			}
 			else
 			{
-				if (base.gameObject.name == "BossKnight(Clone)")
+				if (gameObject.name == "BossKnight(Clone)")
 				{
 					dodgeBody.SetActive(false);
 				}
@@ -1348,7 +1348,7 @@ public class EnemyA4 : MonoBehaviour
 			walkOK = false;
 			// The sidestep target is 2 or 3 units to the side, since the int upper bound is
 			// exclusive, plus 5 units ahead.
-			rightPos = base.transform.position + base.transform.right * Random.Range(2, 4) + base.transform.forward * 5f;
+			rightPos = transform.position + transform.right * Random.Range(2, 4) + transform.forward * 5f;
 			anim.SetBool("Right", true);
 		}
 		if (num >= 75 && num < 80 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
@@ -1356,7 +1356,7 @@ public class EnemyA4 : MonoBehaviour
 			anim.SetBool("Walk", false);
 			leftWalk = true;
 			walkOK = false;
-			leftPos = base.transform.position - base.transform.right * Random.Range(2, 4) + base.transform.forward * 5f;
+			leftPos = transform.position - transform.right * Random.Range(2, 4) + transform.forward * 5f;
 			anim.SetBool("Left", true);
 		}
 		if (num >= 80 && num <= 90 && !fireOK && !shieldOK && playerDistance > 1f && playerDistance < 6f && !dodgeLOK && !dodgeROK && !dodgeOK)
@@ -1374,7 +1374,7 @@ public class EnemyA4 : MonoBehaviour
 	public void ShieldE()
 	{
 		shieldOK = false;
-		if (base.gameObject.tag == "Enemy" && shieldB != null)
+		if (gameObject.tag == "Enemy" && shieldB != null)
 		{
 			shieldB.enabled = false;
 		}
@@ -1430,7 +1430,7 @@ public class EnemyA4 : MonoBehaviour
 		else
 		{
 			// Only Enemy-tagged objects take hits here; Friend-tagged copies ignore all triggers.
-			if (!(base.gameObject.tag == "Enemy"))
+			if (!(gameObject.tag == "Enemy"))
 			{
 				return;
 			}
@@ -1442,8 +1442,8 @@ public class EnemyA4 : MonoBehaviour
 				// only by DamageOff or DamageDelay called from elsewhere.
 				damageOnce = true;
 				shieldOK = false;
-				Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(base.transform.position, base.transform.position, (playerAP - enemyDP) / 2f, other, null);
+				Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP) / 2f, other, null);
 				anim.SetTrigger("SDamage");
 				audioSource.PlayOneShot(blockSound);
 			}
@@ -1451,7 +1451,7 @@ public class EnemyA4 : MonoBehaviour
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP - enemyDP, other, null);
 				manager.SwordAttackOK();
 			}
 			// Here blocking is decided by the shield collider's enabled state, not by shieldOK;
@@ -1460,8 +1460,8 @@ public class EnemyA4 : MonoBehaviour
 			{
 				damageOnce = true;
 				shieldOK = false;
-				Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(base.transform.position, base.transform.position, (playerAP - enemyDP) / 2f, other, null);
+				Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP) / 2f, other, null);
 				anim.SetTrigger("SDamage");
 				audioSource.PlayOneShot(blockSound);
 			}
@@ -1469,13 +1469,13 @@ public class EnemyA4 : MonoBehaviour
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP - enemyDP, other, null);
 			}
 			if (other.gameObject.tag == "Magic1" && !damageOnce && !shieldOK)
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(base.transform.position, base.transform.position, playerAP2 - enemyDP, null, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, playerAP2 - enemyDP, null, null);
 				Object.Destroy(other.gameObject);
 				Invoke("DamageDelay", 0.2f);
 			}
@@ -1485,21 +1485,21 @@ public class EnemyA4 : MonoBehaviour
 				anim.CrossFade("damage_A", 0.2f);
 				// Claw hits scale playerAP by 0.2, 0.4 and 0.6 before defense. Example: AP 50, DP
 				// 5 gives 5, 15 and 25.
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP * 0.2f - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP * 0.2f - enemyDP, other, null);
 				Invoke("DamageDelay", 0.2f);
 			}
 			if (other.gameObject.tag == "Claw2" && !damageOnce)
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP * 0.4f - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP * 0.4f - enemyDP, other, null);
 				Invoke("DamageDelay", 0.2f);
 			}
 			if (other.gameObject.tag == "Claw3" && !damageOnce)
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP * 0.6f - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP * 0.6f - enemyDP, other, null);
 				Invoke("DamageDelay", 0.2f);
 			}
 		}
@@ -1515,7 +1515,7 @@ public class EnemyA4 : MonoBehaviour
 		{
 			damageOnce = true;
 			anim.CrossFade("damage_A", 0.2f);
-			GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(base.transform.position, base.transform.position, playerAP2 - enemyDP, null, null);
+			GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, playerAP2 - enemyDP, null, null);
 			// The particle's parent is destroyed so the whole effect disappears after one hit.
 			Object.Destroy(other.gameObject.transform.parent.gameObject);
 			Invoke("DamageDelay", 0.2f);
@@ -1559,7 +1559,7 @@ public class EnemyA4 : MonoBehaviour
 				component.Off();
 				enemyTarget = player.transform;
 			}
-			if (base.gameObject.name != "BossKnight(Clone)")
+			if (gameObject.name != "BossKnight(Clone)")
 			{
 				anim.CrossFade("damage_A", 0.2f);
 			}
@@ -1577,7 +1577,7 @@ public class EnemyA4 : MonoBehaviour
 				component2.Off();
 				enemyTarget = player.transform;
 			}
-			Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
+			Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(bloodPos, bloodPos, playerAP * 0.5f, other.gameObject.GetComponent<MeshCollider>(), null);
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
