@@ -482,7 +482,7 @@ public class EnemyA4 : MonoBehaviour
 		actorOnce = false;
 		statusOnce = false;
 		marking = false;
-		Object.Destroy(swordSource);
+		Destroy(swordSource);
 	}
 
 	public bool MarkingReturn()
@@ -1039,7 +1039,7 @@ public class EnemyA4 : MonoBehaviour
 			audioSource.PlayOneShot(swordSwingSound);
 			if (gameObject.name == "BossKnight(Clone)")
 			{
-				Object.Destroy(Object.Instantiate(bossBlade, firePoint.transform.position, firePoint.transform.rotation), 0.6f);
+				Destroy(Instantiate(bossBlade, firePoint.transform.position, firePoint.transform.rotation), 0.6f);
 			}
 		}
 	}
@@ -1442,7 +1442,7 @@ public class EnemyA4 : MonoBehaviour
 				// only by DamageOff or DamageDelay called from elsewhere.
 				damageOnce = true;
 				shieldOK = false;
-				Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
+				Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP) / 2f, other, null);
 				anim.SetTrigger("SDamage");
 				audioSource.PlayOneShot(blockSound);
@@ -1460,7 +1460,7 @@ public class EnemyA4 : MonoBehaviour
 			{
 				damageOnce = true;
 				shieldOK = false;
-				Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
+				Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP) / 2f, other, null);
 				anim.SetTrigger("SDamage");
 				audioSource.PlayOneShot(blockSound);
@@ -1476,7 +1476,7 @@ public class EnemyA4 : MonoBehaviour
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
 				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, playerAP2 - enemyDP, null, null);
-				Object.Destroy(other.gameObject);
+				Destroy(other.gameObject);
 				Invoke("DamageDelay", 0.2f);
 			}
 			if (other.gameObject.tag == "Claw1" && !damageOnce)
@@ -1517,7 +1517,7 @@ public class EnemyA4 : MonoBehaviour
 			anim.CrossFade("damage_A", 0.2f);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, playerAP2 - enemyDP, null, null);
 			// The particle's parent is destroyed so the whole effect disappears after one hit.
-			Object.Destroy(other.gameObject.transform.parent.gameObject);
+			Destroy(other.gameObject.transform.parent.gameObject);
 			Invoke("DamageDelay", 0.2f);
 		}
 	}
@@ -1577,7 +1577,7 @@ public class EnemyA4 : MonoBehaviour
 				component2.Off();
 				enemyTarget = player.transform;
 			}
-			Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
+			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(bloodPos, bloodPos, playerAP * 0.5f, other.gameObject.GetComponent<MeshCollider>(), null);
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
