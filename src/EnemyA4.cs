@@ -703,8 +703,8 @@ public class EnemyA4 : MonoBehaviour
 				{
 					if (enemyTarget != null)
 					{
-						Quaternion b = Quaternion.LookRotation(enemyTarget.position - transform.position);
-						transform.rotation = Quaternion.Slerp(transform.rotation, b, Time.deltaTime * rotateSpeed);
+						Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+						transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 					}
 					transform.position = Vector3.MoveTowards(transform.position, enemyTarget.position, walkSpeed * Time.deltaTime);
 				}
@@ -719,23 +719,23 @@ public class EnemyA4 : MonoBehaviour
 			{
 				// Out of 0 to 99: under 10 dodges back, 10 to 24 left, 25 to 39 right, all within
 				// 5 units; 40 and up attacks within 7 units.
-				int num = Random.Range(0, 100);
-				if (num < 10 && enemyPos < 5f && !dodgeOK && !dodgeLOK && !dodgeROK && !fireOK)
+				int roll = Random.Range(0, 100);
+				if (roll < 10 && enemyPos < 5f && !dodgeOK && !dodgeLOK && !dodgeROK && !fireOK)
 				{
 					dodgeOK = true;
 					anim.SetTrigger("Dodge");
 				}
-				if (num >= 10 && num < 25 && !dodgeLOK && enemyPos < 5f && !dodgeROK && !dodgeOK && !fireOK)
+				if (roll >= 10 && roll < 25 && !dodgeLOK && enemyPos < 5f && !dodgeROK && !dodgeOK && !fireOK)
 				{
 					dodgeLOK = true;
 					anim.SetTrigger("DodgeL");
 				}
-				if (num >= 25 && num < 40 && !dodgeROK && enemyPos < 5f && !dodgeOK && !dodgeLOK && !fireOK)
+				if (roll >= 25 && roll < 40 && !dodgeROK && enemyPos < 5f && !dodgeOK && !dodgeLOK && !fireOK)
 				{
 					dodgeROK = true;
 					anim.SetTrigger("DodgeR");
 				}
-				if (num >= 40 && enemyPos < 7f && !dodgeLOK && !dodgeOK && !dodgeROK)
+				if (roll >= 40 && enemyPos < 7f && !dodgeLOK && !dodgeOK && !dodgeROK)
 				{
 					dodgeBody.SetActive(false);
 					UpdateAttack();
@@ -784,8 +784,8 @@ public class EnemyA4 : MonoBehaviour
 		}
 		if (enemyTarget != null)
 		{
-			Quaternion b2 = Quaternion.LookRotation(enemyTarget.position - transform.position);
-			transform.rotation = Quaternion.Slerp(transform.rotation, b2, Time.deltaTime * rotateSpeed);
+			Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 		}
 		if (navMeshAgent.velocity.magnitude < 0.1f)
 		{
@@ -1129,12 +1129,12 @@ public class EnemyA4 : MonoBehaviour
 		{
 			return;
 		}
-		int num = Random.Range(0, spawnPoints.Length);
+		int spawnIndex = Random.Range(0, spawnPoints.Length);
 		// Only spawn points within 50 units count (2500 is 50 squared); a miss leaves the target
 		// unchanged until the next call.
-		if (!(spawnPoints[num] == null) && (transform.position - spawnPoints[num].transform.position).sqrMagnitude <= 2500f)
+		if (!(spawnPoints[spawnIndex] == null) && (transform.position - spawnPoints[spawnIndex].transform.position).sqrMagnitude <= 2500f)
 		{
-			aimTarget2 = spawnPoints[num].transform;
+			aimTarget2 = spawnPoints[spawnIndex].transform;
 			enemyTarget2 = aimTarget2;
 		}
 	}
@@ -1228,8 +1228,8 @@ public class EnemyA4 : MonoBehaviour
 			{
 				return;
 			}
-			Quaternion b = Quaternion.LookRotation(enemyTarget.position - transform.position);
-			transform.rotation = Quaternion.Slerp(transform.rotation, b, Time.deltaTime * rotateSpeed);
+			Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 			distance = Vector3.Distance(transform.position, enemyTarget.position);
 			navMeshAgent.stoppingDistance = stoppingFollowDistance;
 			if (distance <= followWalkDistance)
@@ -1246,8 +1246,8 @@ public class EnemyA4 : MonoBehaviour
 			}
 			if (player != null)
 			{
-				GameObject x = GameObject.FindGameObjectWithTag("Player");
-				if (gameObject.tag == "Friend" && player == x)
+				GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+				if (gameObject.tag == "Friend" && player == playerObject)
 				{
 					return;
 				}
@@ -1294,12 +1294,12 @@ public class EnemyA4 : MonoBehaviour
 		// The roll is 0 to 89: under 60 attacks, 60 to 64 dodges back within 2 units, 70 to 74
 		// sidesteps right, 75 to 79 left, 80 to 89 lunges forward when playerDistance is between 1
 		// and 6. Rolls of 65 to 69 do nothing.
-		int num = Random.Range(0, 90);
-		if (num < 60 && !fireOK && !dodgeOK && !dodgeLOK && !dodgeROK && !foward)
+		int roll = Random.Range(0, 90);
+		if (roll < 60 && !fireOK && !dodgeOK && !dodgeLOK && !dodgeROK && !foward)
 		{
 			// Range 1 to 14: 1 to 5 plays Fire, 6 to 10 Combo, 11 to 14 Combo2.
-			int num2 = Random.Range(1, 15);
-			if (num2 < 6)
+			int attackType = Random.Range(1, 15);
+			if (attackType < 6)
 			{
 				if (gameObject.name == "BossKnight(Clone)")
 				{
@@ -1308,7 +1308,7 @@ public class EnemyA4 : MonoBehaviour
 				anim.SetTrigger("Fire");
 				fireOK = true;
 			}
-			else if (num2 >= 6 && num2 <= 10)
+			else if (attackType >= 6 && attackType <= 10)
 			{
 				if (gameObject.name == "BossKnight(Clone)")
 				{
@@ -1330,7 +1330,7 @@ public class EnemyA4 : MonoBehaviour
 			// attack be picked.
 			Invoke("AttackDelay", 0.3f);
 		}
-		if (num >= 60 && num < 65 && !dodgeOK && distance < 2f && !fireOK && !shieldOK && !dodgeLOK && !dodgeROK && !foward)
+		if (roll >= 60 && roll < 65 && !dodgeOK && distance < 2f && !fireOK && !shieldOK && !dodgeLOK && !dodgeROK && !foward)
 		{
 			anim.SetBool("Walk", false);
 			dodgeOK = true;
@@ -1341,7 +1341,7 @@ public class EnemyA4 : MonoBehaviour
 			anim.SetTrigger("Dodge");
 			Invoke("DodgeDelay", 0.4f);
 		}
-		if (num >= 70 && num < 75 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
+		if (roll >= 70 && roll < 75 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
 		{
 			anim.SetBool("Walk", false);
 			rightWalk = true;
@@ -1351,7 +1351,7 @@ public class EnemyA4 : MonoBehaviour
 			rightPos = transform.position + transform.right * Random.Range(2, 4) + transform.forward * 5f;
 			anim.SetBool("Right", true);
 		}
-		if (num >= 75 && num < 80 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
+		if (roll >= 75 && roll < 80 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
 		{
 			anim.SetBool("Walk", false);
 			leftWalk = true;
@@ -1359,7 +1359,7 @@ public class EnemyA4 : MonoBehaviour
 			leftPos = transform.position - transform.right * Random.Range(2, 4) + transform.forward * 5f;
 			anim.SetBool("Left", true);
 		}
-		if (num >= 80 && num <= 90 && !fireOK && !shieldOK && playerDistance > 1f && playerDistance < 6f && !dodgeLOK && !dodgeROK && !dodgeOK)
+		if (roll >= 80 && roll <= 90 && !fireOK && !shieldOK && playerDistance > 1f && playerDistance < 6f && !dodgeLOK && !dodgeROK && !dodgeOK)
 		{
 			fireOK = true;
 			anim.SetTrigger("Foward");
@@ -1552,11 +1552,11 @@ public class EnemyA4 : MonoBehaviour
 		if (!damageOnce && !shieldOK)
 		{
 			damageOnce = true;
-			SwordCollider component = other.gameObject.GetComponent<SwordCollider>();
+			SwordCollider swordCollider = other.gameObject.GetComponent<SwordCollider>();
 			if (player != null)
 			{
-				player = component.Rooter();
-				component.Off();
+				player = swordCollider.Rooter();
+				swordCollider.Off();
 				enemyTarget = player.transform;
 			}
 			if (gameObject.name != "BossKnight(Clone)")
@@ -1570,11 +1570,11 @@ public class EnemyA4 : MonoBehaviour
 		if (!damageOnce && shieldOK)
 		{
 			damageOnce = true;
-			SwordCollider component2 = other.gameObject.GetComponent<SwordCollider>();
+			SwordCollider swordCollider = other.gameObject.GetComponent<SwordCollider>();
 			if (player != null)
 			{
-				player = component2.Rooter();
-				component2.Off();
+				player = swordCollider.Rooter();
+				swordCollider.Off();
 				enemyTarget = player.transform;
 			}
 			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
