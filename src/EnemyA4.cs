@@ -535,12 +535,12 @@ public class EnemyA4 : MonoBehaviour
 	/// </summary>
 	private void SetEnemyStats()
 	{
-		string name = gameObject.name;
-		if (!(name == "KnightEnemy(Clone)"))
+		string cloneName = gameObject.name;
+		if (cloneName != "KnightEnemy(Clone)")
 		{
-			if (!(name == "KnightEnemy2(Clone)"))
+			if (cloneName != "KnightEnemy2(Clone)")
 			{
-				if (!(name == "BossKnight(Clone)"))
+				if (cloneName != "BossKnight(Clone)")
 				{
 					return;
 				}
@@ -1034,7 +1034,7 @@ public class EnemyA4 : MonoBehaviour
 
 	public void SwordP()
 	{
-		if ((bool)swordSwingSound)
+		if (swordSwingSound != null)
 		{
 			audioSource.PlayOneShot(swordSwingSound);
 			if (gameObject.name == "BossKnight(Clone)")
@@ -1132,7 +1132,7 @@ public class EnemyA4 : MonoBehaviour
 		int spawnIndex = Random.Range(0, spawnPoints.Length);
 		// Only spawn points within 50 units count (2500 is 50 squared); a miss leaves the target
 		// unchanged until the next call.
-		if (!(spawnPoints[spawnIndex] == null) && (transform.position - spawnPoints[spawnIndex].transform.position).sqrMagnitude <= 2500f)
+		if (spawnPoints[spawnIndex] != null && (transform.position - spawnPoints[spawnIndex].transform.position).sqrMagnitude <= 2500f)
 		{
 			aimTarget2 = spawnPoints[spawnIndex].transform;
 			enemyTarget2 = aimTarget2;
@@ -1203,7 +1203,7 @@ public class EnemyA4 : MonoBehaviour
 		}
 		if (enemyTarget == null || !backMove)
 		{
-			if (!(enemyTarget != null))
+			if (enemyTarget == null)
 			{
 				navMeshAgent.speed = runSpeed;
 			}
@@ -1430,7 +1430,7 @@ public class EnemyA4 : MonoBehaviour
 		else
 		{
 			// Only Enemy-tagged objects take hits here; Friend-tagged copies ignore all triggers.
-			if (!(gameObject.tag == "Enemy"))
+			if (gameObject.tag != "Enemy")
 			{
 				return;
 			}
