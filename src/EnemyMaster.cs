@@ -21,7 +21,7 @@ public class EnemyMaster : MonoBehaviour
     bool groundOn;
 
     EnemyA enemyA;
-    EnemyA2 enemyA1;
+    EnemyA2 enemyA2;
     NavMeshAgent nav;
 
     public RuntimeAnimatorController anim1;
@@ -35,7 +35,7 @@ public class EnemyMaster : MonoBehaviour
         // The agent and the controller start disabled so the enemy spawns in flight mode.
         nav.enabled = false;
         enemyA = GetComponent<EnemyA>();
-        enemyA1 = GetComponent<EnemyA2>();
+        enemyA2 = GetComponent<EnemyA2>();
         chara = GetComponent<CharacterController>();
         chara.enabled = false;
         wings = transform.Find("root/pelvis/spine_01/WingA").gameObject;
@@ -43,7 +43,7 @@ public class EnemyMaster : MonoBehaviour
         animNow = GetComponent<Animator>();
 
         enemyA.enabled = true;
-        enemyA1.enabled = false;
+        enemyA2.enabled = false;
     }
 
     void Update()
@@ -85,7 +85,7 @@ public class EnemyMaster : MonoBehaviour
         if(groundOn == true)
         {
             enemyA.enabled = false;
-            enemyA1.enabled = true;
+            enemyA2.enabled = true;
             nav.enabled = true;
             animNow.runtimeAnimatorController = anim1;
             wingsAnim.SetBool("Close", true);
@@ -94,7 +94,7 @@ public class EnemyMaster : MonoBehaviour
         if (groundOn == false)
         {
             enemyA.enabled = true;
-            enemyA1.enabled=  false;
+            enemyA2.enabled=  false;
             nav.enabled = false;
             animNow.runtimeAnimatorController = anim2;
             wingsAnim.SetBool("Close", false);
