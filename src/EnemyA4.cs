@@ -328,7 +328,7 @@ public class EnemyA4 : MonoBehaviour
 		}
 		// Each prefab is recognised only by its instantiated name, so renaming a prefab or
 		// spawning it without the "(Clone)" suffix skips its weapon setup and leaves sword null.
-		if (base.gameObject.name == "KnightEnemy(Clone)")
+		if (gameObject.name == "KnightEnemy(Clone)")
 		{
 			enemyLevel = Random.Range(0, levelLimit);
 			sword = transform.Find("root/root.x/spine_01.x/spine_02.x/spine_03.x/shoulder.r/arm_stretch.r/forearm_stretch.r/hand.r/Sword").gameObject;
@@ -344,7 +344,7 @@ public class EnemyA4 : MonoBehaviour
 			shieldB = shield.GetComponent<BoxCollider>();
 			shieldB.enabled = false;
 		}
-		if (base.gameObject.name == "KnightEnemy2(Clone)")
+		if (gameObject.name == "KnightEnemy2(Clone)")
 		{
 			enemyLevel = Random.Range(0, levelLimit);
 			sword = transform.Find("root/root.x/spine_01.x/spine_02.x/spine_03.x/shoulder.r/arm_stretch.r/forearm_stretch.r/hand.r/Sword").gameObject;
@@ -358,7 +358,7 @@ public class EnemyA4 : MonoBehaviour
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
 		}
-		if (base.gameObject.name == "Draugr(Clone)")
+		if (gameObject.name == "Draugr(Clone)")
 		{
 			// The upper bound 5 is exclusive, so this rolls levels enemy1Limit to 4; if
 			// enemy1Limit is 5 or more, Random.Range returns the lower bound.
@@ -376,7 +376,7 @@ public class EnemyA4 : MonoBehaviour
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
 		}
-		if (base.gameObject.name == "Troll(Clone)")
+		if (gameObject.name == "Troll(Clone)")
 		{
 			enemyLevel = Random.Range(GameManager.enemy4Limit, 5);
 			sword = transform.Find("Armature/ROOT/Hips/Spine1/Spine2/Spine3/Scapula.R/Shoulder.R/Arm.R/Hand.R/weapon").gameObject;
@@ -387,7 +387,7 @@ public class EnemyA4 : MonoBehaviour
 			pos3 = sword.transform.Find("P3").gameObject;
 			pos4 = sword.transform.Find("P4").gameObject;
 		}
-		if (base.gameObject.name == "BossKnight(Clone)")
+		if (gameObject.name == "BossKnight(Clone)")
 		{
 			// The boss starts with its dodge body hidden; it is shown only while a dodge is
 			// running.
@@ -456,7 +456,7 @@ public class EnemyA4 : MonoBehaviour
 	/// </summary>
 	public float EnemyAP()
 	{
-		if (base.gameObject.name == "Goblin(Clone)")
+		if (gameObject.name == "Goblin(Clone)")
 		{
 			return goblinAP;
 		}
@@ -482,7 +482,7 @@ public class EnemyA4 : MonoBehaviour
 		actorOnce = false;
 		statusOnce = false;
 		marking = false;
-		Object.Destroy(swordSource);
+		Destroy(swordSource);
 	}
 
 	public bool MarkingReturn()
@@ -535,12 +535,12 @@ public class EnemyA4 : MonoBehaviour
 	/// </summary>
 	private void SetEnemyStats()
 	{
-		string name = base.gameObject.name;
-		if (!(name == "KnightEnemy(Clone)"))
+		string cloneName = gameObject.name;
+		if (cloneName != "KnightEnemy(Clone)")
 		{
-			if (!(name == "KnightEnemy2(Clone)"))
+			if (cloneName != "KnightEnemy2(Clone)")
 			{
-				if (!(name == "BossKnight(Clone)"))
+				if (cloneName != "BossKnight(Clone)")
 				{
 					return;
 				}
@@ -640,7 +640,7 @@ public class EnemyA4 : MonoBehaviour
 				}
 				if (player != null)
 				{
-					base.transform.LookAt(player.transform);
+					transform.LookAt(player.transform);
 				}
 				anim.SetBool("Walk", false);
 				// The sidestep ends 2 seconds after its first step; one RightEnd is pending at a time.
@@ -654,7 +654,7 @@ public class EnemyA4 : MonoBehaviour
 				}
 				if (player != null)
 				{
-					base.transform.LookAt(player.transform);
+					transform.LookAt(player.transform);
 				}
 				anim.SetBool("Walk", false);
 				if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2f);
@@ -669,7 +669,7 @@ public class EnemyA4 : MonoBehaviour
 		playerAP2 = GameManager.currentMagicAttackPoint;
 		// Each clause needs the Enemy tag and no roaming target; then any missing chase reference
 		// is restored from the player.
-		if ((enemyTarget == null && base.gameObject.tag == "Enemy" && enemyTarget2 == null) || (aimTarget == null && base.gameObject.tag == "Enemy" && enemyTarget2 == null) || (player == null && base.gameObject.tag == "Enemy" && enemyTarget2 == null))
+		if ((enemyTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null) || (aimTarget == null && gameObject.tag == "Enemy" && enemyTarget2 == null) || (player == null && gameObject.tag == "Enemy" && enemyTarget2 == null))
 		{
 			if (actor != null)
 			{
@@ -678,14 +678,14 @@ public class EnemyA4 : MonoBehaviour
 				aimTarget = enemyTarget;
 			}
 		}
-		if (player != null && base.gameObject.tag != "Friend")
+		if (player != null && gameObject.tag != "Friend")
 		{
 			enemyTarget2 = null;
 			aimTarget2 = null;
-			dia = actor.transform.position - base.transform.position;
+			dia = actor.transform.position - transform.position;
 			diz = Vector3.SqrMagnitude(dia);
 			enemyPos = Mathf.Sqrt(diz);
-			playerDistance = Vector3.Distance(actor.transform.position, base.transform.position);
+			playerDistance = Vector3.Distance(actor.transform.position, transform.position);
 			// The player is chased within 15 units and attacked within 3.5; the boss skips the 3.5
 			// check and uses its own 7-unit roll below.
 			if (enemyPos <= 15f)
@@ -703,39 +703,39 @@ public class EnemyA4 : MonoBehaviour
 				{
 					if (enemyTarget != null)
 					{
-						Quaternion b = Quaternion.LookRotation(enemyTarget.position - base.transform.position);
-						base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b, Time.deltaTime * rotateSpeed);
+						Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+						transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 					}
-					base.transform.position = Vector3.MoveTowards(base.transform.position, enemyTarget.position, walkSpeed * Time.deltaTime);
+					transform.position = Vector3.MoveTowards(transform.position, enemyTarget.position, walkSpeed * Time.deltaTime);
 				}
-				if (enemyPos <= 3.5f && base.gameObject.name != "BossKnight(Clone)")
+				if (enemyPos <= 3.5f && gameObject.name != "BossKnight(Clone)")
 				{
 					walkOK = false;
 					anim.SetBool("Walk", false);
 					UpdateAttack();
 				}
 			}
-			if (base.gameObject.name == "BossKnight(Clone)" && !fireOK && !shieldOK)
+			if (gameObject.name == "BossKnight(Clone)" && !fireOK && !shieldOK)
 			{
 				// Out of 0 to 99: under 10 dodges back, 10 to 24 left, 25 to 39 right, all within
 				// 5 units; 40 and up attacks within 7 units.
-				int num = Random.Range(0, 100);
-				if (num < 10 && enemyPos < 5f && !dodgeOK && !dodgeLOK && !dodgeROK && !fireOK)
+				int roll = Random.Range(0, 100);
+				if (roll < 10 && enemyPos < 5f && !dodgeOK && !dodgeLOK && !dodgeROK && !fireOK)
 				{
 					dodgeOK = true;
 					anim.SetTrigger("Dodge");
 				}
-				if (num >= 10 && num < 25 && !dodgeLOK && enemyPos < 5f && !dodgeROK && !dodgeOK && !fireOK)
+				if (roll >= 10 && roll < 25 && !dodgeLOK && enemyPos < 5f && !dodgeROK && !dodgeOK && !fireOK)
 				{
 					dodgeLOK = true;
 					anim.SetTrigger("DodgeL");
 				}
-				if (num >= 25 && num < 40 && !dodgeROK && enemyPos < 5f && !dodgeOK && !dodgeLOK && !fireOK)
+				if (roll >= 25 && roll < 40 && !dodgeROK && enemyPos < 5f && !dodgeOK && !dodgeLOK && !fireOK)
 				{
 					dodgeROK = true;
 					anim.SetTrigger("DodgeR");
 				}
-				if (num >= 40 && enemyPos < 7f && !dodgeLOK && !dodgeOK && !dodgeROK)
+				if (roll >= 40 && enemyPos < 7f && !dodgeLOK && !dodgeOK && !dodgeROK)
 				{
 					dodgeBody.SetActive(false);
 					UpdateAttack();
@@ -763,10 +763,10 @@ public class EnemyA4 : MonoBehaviour
 					}
 					else
 					{
-						base.transform.position = Vector3.MoveTowards(base.transform.position, enemyTarget2.position, walkSpeed * Time.deltaTime);
+						transform.position = Vector3.MoveTowards(transform.position, enemyTarget2.position, walkSpeed * Time.deltaTime);
 					}
 				}
-				if (enemyTarget2 != null && Vector3.Distance(base.transform.position, enemyTarget2.position) > 50f)
+				if (enemyTarget2 != null && Vector3.Distance(transform.position, enemyTarget2.position) > 50f)
 				{
 					enemyS = false;
 					enemyTarget2 = null;
@@ -784,8 +784,8 @@ public class EnemyA4 : MonoBehaviour
 		}
 		if (enemyTarget != null)
 		{
-			Quaternion b2 = Quaternion.LookRotation(enemyTarget.position - base.transform.position);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b2, Time.deltaTime * rotateSpeed);
+			Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 		}
 		if (navMeshAgent.velocity.magnitude < 0.1f)
 		{
@@ -797,7 +797,7 @@ public class EnemyA4 : MonoBehaviour
 		}
 		// One dodge flag wins and clears the others each step; the transform is nudged every step
 		// until Chara runs 0.4 seconds after the dodge began and resets all flags.
-		if (base.gameObject.name == "BossKnight(Clone)")
+		if (gameObject.name == "BossKnight(Clone)")
 		{
 			if (dodgeOK)
 			{
@@ -869,7 +869,7 @@ public class EnemyA4 : MonoBehaviour
 			}
 			else
 			{
-				base.transform.position = Vector3.MoveTowards(base.transform.position, enemyTarget2.position, walkSpeed * Time.deltaTime);
+				transform.position = Vector3.MoveTowards(transform.position, enemyTarget2.position, walkSpeed * Time.deltaTime);
 			}
 		}
 	}
@@ -887,25 +887,25 @@ public class EnemyA4 : MonoBehaviour
 	private void DBack()
 	{
 		dodgeBody.SetActive(true);
-		base.transform.position -= base.transform.forward * 0.1f;
+		transform.position -= transform.forward * 0.1f;
 	}
 
 	private void DLeft()
 	{
 		dodgeBody.SetActive(true);
-		base.transform.position -= base.transform.right * 0.3f;
+		transform.position -= transform.right * 0.3f;
 	}
 
 	private void DRight()
 	{
 		dodgeBody.SetActive(true);
-		base.transform.position += base.transform.right * 0.3f;
+		transform.position += transform.right * 0.3f;
 	}
 
 	private void DFoward()
 	{
 		dodgeBody.SetActive(true);
-		base.transform.position += base.transform.forward * 0.2f;
+		transform.position += transform.forward * 0.2f;
 	}
 
 	public float EnemyAttackP()
@@ -1034,19 +1034,19 @@ public class EnemyA4 : MonoBehaviour
 
 	public void SwordP()
 	{
-		if ((bool)swordSwingSound)
+		if (swordSwingSound != null)
 		{
 			audioSource.PlayOneShot(swordSwingSound);
-			if (base.gameObject.name == "BossKnight(Clone)")
+			if (gameObject.name == "BossKnight(Clone)")
 			{
-				Object.Destroy(Object.Instantiate(bossBlade, firePoint.transform.position, firePoint.transform.rotation), 0.6f);
+				Destroy(Instantiate(bossBlade, firePoint.transform.position, firePoint.transform.rotation), 0.6f);
 			}
 		}
 	}
 
 	public void FootP()
 	{
-		AudioSource.PlayClipAtPoint(footSound, base.transform.position);
+		AudioSource.PlayClipAtPoint(footSound, transform.position);
 	}
 
 	public void FootL()
@@ -1129,12 +1129,12 @@ public class EnemyA4 : MonoBehaviour
 		{
 			return;
 		}
-		int num = Random.Range(0, spawnPoints.Length);
+		int spawnIndex = Random.Range(0, spawnPoints.Length);
 		// Only spawn points within 50 units count (2500 is 50 squared); a miss leaves the target
 		// unchanged until the next call.
-		if (!(spawnPoints[num] == null) && (base.transform.position - spawnPoints[num].transform.position).sqrMagnitude <= 2500f)
+		if (spawnPoints[spawnIndex] != null && (transform.position - spawnPoints[spawnIndex].transform.position).sqrMagnitude <= 2500f)
 		{
-			aimTarget2 = spawnPoints[num].transform;
+			aimTarget2 = spawnPoints[spawnIndex].transform;
 			enemyTarget2 = aimTarget2;
 		}
 	}
@@ -1155,16 +1155,15 @@ public class EnemyA4 : MonoBehaviour
 		// Random.Range(0, 0) always returns 0, so this branch runs whenever any Enemy exists.
 		if (Random.Range(0, 0) == 0 && length != 0)
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Enemy");
-			foreach (GameObject gameObject in array)
+			foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
 			{
-				tmpDis = Vector3.Distance(gameObject.transform.position, base.transform.position);
+				tmpDis = Vector3.Distance(enemy.transform.position, transform.position);
 				// nearDis is a field and is never reset, so later searches only accept targets
 				// closer than the closest ever found.
 				if (nearDis == 0f || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
-					player = gameObject;
+					player = enemy;
 					aimTarget = player.transform;
 					enemyTarget = aimTarget;
 				}
@@ -1178,15 +1177,14 @@ public class EnemyA4 : MonoBehaviour
 		int length = GameObject.FindGameObjectsWithTag("Friend").Length;
 		if (Random.Range(0, 10) < 4 && length != 0)
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Friend");
-			foreach (GameObject gameObject in array)
+			foreach (GameObject friendObj in GameObject.FindGameObjectsWithTag("Friend"))
 			{
-				tmpDis = Vector3.Distance(gameObject.transform.position, base.transform.position);
-				playerDistance = Vector3.Distance(actor.transform.position, base.transform.position);
+				tmpDis = Vector3.Distance(friendObj.transform.position, transform.position);
+				playerDistance = Vector3.Distance(actor.transform.position, transform.position);
 				if (nearDis == 0f || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
-					friend = gameObject;
+					friend = friendObj;
 				}
 			}
 		}
@@ -1205,12 +1203,12 @@ public class EnemyA4 : MonoBehaviour
 		}
 		if (enemyTarget == null || !backMove)
 		{
-			if (!(enemyTarget != null))
+			if (enemyTarget == null)
 			{
 				navMeshAgent.speed = runSpeed;
 			}
 		}
-		if (player == null && base.gameObject.tag == "Friend")
+		if (player == null && gameObject.tag == "Friend")
 		{
 			StartCoroutine("SearchEnemy3");
 		}
@@ -1230,9 +1228,9 @@ public class EnemyA4 : MonoBehaviour
 			{
 				return;
 			}
-			Quaternion b = Quaternion.LookRotation(enemyTarget.position - base.transform.position);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b, Time.deltaTime * rotateSpeed);
-			distance = Vector3.Distance(base.transform.position, enemyTarget.position);
+			Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
+			distance = Vector3.Distance(transform.position, enemyTarget.position);
 			navMeshAgent.stoppingDistance = stoppingFollowDistance;
 			if (distance <= followWalkDistance)
 			{
@@ -1248,18 +1246,18 @@ public class EnemyA4 : MonoBehaviour
 			}
 			if (player != null)
 			{
-				GameObject x = GameObject.FindGameObjectWithTag("Player");
-				if (base.gameObject.tag == "Friend" && player == x)
+				GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+				if (gameObject.tag == "Friend" && player == playerObject)
 				{
 					return;
 				}
-				if (base.gameObject.tag == "Enemy" && player.tag == "Dummy")
+				if (gameObject.tag == "Enemy" && player.tag == "Dummy")
 				{
 					return;
 				}
 			}
 			UpdateAttack();
-			if (player == null && base.gameObject.tag == "Friend")
+			if (player == null && gameObject.tag == "Friend")
 			{
 				StartCoroutine("SearchEnemy3");
 			}
@@ -1296,23 +1294,23 @@ public class EnemyA4 : MonoBehaviour
 		// The roll is 0 to 89: under 60 attacks, 60 to 64 dodges back within 2 units, 70 to 74
 		// sidesteps right, 75 to 79 left, 80 to 89 lunges forward when playerDistance is between 1
 		// and 6. Rolls of 65 to 69 do nothing.
-		int num = Random.Range(0, 90);
-		if (num < 60 && !fireOK && !dodgeOK && !dodgeLOK && !dodgeROK && !foward)
+		int roll = Random.Range(0, 90);
+		if (roll < 60 && !fireOK && !dodgeOK && !dodgeLOK && !dodgeROK && !foward)
 		{
 			// Range 1 to 14: 1 to 5 plays Fire, 6 to 10 Combo, 11 to 14 Combo2.
-			int num2 = Random.Range(1, 15);
-			if (num2 < 6)
+			int attackType = Random.Range(1, 15);
+			if (attackType < 6)
 			{
-				if (base.gameObject.name == "BossKnight(Clone)")
+				if (gameObject.name == "BossKnight(Clone)")
 				{
 					dodgeBody.SetActive(false);
 				}
 				anim.SetTrigger("Fire");
 				fireOK = true;
 			}
-			else if (num2 >= 6 && num2 <= 10)
+			else if (attackType >= 6 && attackType <= 10)
 			{
-				if (base.gameObject.name == "BossKnight(Clone)")
+				if (gameObject.name == "BossKnight(Clone)")
 				{
 					dodgeBody.SetActive(false);
 				}
@@ -1321,7 +1319,7 @@ public class EnemyA4 : MonoBehaviour
 			}
 			else
 			{
-				if (base.gameObject.name == "BossKnight(Clone)")
+				if (gameObject.name == "BossKnight(Clone)")
 				{
 					dodgeBody.SetActive(false);
 				}
@@ -1332,7 +1330,7 @@ public class EnemyA4 : MonoBehaviour
 			// attack be picked.
 			Invoke("AttackDelay", 0.3f);
 		}
-		if (num >= 60 && num < 65 && !dodgeOK && distance < 2f && !fireOK && !shieldOK && !dodgeLOK && !dodgeROK && !foward)
+		if (roll >= 60 && roll < 65 && !dodgeOK && distance < 2f && !fireOK && !shieldOK && !dodgeLOK && !dodgeROK && !foward)
 		{
 			anim.SetBool("Walk", false);
 			dodgeOK = true;
@@ -1343,25 +1341,25 @@ public class EnemyA4 : MonoBehaviour
 			anim.SetTrigger("Dodge");
 			Invoke("DodgeDelay", 0.4f);
 		}
-		if (num >= 70 && num < 75 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
+		if (roll >= 70 && roll < 75 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
 		{
 			anim.SetBool("Walk", false);
 			rightWalk = true;
 			walkOK = false;
 			// The sidestep target is 2 or 3 units to the side, since the int upper bound is
 			// exclusive, plus 5 units ahead.
-			rightPos = base.transform.position + base.transform.right * Random.Range(2, 4) + base.transform.forward * 5f;
+			rightPos = transform.position + transform.right * Random.Range(2, 4) + transform.forward * 5f;
 			anim.SetBool("Right", true);
 		}
-		if (num >= 75 && num < 80 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
+		if (roll >= 75 && roll < 80 && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
 		{
 			anim.SetBool("Walk", false);
 			leftWalk = true;
 			walkOK = false;
-			leftPos = base.transform.position - base.transform.right * Random.Range(2, 4) + base.transform.forward * 5f;
+			leftPos = transform.position - transform.right * Random.Range(2, 4) + transform.forward * 5f;
 			anim.SetBool("Left", true);
 		}
-		if (num >= 80 && num <= 90 && !fireOK && !shieldOK && playerDistance > 1f && playerDistance < 6f && !dodgeLOK && !dodgeROK && !dodgeOK)
+		if (roll >= 80 && roll <= 90 && !fireOK && !shieldOK && playerDistance > 1f && playerDistance < 6f && !dodgeLOK && !dodgeROK && !dodgeOK)
 		{
 			fireOK = true;
 			anim.SetTrigger("Foward");
@@ -1376,7 +1374,7 @@ public class EnemyA4 : MonoBehaviour
 	public void ShieldE()
 	{
 		shieldOK = false;
-		if (base.gameObject.tag == "Enemy" && shieldB != null)
+		if (gameObject.tag == "Enemy" && shieldB != null)
 		{
 			shieldB.enabled = false;
 		}
@@ -1432,7 +1430,7 @@ public class EnemyA4 : MonoBehaviour
 		else
 		{
 			// Only Enemy-tagged objects take hits here; Friend-tagged copies ignore all triggers.
-			if (!(base.gameObject.tag == "Enemy"))
+			if (gameObject.tag != "Enemy")
 			{
 				return;
 			}
@@ -1444,8 +1442,8 @@ public class EnemyA4 : MonoBehaviour
 				// only by DamageOff or DamageDelay called from elsewhere.
 				damageOnce = true;
 				shieldOK = false;
-				Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(base.transform.position, base.transform.position, (playerAP - enemyDP) / 2f, other, null);
+				Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP) / 2f, other, null);
 				anim.SetTrigger("SDamage");
 				audioSource.PlayOneShot(blockSound);
 			}
@@ -1453,7 +1451,7 @@ public class EnemyA4 : MonoBehaviour
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP - enemyDP, other, null);
 				manager.SwordAttackOK();
 			}
 			// Here blocking is decided by the shield collider's enabled state, not by shieldOK;
@@ -1462,8 +1460,8 @@ public class EnemyA4 : MonoBehaviour
 			{
 				damageOnce = true;
 				shieldOK = false;
-				Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(base.transform.position, base.transform.position, (playerAP - enemyDP) / 2f, other, null);
+				Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP) / 2f, other, null);
 				anim.SetTrigger("SDamage");
 				audioSource.PlayOneShot(blockSound);
 			}
@@ -1471,14 +1469,14 @@ public class EnemyA4 : MonoBehaviour
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP - enemyDP, other, null);
 			}
 			if (other.gameObject.tag == "Magic1" && !damageOnce && !shieldOK)
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(base.transform.position, base.transform.position, playerAP2 - enemyDP, null, null);
-				Object.Destroy(other.gameObject);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, playerAP2 - enemyDP, null, null);
+				Destroy(other.gameObject);
 				Invoke("DamageDelay", 0.2f);
 			}
 			if (other.gameObject.tag == "Claw1" && !damageOnce)
@@ -1487,21 +1485,21 @@ public class EnemyA4 : MonoBehaviour
 				anim.CrossFade("damage_A", 0.2f);
 				// Claw hits scale playerAP by 0.2, 0.4 and 0.6 before defense. Example: AP 50, DP
 				// 5 gives 5, 15 and 25.
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP * 0.2f - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP * 0.2f - enemyDP, other, null);
 				Invoke("DamageDelay", 0.2f);
 			}
 			if (other.gameObject.tag == "Claw2" && !damageOnce)
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP * 0.4f - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP * 0.4f - enemyDP, other, null);
 				Invoke("DamageDelay", 0.2f);
 			}
 			if (other.gameObject.tag == "Claw3" && !damageOnce)
 			{
 				damageOnce = true;
 				anim.CrossFade("damage_A", 0.2f);
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(base.transform.position, base.transform.position, playerAP * 0.6f - enemyDP, other, null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(transform.position, transform.position, playerAP * 0.6f - enemyDP, other, null);
 				Invoke("DamageDelay", 0.2f);
 			}
 		}
@@ -1517,9 +1515,9 @@ public class EnemyA4 : MonoBehaviour
 		{
 			damageOnce = true;
 			anim.CrossFade("damage_A", 0.2f);
-			GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(base.transform.position, base.transform.position, playerAP2 - enemyDP, null, null);
+			GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, playerAP2 - enemyDP, null, null);
 			// The particle's parent is destroyed so the whole effect disappears after one hit.
-			Object.Destroy(other.gameObject.transform.parent.gameObject);
+			Destroy(other.gameObject.transform.parent.gameObject);
 			Invoke("DamageDelay", 0.2f);
 		}
 	}
@@ -1554,14 +1552,14 @@ public class EnemyA4 : MonoBehaviour
 		if (!damageOnce && !shieldOK)
 		{
 			damageOnce = true;
-			SwordCollider component = other.gameObject.GetComponent<SwordCollider>();
+			SwordCollider swordCollider = other.gameObject.GetComponent<SwordCollider>();
 			if (player != null)
 			{
-				player = component.Rooter();
-				component.Off();
+				player = swordCollider.Rooter();
+				swordCollider.Off();
 				enemyTarget = player.transform;
 			}
-			if (base.gameObject.name != "BossKnight(Clone)")
+			if (gameObject.name != "BossKnight(Clone)")
 			{
 				anim.CrossFade("damage_A", 0.2f);
 			}
@@ -1572,14 +1570,14 @@ public class EnemyA4 : MonoBehaviour
 		if (!damageOnce && shieldOK)
 		{
 			damageOnce = true;
-			SwordCollider component2 = other.gameObject.GetComponent<SwordCollider>();
+			SwordCollider swordCollider = other.gameObject.GetComponent<SwordCollider>();
 			if (player != null)
 			{
-				player = component2.Rooter();
-				component2.Off();
+				player = swordCollider.Rooter();
+				swordCollider.Off();
 				enemyTarget = player.transform;
 			}
-			Object.Destroy(Object.Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
+			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(bloodPos, bloodPos, playerAP * 0.5f, other.gameObject.GetComponent<MeshCollider>(), null);
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
