@@ -27,8 +27,8 @@ public class ETreeSpawn : MonoBehaviour
         {
             int ido = Random.Range(-2000, 2000);
             int ido2 = Random.Range(-2000, 2000);
-            GameObject angelSpawn = (GameObject)Instantiate(dummy,
-             new Vector3((float)ido, 230, (float)ido2), transform.rotation);
+            GameObject angelSpawn = Instantiate(dummy,
+             new Vector3(ido, 230, ido2), transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
     }

@@ -25,8 +25,8 @@ public class EnemySpawn : MonoBehaviour
             int ido = Random.Range(-2400, 2400);
             int ido2 = Random.Range(-2400, 2400);
             int ido3 = Random.Range(200, 400);
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel,
-             new Vector3((float)ido, ido3, (float)ido2), transform.rotation);
+            GameObject angelSpawn = Instantiate(enemyAngel,
+             new Vector3(ido, ido3, ido2), transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
 
@@ -35,8 +35,8 @@ public class EnemySpawn : MonoBehaviour
             int ido = Random.Range(-2400, 2400);
             int ido2 = Random.Range(-2400, 2400);
             int ido3 = Random.Range(200, 400);
-            GameObject angelSpawn2 = (GameObject)Instantiate(enemyAngel2,
-             new Vector3((float)ido, ido3, (float)ido2), transform.rotation);
+            GameObject angelSpawn2 = Instantiate(enemyAngel2,
+             new Vector3(ido, ido3, ido2), transform.rotation);
             angelSpawn2.transform.parent = this.transform;
         }
 
@@ -47,8 +47,8 @@ public class EnemySpawn : MonoBehaviour
                 int ido = Random.Range(-2400, 2400);
                 int ido2 = Random.Range(-2400, 2400);
                 int ido3 = Random.Range(200, 400);
-                GameObject archSpawn = (GameObject)Instantiate(archAngel,
-                 new Vector3((float)ido, ido3, (float)ido2), transform.rotation);
+                GameObject archSpawn = Instantiate(archAngel,
+                 new Vector3(ido, ido3, ido2), transform.rotation);
                 archSpawn.transform.parent = this.transform;
             }
         }
@@ -83,8 +83,8 @@ public class EnemySpawn : MonoBehaviour
             int ido = Random.Range(-2400, 2400);
             int ido2 = Random.Range(-2400, 2400);
             int ido3 = Random.Range(200, 400);
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel,
-             new Vector3((float)ido, ido3, (float)ido2), transform.rotation);
+            GameObject angelSpawn = Instantiate(enemyAngel,
+             new Vector3(ido, ido3, ido2), transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
 
@@ -93,8 +93,8 @@ public class EnemySpawn : MonoBehaviour
             int ido = Random.Range(-2400, 2400);
             int ido2 = Random.Range(-2400, 2400);
             int ido3 = Random.Range(200, 400);
-            GameObject angelSpawn2 = (GameObject)Instantiate(enemyAngel2,
-             new Vector3((float)ido, ido3, (float)ido2), transform.rotation);
+            GameObject angelSpawn2 = Instantiate(enemyAngel2,
+             new Vector3(ido, ido3, ido2), transform.rotation);
             angelSpawn2.transform.parent = this.transform;
         }
 
@@ -103,8 +103,8 @@ public class EnemySpawn : MonoBehaviour
             int ido = Random.Range(-2400, 2400);
             int ido2 = Random.Range(-2400, 2400);
             int ido3 = Random.Range(200, 400);
-            GameObject archSpawn = (GameObject)Instantiate(archAngel,
-             new Vector3((float)ido, ido3, (float)ido2), transform.rotation);
+            GameObject archSpawn = Instantiate(archAngel,
+             new Vector3(ido, ido3, ido2), transform.rotation);
             archSpawn.transform.parent = this.transform;
         }
     }

@@ -24,7 +24,7 @@ public class EnemySpawn2 : MonoBehaviour
                 int dumNum = Random.Range(0, dummy.Length);
 
                 int rand = Random.Range(0, enemyAngel.Length);
-                GameObject angelSpawn = (GameObject)Instantiate(enemyAngel[rand],
+                GameObject angelSpawn = Instantiate(enemyAngel[rand],
                  new Vector3(dummy[dumNum].transform.position.x, dummy[dumNum].transform.position.y,
                  dummy[dumNum].transform.position.z), transform.rotation);
                 angelSpawn.transform.parent = this.transform;
@@ -38,7 +38,7 @@ public class EnemySpawn2 : MonoBehaviour
                 int dumNum = Random.Range(0, dummy.Length);
 
                 int rand = Random.Range(0, enemyAngel.Length);
-                GameObject angelSpawn = (GameObject)Instantiate(enemyAngel[rand],
+                GameObject angelSpawn = Instantiate(enemyAngel[rand],
                  new Vector3(dummy[dumNum].transform.position.x, dummy[dumNum].transform.position.y,
                  dummy[dumNum].transform.position.z), transform.rotation);
                 angelSpawn.transform.parent = this.transform;
@@ -52,7 +52,7 @@ public class EnemySpawn2 : MonoBehaviour
                 int dumNum = Random.Range(0, dummy.Length);
 
                 int rand = Random.Range(0, enemyAngel.Length);
-                GameObject angelSpawn = (GameObject)Instantiate(enemyAngel[rand],
+                GameObject angelSpawn = Instantiate(enemyAngel[rand],
                  new Vector3(dummy[dumNum].transform.position.x, dummy[dumNum].transform.position.y,
                  dummy[dumNum].transform.position.z), transform.rotation);
                 angelSpawn.transform.parent = this.transform;
@@ -67,7 +67,7 @@ public class EnemySpawn2 : MonoBehaviour
                 GameObject[] dummy = GameObject.FindGameObjectsWithTag("SpawnP");
                 int dumNum = Random.Range(0, dummy.Length);
 
-                GameObject angelSpawn = (GameObject)Instantiate(enemyAngel[0],
+                GameObject angelSpawn = Instantiate(enemyAngel[0],
                  new Vector3(dummy[dumNum].transform.position.x, dummy[dumNum].transform.position.y,
                  dummy[dumNum].transform.position.z), Quaternion.Euler(-90, 0, 0));
                 angelSpawn.transform.parent = this.transform;
@@ -156,13 +156,13 @@ public class EnemySpawn2 : MonoBehaviour
         // Creatures are lifted 0.5 units above the spawn point.
         if(this.gameObject.name == "CreatureSpawn")
         {
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel[rand],
+            GameObject angelSpawn = Instantiate(enemyAngel[rand],
              dummy[dumNum].transform.position + new Vector3(0f, 0.5f, 0f), transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
         else
         {
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel[rand],
+            GameObject angelSpawn = Instantiate(enemyAngel[rand],
              dummy[dumNum].transform.position, transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
@@ -177,7 +177,7 @@ public class EnemySpawn2 : MonoBehaviour
         setOn = new bool[dummy.Length];
         if (!setOn[dumNum])
         {
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel[0],
+            GameObject angelSpawn = Instantiate(enemyAngel[0],
              new Vector3(dummy[dumNum].transform.position.x, dummy[dumNum].transform.position.y,
              dummy[dumNum].transform.position.z), transform.rotation);
             angelSpawn.transform.parent = this.transform;
@@ -199,7 +199,7 @@ public class EnemySpawn2 : MonoBehaviour
 
         if (!setOn[dumNum])
         {
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel[0],
+            GameObject angelSpawn = Instantiate(enemyAngel[0],
              new Vector3(dummy[dumNum].transform.position.x, dummy[dumNum].transform.position.y,
              dummy[dumNum].transform.position.z), Quaternion.Euler(0,Random.Range(0,360),0));
             angelSpawn.transform.parent = terminalSpawn.transform;

@@ -15,7 +15,7 @@ public class EnemySpawn3 : MonoBehaviour
         {
             int dumNum = Random.Range(0, dummy.Length);
 
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel,
+            GameObject angelSpawn = Instantiate(enemyAngel,
              dummy[dumNum].transform.position, transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
@@ -43,7 +43,7 @@ public class EnemySpawn3 : MonoBehaviour
         GameObject[] dummy = GameObject.FindGameObjectsWithTag("Dummy2");
         int dumNum = Random.Range(0, dummy.Length);
 
-        GameObject angelSpawn = (GameObject)Instantiate(enemyAngel,
+        GameObject angelSpawn = Instantiate(enemyAngel,
          dummy[dumNum].transform.position, transform.rotation);
         angelSpawn.transform.parent = this.transform;
     }

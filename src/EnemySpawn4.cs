@@ -14,8 +14,8 @@ public class EnemySpawn4 : MonoBehaviour
         {
             int ido = Random.Range(-2400, 2400);
             int ido2 = Random.Range(-2400, 2400);
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel,
-             new Vector3((float)ido, 200, (float)ido2), transform.rotation);
+            GameObject angelSpawn = Instantiate(enemyAngel,
+             new Vector3(ido, 200, ido2), transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
     }
@@ -46,8 +46,8 @@ public class EnemySpawn4 : MonoBehaviour
         int ido2 = Random.Range(-2400, 2400);
         int ido3 = Random.Range(450, 490);
 
-        GameObject angelSpawn = (GameObject)Instantiate(enemyAngel,
-         new Vector3((float)ido, ido3, (float)ido2), transform.rotation);
+        GameObject angelSpawn = Instantiate(enemyAngel,
+         new Vector3(ido, ido3, ido2), transform.rotation);
         angelSpawn.transform.parent = this.transform;
     }
 }

@@ -17,7 +17,7 @@ public class EnemySpawn7 : MonoBehaviour
             GameObject[] dummy = GameObject.FindGameObjectsWithTag("SpawnP");
             int dumNum = Random.Range(0, dummy.Length);
 
-            GameObject angelSpawn = (GameObject)Instantiate(satyr,
+            GameObject angelSpawn = Instantiate(satyr,
              dummy[dumNum].transform.position, transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
@@ -41,8 +41,8 @@ public class EnemySpawn7 : MonoBehaviour
         int ido = Random.Range(-2400, 2400);
         int ido2 = Random.Range(-2400, 2400);
 
-        GameObject angelSpawn = (GameObject)Instantiate(satyr,
-         new Vector3((float)ido, 230, (float)ido2), transform.rotation);
+        GameObject angelSpawn = Instantiate(satyr,
+         new Vector3(ido, 230, ido2), transform.rotation);
         angelSpawn.transform.parent = this.transform;
     }
 }

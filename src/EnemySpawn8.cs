@@ -16,7 +16,7 @@ public class EnemySpawn8 : MonoBehaviour
             GameObject[] dummy = GameObject.FindGameObjectsWithTag("SpawnP");
             int dumNum = Random.Range(0, dummy.Length);
 
-            GameObject angelSpawn = (GameObject)Instantiate(enemyAngel,
+            GameObject angelSpawn = Instantiate(enemyAngel,
              dummy[dumNum].transform.position, transform.rotation);
             angelSpawn.transform.parent = this.transform;
         }
@@ -45,7 +45,7 @@ public class EnemySpawn8 : MonoBehaviour
         GameObject[] dummy = GameObject.FindGameObjectsWithTag("SpawnP");
         int dumNum = Random.Range(0, dummy.Length);
 
-        GameObject angelSpawn = (GameObject)Instantiate(enemyAngel,
+        GameObject angelSpawn = Instantiate(enemyAngel,
          dummy[dumNum].transform.position, transform.rotation);
         angelSpawn.transform.parent = this.transform;
     }
