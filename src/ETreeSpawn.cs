@@ -27,9 +27,9 @@ public class ETreeSpawn : MonoBehaviour
         {
             int ido = Random.Range(-2000, 2000);
             int ido2 = Random.Range(-2000, 2000);
-            GameObject angelSpawn = Instantiate(dummy,
+            GameObject etree = Instantiate(dummy,
              new Vector3(ido, 230, ido2), transform.rotation);
-            angelSpawn.transform.parent = this.transform;
+            etree.transform.parent = this.transform;
         }
     }
 
