@@ -9,10 +9,10 @@ public class WormSpawn : MonoBehaviour {
 	void Start () {
 		for (int i = 0; i < 5; i++) {
 			// Integer range, so x and z go from -2400 to 2399. Eggs drop from a height of 250.
-			int position = Random.Range (-2400, 2400);
-			int position2 = Random.Range(-2400, 2400);
-			GameObject ghost = Instantiate(wormEgg, new Vector3(position, 250, position2), transform.rotation);
-			ghost.transform.parent = transform;
+			int x = Random.Range (-2400, 2400);
+			int z = Random.Range(-2400, 2400);
+			GameObject egg = Instantiate(wormEgg, new Vector3(x, 250, z), transform.rotation);
+			egg.transform.parent = transform;
 
 		}
 
@@ -32,9 +32,9 @@ public class WormSpawn : MonoBehaviour {
 
 	}
 	void CreateAngel(){
-		int position = Random.Range (-2400, 2400);
-		int position2 = Random.Range(-2400, 2400);
-		GameObject ghost = Instantiate(wormEgg, new Vector3(position, 250, position2), transform.rotation);
-		ghost.transform.parent = transform;
+		int x = Random.Range (-2400, 2400);
+		int z = Random.Range(-2400, 2400);
+		GameObject egg = Instantiate(wormEgg, new Vector3(x, 250, z), transform.rotation);
+		egg.transform.parent = transform;
 	}
 }
