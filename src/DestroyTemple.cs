@@ -3,7 +3,7 @@ using UnityEngine;
 public class DestroyTemple : MonoBehaviour
 {
     bool isGround;
-    GameObject childObject;
+    GameObject rootObject;
 
     float destroyTime;
     GameObject floor;
@@ -12,12 +12,12 @@ public class DestroyTemple : MonoBehaviour
 
     void Start()
     {
-        childObject = transform.root.gameObject;
+        rootObject = transform.root.gameObject;
         // Only a clone of the essence tree reports to the root's ETreeSpawn; rootT stays null for
         // everything else.
         if(this.gameObject.name == "EssenseTree(Clone)")
         {
-            rootT = childObject.GetComponent<ETreeSpawn>();
+            rootT = rootObject.GetComponent<ETreeSpawn>();
         }
 
         floor = transform.Find("Point").gameObject;
