@@ -64,10 +64,10 @@ public class ObjectSpawn : MonoBehaviour
         // Same area as at Start, but with a random yaw from 0 to 359 degrees.
         int z = Random.Range(-2300, 2300);
 
-        GameObject meteorInst = Instantiate(building[i], new Vector3(x, 130, z),
+        GameObject objectInst = Instantiate(building[i], new Vector3(x, 130, z),
             Quaternion.Euler(0, Random.Range(0,360), 0));
 
         // 親に子を乗せる
-        meteorInst.transform.parent = transform;
+        objectInst.transform.parent = transform;
     }
 }
