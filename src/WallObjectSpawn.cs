@@ -17,7 +17,7 @@ public class WallObjectSpawn : MonoBehaviour {
 
     bool[] placeOn;
 
-    GameObject[] trees;
+    GameObject[] spawnPoints;
     Transform player;
     Transform[] ruinObjects; // 배치된 성 조각들
 
@@ -32,8 +32,8 @@ public class WallObjectSpawn : MonoBehaviour {
         // Needs at least one SpawnP object and one prefab, or indexing throws.
         for (int i = 0; i < 400; i++)
         {
-            trees = GameObject.FindGameObjectsWithTag("SpawnP");
-            placeOn = new bool[trees.Length];
+            spawnPoints = GameObject.FindGameObjectsWithTag("SpawnP");
+            placeOn = new bool[spawnPoints.Length];
             SpawnWalls();
         }
         player = GameObject.FindGameObjectWithTag("Player").transform;
@@ -57,12 +57,12 @@ public class WallObjectSpawn : MonoBehaviour {
     }
 
     void SpawnWalls() {
-        int randomSpot = Random.Range (0, trees.Length);
+        int randomSpot = Random.Range (0, spawnPoints.Length);
         int randomPrefab = Random.Range (0, wallPrefab.Length);
 
         if (placeOn[randomSpot] == false) {
             // Sunk 2 units. Integer tilt is -3 to 2 degrees, with any yaw from 0 to 359.
-            GameObject wall = Instantiate (wallPrefab [randomPrefab], trees [randomSpot].transform.position + new Vector3 (0, -2, 0), Quaternion.Euler(Random.Range(-3, 3), Random.Range(0, 360), Random.Range(-3, 3)));
+            GameObject wall = Instantiate (wallPrefab [randomPrefab], spawnPoints [randomSpot].transform.position + new Vector3 (0, -2, 0), Quaternion.Euler(Random.Range(-3, 3), Random.Range(0, 360), Random.Range(-3, 3)));
             wall.transform.parent = transform;
             placeOn [randomSpot] = true;
         } else {
