@@ -56,10 +56,10 @@ public class MeteorSpawn : MonoBehaviour
         int z = Random.Range(0, 100);
         // Spawn height is 600 to 999 above the player.
         int height = Random.Range(600, 1000);
-        int num = Random.Range(0, meteor.Length);
+        int kind = Random.Range(0, meteor.Length);
 
         // 隕石を生成
-        GameObject meteorInst = Instantiate(meteor[num],
+        GameObject meteorInst = Instantiate(meteor[kind],
             player.transform.position + new Vector3(x, height, z), transform.rotation);
 
         // 親に子を乗せる
