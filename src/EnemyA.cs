@@ -62,8 +62,8 @@ public class EnemyA : MonoBehaviour
     private float minShoothingDistance = 3f;
     private float attackPoint = 10f;
     public AudioClip swordSwingSound;
-    public UnityEngine.AudioClip blockSound;
-    public UnityEngine.AudioClip kickSound;
+    public AudioClip blockSound;
+    public AudioClip kickSound;
 
     public GameObject smokeEffect;
     public GameObject bladeEffect;
@@ -132,7 +132,7 @@ public class EnemyA : MonoBehaviour
 
         if (this.gameObject.tag != "Friend")
         {
-            firePoint = transform.transform.Find("firePoint").gameObject;
+            firePoint = transform.Find("firePoint").gameObject;
         }
 
 
@@ -146,29 +146,29 @@ public class EnemyA : MonoBehaviour
         // swordB null.
         if(this.gameObject.name == "EnemyAngel(Clone)")
         {
-            sword = transform.transform.Find("000/root/Hips/Spine/Spine1/Spine2/Neck/RightShoulder/RightArm/RightForeArm/RightHand/Sword").gameObject;
+            sword = transform.Find("000/root/Hips/Spine/Spine1/Spine2/Neck/RightShoulder/RightArm/RightForeArm/RightHand/Sword").gameObject;
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
         }
 
         if (this.gameObject.name == "EnemyAngel2(Clone)")
         {
-            sword = transform.transform.Find("000/root/Hips/Spine/Spine1/Neck/RightShoulder/RightArm/RightForeArm/RightHand/Sword").gameObject;
+            sword = transform.Find("000/root/Hips/Spine/Spine1/Neck/RightShoulder/RightArm/RightForeArm/RightHand/Sword").gameObject;
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
 
-            sword2 = transform.transform.Find("000/root/Hips/Spine/Spine1/Neck/LeftShoulder/LeftArm/LeftForeArm/LeftHand/Sword2").gameObject;
+            sword2 = transform.Find("000/root/Hips/Spine/Spine1/Neck/LeftShoulder/LeftArm/LeftForeArm/LeftHand/Sword2").gameObject;
             swordB2 = sword2.GetComponent<BoxCollider>();
             swordB2.enabled = false;
         }
 
         if (this.gameObject.name == "Archangel(Clone)")
         {
-            sword = transform.transform.Find("000/root/Hips/Spine/Spine1/Neck/RightShoulder/RightArm/RightForeArm/RightHand/Cube").gameObject;
+            sword = transform.Find("000/root/Hips/Spine/Spine1/Neck/RightShoulder/RightArm/RightForeArm/RightHand/Cube").gameObject;
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
 
-            sword2 = transform.transform.Find("000/root/Hips/Spine/Spine1/Neck/LeftShoulder/LeftArm/LeftForeArm/LeftHand/Cube").gameObject;
+            sword2 = transform.Find("000/root/Hips/Spine/Spine1/Neck/LeftShoulder/LeftArm/LeftForeArm/LeftHand/Cube").gameObject;
             swordB2 = sword2.GetComponent<BoxCollider>();
             swordB2.enabled = false;
         }
@@ -176,7 +176,7 @@ public class EnemyA : MonoBehaviour
         // The ally weapon path assumes the Friend rig's bone hierarchy.
         if(this.gameObject.tag == "Friend")
         {
-            sword = transform.transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/weapon_hand_r/Sword").gameObject;
+            sword = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/weapon_hand_r/Sword").gameObject;
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
         }
