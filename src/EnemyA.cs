@@ -215,10 +215,10 @@ public class EnemyA : MonoBehaviour
         // the side dodges and combos.
         if (this.gameObject.tag == "Friend" && player != null)
         {
-            EnemyA friend= player.GetComponent<EnemyA>();
-            if(friend != null)
+            EnemyA enemy= player.GetComponent<EnemyA>();
+            if(enemy != null)
             {
-                attackOK = friend.FireOK();
+                attackOK = enemy.FireOK();
             }
         }
 
@@ -636,15 +636,15 @@ public class EnemyA : MonoBehaviour
 
 
 
-                        foreach (GameObject player1 in GameObject.FindGameObjectsWithTag("Enemy"))
+                        foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
                         {
-                            float playerDistance1 = Vector3.Distance(player1.transform.position, transform.position);
+                            float enemyDistance = Vector3.Distance(enemy.transform.position, transform.position);
                             // With this condition, any enemy from 0.5 to 80 units away replaces
                             // the target, not only a closer one. The last enemy in the list that
                             // matches wins.
-                            if (playerDistance1 < playerDistance || (playerDistance1 > 0.5f && playerDistance1 < 80f))
+                            if (enemyDistance < playerDistance || (enemyDistance > 0.5f && enemyDistance < 80f))
                             {
-                                player = player1;
+                                player = enemy;
                                 aimTarget = player.transform;
                                 enemyTarget = aimTarget;
                             }
@@ -864,11 +864,11 @@ public class EnemyA : MonoBehaviour
         if (rndDummySearch != 0 && GameObject.FindGameObjectsWithTag("Dummy").Length != 0)
         {
             nearDis = 0;
-            foreach (GameObject player in GameObject.FindGameObjectsWithTag("Dummy"))
+            foreach (GameObject dummy in GameObject.FindGameObjectsWithTag("Dummy"))
             {
-                if (player != null)
+                if (dummy != null)
                 {
-                    tmpDis = Vector3.Distance(player.transform.position, transform.position);
+                    tmpDis = Vector3.Distance(dummy.transform.position, transform.position);
                 }
 
                 // When the first dummy is null, tmpDis keeps its old value and the null entry can
@@ -876,7 +876,7 @@ public class EnemyA : MonoBehaviour
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    aimTarget2 = player.transform;
+                    aimTarget2 = dummy.transform;
                     enemyTarget2 = aimTarget2;
                 }
             }
