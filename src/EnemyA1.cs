@@ -520,8 +520,8 @@ public class EnemyA1 : MonoBehaviour {
 
                     foreach(GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy")) {
 
-                        float friendDistance=Vector3.Distance(enemy.transform.position,transform.position);
-                        if((friendDistance<playerDistance)||friendDistance>0.5f&&friendDistance<100) {
+                        float enemyDistance=Vector3.Distance(enemy.transform.position,transform.position);
+                        if((enemyDistance<playerDistance)||enemyDistance>0.5f&&enemyDistance<100) {
                             player=enemy;
                             aimTarget=enemy.transform;
                             enemyTarget=aimTarget;
@@ -781,8 +781,8 @@ public class EnemyA1 : MonoBehaviour {
     /// seconds. Nothing happens when no dummy exists.
     /// </summary>
     IEnumerator SearchEnemy () {
-        int x=Random.Range(0,30);
-        if(x!=0) {
+        int chance=Random.Range(0,30);
+        if(chance!=0) {
 
             if(GameObject.FindGameObjectsWithTag("Dummy").Length>0) {
                 nearDis=0;
@@ -810,13 +810,13 @@ public class EnemyA1 : MonoBehaviour {
     /// ally, the previous aimTarget is kept. The choice is cleared after 20 seconds.
     /// </summary>
     IEnumerator SearchEnemy2 () {
-        int x=Random.Range(0,10);
-        if(x==0&&actor!=null) {
+        int chance=Random.Range(0,10);
+        if(chance==0&&actor!=null) {
             player=actor;
             aimTarget=player.transform;
             enemyTarget=aimTarget;
         }
-        if(x!=0) {
+        if(chance!=0) {
             player=friend;
             if(friend!=null) {
                 aimTarget=player.transform;
@@ -839,10 +839,10 @@ public class EnemyA1 : MonoBehaviour {
     /// </summary>
     IEnumerator SearchEnemy3 () {
 
-        int count1=GameObject.FindGameObjectsWithTag("Enemy").Length;
-        int x=Random.Range(0,10);
-        if(x<7) {
-            if(count1>0) {
+        int enemyCount=GameObject.FindGameObjectsWithTag("Enemy").Length;
+        int chance=Random.Range(0,10);
+        if(chance<7) {
+            if(enemyCount>0) {
                 nearDis=0;
                 foreach(GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy")) {
                     tmpDis=Vector3.Distance(enemy.transform.position,transform.position);
