@@ -537,8 +537,8 @@ public class EnemyA2 : MonoBehaviour
                 if (enemyPos <= 6f)
                 {
                     // One chance in 2050 per tick to back-dodge while close.
-                    int shielding = UnityEngine.Random.Range(0, 2050);
-                    if (shielding == 0)
+                    int dodgeChance = UnityEngine.Random.Range(0, 2050);
+                    if (dodgeChance == 0)
                     {
                         anim.SetBool("Walk", false);
                         dodgeOK = true;
@@ -667,15 +667,15 @@ public class EnemyA2 : MonoBehaviour
                         // A 10-in-200 (5 %) chance per tick, effective only within 6 units. An
                         // equal three-way roll then picks a back, left or right dodge, and each
                         // one is skipped while any other action flag is set.
-                        var shielding = UnityEngine.Random.Range(0, 200);
-                        if(shielding < 10)
+                        var dodgeChance = UnityEngine.Random.Range(0, 200);
+                        if(dodgeChance < 10)
                         {
                             if(enemyPos <= 6f)
                             {
                                 anim.SetBool("Walk", false);
-                                var tpOn2 = UnityEngine.Random.Range(0, 3);
+                                var dodgeDirection = UnityEngine.Random.Range(0, 3);
                                 
-                                if (tpOn2 == 0)
+                                if (dodgeDirection == 0)
                                 {
                                     if (dodgeOK == false && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
                                     {
@@ -686,7 +686,7 @@ public class EnemyA2 : MonoBehaviour
                                         Invoke("DodgeDelay", 0.4f);
                                     }
                                 }
-                                if (tpOn2 == 1)
+                                if (dodgeDirection == 1)
                                 {
                                     if (dodgeLOK == false && shieldOK == false && fireOK == false && dodgeROK == false && dodgeOK == false && foward == false)
                                     {
@@ -697,7 +697,7 @@ public class EnemyA2 : MonoBehaviour
                                         Invoke("DodgeDelayL", 0.4f);
                                     }
                                 }
-                                if (tpOn2 == 2)
+                                if (dodgeDirection == 2)
                                 {
                                     if (dodgeROK == false && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeOK == false && foward == false)
                                     {
@@ -1053,13 +1053,13 @@ public class EnemyA2 : MonoBehaviour
     /// </summary>
     IEnumerator SearchEnemy3()
     {
-        var px = GameObject.FindGameObjectsWithTag("Enemy").Length;
+        var enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
         if (UnityEngine.Random.Range(0, 0) == 0)
         {
             nearDis = 0;
             foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             {
-                if (px != 0)
+                if (enemyCount != 0)
                 {
                     tmpDis = Vector3.Distance(enemy.transform.position, this.transform.position);
 
@@ -1083,22 +1083,22 @@ public class EnemyA2 : MonoBehaviour
     /// </summary>
     IEnumerator SearchEnemy4()
     {
-        var px = GameObject.FindGameObjectsWithTag("Friend").Length;
+        var friendCount = GameObject.FindGameObjectsWithTag("Friend").Length;
         if (UnityEngine.Random.Range(0, 10) < 4)
         {
             nearDis = 0;
-            foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Friend"))
+            foreach (GameObject ally in GameObject.FindGameObjectsWithTag("Friend"))
             {
-                if (px != 0)
+                if (friendCount != 0)
                 {
-                    tmpDis = Vector3.Distance(enemy.transform.position, this.transform.position);
+                    tmpDis = Vector3.Distance(ally.transform.position, this.transform.position);
                     if (actor != null) playerDistance = Vector3.Distance(actor.transform.position, this.transform.position);
 
                     // 가장 가까이에 찾은 경우
                     if ((nearDis == 0) || (nearDis > tmpDis))
                     {
                         nearDis = tmpDis;
-                        friend = enemy;
+                        friend = ally;
                     }
                 }
             }
@@ -1322,8 +1322,8 @@ public class EnemyA2 : MonoBehaviour
 
         // A separate 10-in-1050 roll per call for a forward lunge, only when 2.5–10 units from the
         // target.
-        var cd = UnityEngine.Random.Range(0, 1050);
-        if(cd < 10)
+        var lungeChance = UnityEngine.Random.Range(0, 1050);
+        if(lungeChance < 10)
         {
             if(foward == false && fireOK == false && shieldOK == false && distance > 2.5f && distance < 10f && dodgeLOK == false && dodgeROK == false && dodgeOK == false)
             {
