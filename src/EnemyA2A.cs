@@ -1203,7 +1203,7 @@ public class EnemyA2A : MonoBehaviour
 					if (firstAttack == false) 
 					{
 						firstAttack = true;
-						swordSource = Instantiate (trailColliderE, this.transform.position, this.transform.rotation) as GameObject;
+						swordSource = Instantiate (trailColliderE, this.transform.position, this.transform.rotation);
 						trailE = swordSource.GetComponent<TrailColliderE> ();
 						trailE.SwordPosition (pos1.transform, pos2.transform, pos3.transform, pos4.transform);
 						swordSource.transform.parent = this.transform;
@@ -1306,7 +1306,7 @@ public class EnemyA2A : MonoBehaviour
 						if (firstAttack == false) 
 						{
 							firstAttack = true;
-							swordSource = Instantiate (trailColliderE, this.transform.position, this.transform.rotation) as GameObject;
+							swordSource = Instantiate (trailColliderE, this.transform.position, this.transform.rotation);
 							trailE = swordSource.GetComponent<TrailColliderE> ();
 							trailE.SwordPosition (pos1.transform, pos2.transform, pos3.transform, pos4.transform);
 							swordSource.transform.parent = this.transform;
@@ -1322,7 +1322,7 @@ public class EnemyA2A : MonoBehaviour
 						if (firstAttack == false) 
 						{
 							firstAttack = true;
-							swordSource = Instantiate (trailColliderE, this.transform.position, this.transform.rotation) as GameObject;
+							swordSource = Instantiate (trailColliderE, this.transform.position, this.transform.rotation);
 							trailE = swordSource.GetComponent<TrailColliderE> ();
 							trailE.SwordPosition (pos1.transform, pos2.transform, pos3.transform, pos4.transform);
 							swordSource.transform.parent = this.transform;
