@@ -409,8 +409,8 @@ public class EnemyA2A : MonoBehaviour
         }
 
         // attackOK mirrors whether the current opponent is attacking. It gates the defensive block
-        // and dodge rolls in UpdateAttack, where num2 is 0 to 3. Enemies read it from the player,
-        // and friends read it from their target's EnemyA2.
+        // and dodge rolls in UpdateAttack, where attack2Chance is 0 to 3. Enemies read it from the
+        // player, and friends read it from their target's EnemyA2.
         if (gameObject.tag == "Enemy")
         {
 			GameObject play = GameObject.FindGameObjectWithTag ("Player");
@@ -703,13 +703,13 @@ public class EnemyA2A : MonoBehaviour
                 RotateTowardsPlayer();
             }
         
-            // With the range 0 to 1049 and the threshold num1 < 100, a lunge fires on about 9.5%
-            // of eligible physics steps. Eligible means the player is 4.5 to 10 units away, in
+            // With the range 0 to 1049 and the threshold lungeChance < 100, a lunge fires on about
+            // 9.5% of eligible physics steps. Eligible means the player is 4.5 to 10 units away, in
             // view, and no other action is active. AttackDelay clears fireOK and the sword
             // collider 0.4 s later.
-            int num1 = Random.Range(0, 1050);
+            int lungeChance = Random.Range(0, 1050);
 
-            if (!isAttacking && IsPlayerInSight() && num1 < 100 && fireOK == false && shieldOK == false && playerDistance > 4.5f && playerDistance < 10f && dodgeLOK == false && dodgeROK == false && dodgeOK == false)
+            if (!isAttacking && IsPlayerInSight() && lungeChance < 100 && fireOK == false && shieldOK == false && playerDistance > 4.5f && playerDistance < 10f && dodgeLOK == false && dodgeROK == false && dodgeOK == false)
             {
                 StartAttack();
                 fireOK = true;
@@ -1192,10 +1192,10 @@ public class EnemyA2A : MonoBehaviour
             distance = Vector3.Distance (transform.position, enemyTarget.position);
             if (Random.Range (0, 5) < 5 && distance > 0.5f && distance < 3.5f) 
 			{
-				int num = Random.Range (0, 100);
+				int chance = Random.Range (0, 100);
 				anim.SetBool ("Walk", true);
 
-                if (num < 40 && fireOK == false && dodgeOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
+                if (chance < 40 && fireOK == false && dodgeOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
 				{
 					// The shared trail collider is spawned once, on the first swing, and parented
 					// to this character. OnDisable destroys it. It must exist before the
@@ -1217,7 +1217,7 @@ public class EnemyA2A : MonoBehaviour
 
 				if (gameObject.tag == "Enemy") 
 				{
-					if (num >= 40 && num < 45 && shieldOK == false && dodgeOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false) {
+					if (chance >= 40 && chance < 45 && shieldOK == false && dodgeOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false) {
 						navMeshAgent.isStopped = true;
 						anim.SetTrigger ("Shield");
 						shieldOK = true;
@@ -1226,7 +1226,7 @@ public class EnemyA2A : MonoBehaviour
 
 				if (gameObject.tag == "Friend") 
 				{
-					if (num >= 40 && num < 45 && shieldOK == false && dodgeOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false) {
+					if (chance >= 40 && chance < 45 && shieldOK == false && dodgeOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false) {
 						navMeshAgent.isStopped = true;
 						anim.SetTrigger ("Shield");
 						shieldOK = true;
@@ -1237,7 +1237,7 @@ public class EnemyA2A : MonoBehaviour
 				// 45 to 54 back-dodge (only within 2 units), 60 to 64 right sidestep, 65 to 69
 				// left sidestep, 75 and up react to the opponent's attack. 55 to 59 and 70 to 74
 				// do nothing. Every action requires all the other action flags to be clear.
-				if (num >= 45 && num < 55 && dodgeOK == false && distance < 2.0f && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeROK == false && foward == false) {
+				if (chance >= 45 && chance < 55 && dodgeOK == false && distance < 2.0f && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeROK == false && foward == false) {
 					dodgeOK = true;
 					walkOK = false;
 					anim.SetBool ("Walk", false);
@@ -1245,7 +1245,7 @@ public class EnemyA2A : MonoBehaviour
 					Invoke ("DodgeDelay", 0.4f);
 				}
 
-				if (num >= 60 && num < 65 && rightWalk == false && leftWalk == false && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeOK == false && dodgeROK == false && foward == false) {
+				if (chance >= 60 && chance < 65 && rightWalk == false && leftWalk == false && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeOK == false && dodgeROK == false && foward == false) {
 
 					// Sidestep target: 2 or 3 units sideways (the integer Range excludes 4) plus 5
 					// units forward.
@@ -1255,29 +1255,29 @@ public class EnemyA2A : MonoBehaviour
 					rightWalk = true;
 				}
 
-				if (num >= 65 && num < 70 && leftWalk == false && rightWalk == false && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeOK == false && dodgeROK == false && foward == false) {
+				if (chance >= 65 && chance < 70 && leftWalk == false && rightWalk == false && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeOK == false && dodgeROK == false && foward == false) {
 					leftPos = this.transform.position - this.transform.right * Random.Range (2, 4) + this.transform.forward * 5;
 					anim.SetBool ("Walk", false);
 					walkOK = false;
 					leftWalk = true;
 				}
 
-				if (num >= 75) {
-					int num2 = Random.Range (0, 10);
+				if (chance >= 75) {
+					int attack2Chance = Random.Range (0, 10);
 
-					if (gameObject.tag == "Friend" && attackOK == true && num2 == 0 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
+					if (gameObject.tag == "Friend" && attackOK == true && attack2Chance == 0 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
 						navMeshAgent.isStopped = true;
 						anim.SetTrigger ("Shield");
 						shieldOK = true;
 					}
 
-					if (gameObject.tag == "Enemy" && attackOK == true && num2 == 0 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
+					if (gameObject.tag == "Enemy" && attackOK == true && attack2Chance == 0 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
 						navMeshAgent.isStopped = true;
 						anim.SetTrigger ("Shield");
 						shieldOK = true;
 					}
 
-					if (attackOK == true && num2 == 1 && dodgeOK == false && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false) {
+					if (attackOK == true && attack2Chance == 1 && dodgeOK == false && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false) {
 						dodgeOK = true;
 						walkOK = false;
 						anim.SetBool ("Walk", false);
@@ -1285,7 +1285,7 @@ public class EnemyA2A : MonoBehaviour
 						Invoke ("DodgeDelay", 0.4f);
 					}
 
-					if (attackOK == true && num2 == 2 && dodgeLOK == false && shieldOK == false && fireOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
+					if (attackOK == true && attack2Chance == 2 && dodgeLOK == false && shieldOK == false && fireOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
 						dodgeLOK = true;
 						walkOK = false;
 						anim.SetBool ("Walk", false);
@@ -1293,7 +1293,7 @@ public class EnemyA2A : MonoBehaviour
 						Invoke ("DodgeDelayL", 0.4f);
 					}
 
-					if (attackOK == true && num2 == 3 && dodgeROK == false && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeOK == false && foward == false) {
+					if (attackOK == true && attack2Chance == 3 && dodgeROK == false && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeOK == false && foward == false) {
 						dodgeROK = true;
 						walkOK = false;
 						anim.SetBool ("Walk", false);
@@ -1301,7 +1301,7 @@ public class EnemyA2A : MonoBehaviour
 						Invoke ("DodgeDelayR", 0.4f);
 					}
 
-					if (attackOK == true && num2 == 4 && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false  && shieldOK == false && dodgeOK == false) 
+					if (attackOK == true && attack2Chance == 4 && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false  && shieldOK == false && dodgeOK == false) 
 					{
 						if (firstAttack == false) 
 						{
@@ -1317,7 +1317,7 @@ public class EnemyA2A : MonoBehaviour
 						anim.SetTrigger ("Combo");
 					}
 
-					if (attackOK == true && num2 == 5 && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false  && shieldOK == false && dodgeOK == false) 
+					if (attackOK == true && attack2Chance == 5 && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false  && shieldOK == false && dodgeOK == false) 
 					{
 						if (firstAttack == false) 
 						{
@@ -1333,7 +1333,7 @@ public class EnemyA2A : MonoBehaviour
 						anim.SetTrigger ("Combo2");
 					}
 
-					if (num2 >= 6) 
+					if (attack2Chance >= 6) 
 					{
 						navMeshAgent.isStopped = true;
 						walkOK = false;
@@ -1359,9 +1359,9 @@ public class EnemyA2A : MonoBehaviour
             if (distance <= attackRange)
             {
                 anim.SetBool("Walk", true);
-                int num = Random.Range (0, 100);
+                int chance = Random.Range (0, 100);
                
-				if (num < 40 && fireOK == false && dodgeOK == false && dodgeLOK == false && dodgeROK == false && foward == false && shieldOK == false)
+				if (chance < 40 && fireOK == false && dodgeOK == false && dodgeLOK == false && dodgeROK == false && foward == false && shieldOK == false)
 				{
                     navMeshAgent.isStopped = true;
                     anim.SetTrigger("Fire");
@@ -1370,7 +1370,7 @@ public class EnemyA2A : MonoBehaviour
 
 				if (gameObject.tag == "Enemy") 
 				{
-					if (num >= 40 && num < 45 && shieldOK == false && dodgeOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
+					if (chance >= 40 && chance < 45 && shieldOK == false && dodgeOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
 					{
                         navMeshAgent.isStopped = true;
                         anim.SetTrigger("Shield");
@@ -1380,7 +1380,7 @@ public class EnemyA2A : MonoBehaviour
 
 				if (gameObject.tag == "Friend") 
 				{
-					if (num >= 40 && num < 45 && shieldOK == false && dodgeOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
+					if (chance >= 40 && chance < 45 && shieldOK == false && dodgeOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
 					{
                         navMeshAgent.isStopped = true;
                         anim.SetTrigger("Shield");
@@ -1388,7 +1388,7 @@ public class EnemyA2A : MonoBehaviour
 					}
 				}
 
-				if (num >= 45 && num < 55 && dodgeOK == false && distance < 2.0f && fireOK == false && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
+				if (chance >= 45 && chance < 55 && dodgeOK == false && distance < 2.0f && fireOK == false && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false)
 				{
 					dodgeOK = true;
 					walkOK = false;
@@ -1399,7 +1399,7 @@ public class EnemyA2A : MonoBehaviour
 
 				// The right sidestep here takes 55 to 59 instead of 60 to 64, and 60 to 64 does
 				// nothing.
-				if (num >= 55 && num < 60 && rightWalk == false && leftWalk == false && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false)
+				if (chance >= 55 && chance < 60 && rightWalk == false && leftWalk == false && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false)
 				{
 					walkOK = false;
 
@@ -1408,29 +1408,29 @@ public class EnemyA2A : MonoBehaviour
 					rightWalk = true;
 				}
 
-				if (num >= 65 && num < 70 && leftWalk == false && rightWalk == false && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
+				if (chance >= 65 && chance < 70 && leftWalk == false && rightWalk == false && fireOK == false && shieldOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
 					walkOK = false;
 					leftPos = this.transform.position - this.transform.right * UnityEngine.Random.Range (2, 4) + this.transform.forward * 5;
 					anim.SetBool ("Walk", false);
 					leftWalk = true;
 				}
 
-				if (num >= 70 && breakOn == false) {
-					int num2 = Random.Range (0, 10);
+				if (chance >= 70 && breakOn == false) {
+					int attack2Chance = Random.Range (0, 10);
 
-					if (gameObject.tag == "Friend" && attackOK == true && num2 == 0 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
+					if (gameObject.tag == "Friend" && attackOK == true && attack2Chance == 0 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
 						navMeshAgent.isStopped = true;
 						anim.SetTrigger ("Shield");
 						shieldOK = true;
 					}
 
-					if (gameObject.tag == "Enemy" && attackOK == true && num2 == 0 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
+					if (gameObject.tag == "Enemy" && attackOK == true && attack2Chance == 0 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false) {
 						navMeshAgent.isStopped = true;
 						anim.SetTrigger ("Shield");
 						shieldOK = true;
 					}
 
-					if (attackOK == true && num2 == 1 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false)
+					if (attackOK == true && attack2Chance == 1 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false)
 					{
 						dodgeOK = true;
 						walkOK = false;
@@ -1439,7 +1439,7 @@ public class EnemyA2A : MonoBehaviour
 						Invoke ("DodgeDelay", 0.4f);
 					}
 
-					if (attackOK == true && num2 == 2 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false)
+					if (attackOK == true && attack2Chance == 2 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false)
 					{
 						dodgeLOK = true;
 						walkOK = false;
@@ -1448,7 +1448,7 @@ public class EnemyA2A : MonoBehaviour
 						Invoke ("DodgeDelayL", 0.4f);
 					}
 
-					if (attackOK == true && num2 == 3 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false)
+					if (attackOK == true && attack2Chance == 3 && shieldOK == false && fireOK == false && dodgeLOK == false && dodgeROK == false && dodgeOK == false && foward == false)
 					{
 						dodgeROK = true;
 						walkOK = false;
@@ -1457,19 +1457,19 @@ public class EnemyA2A : MonoBehaviour
 						Invoke ("DodgeDelayR", 0.4f);
 					}
 
-					if (attackOK == true && num2 == 4 && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false  && shieldOK == false && dodgeOK == false) 
+					if (attackOK == true && attack2Chance == 4 && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false  && shieldOK == false && dodgeOK == false) 
 					{
 						fireOK = true;
 						anim.SetTrigger ("Combo");
 					}
 
-					if (attackOK == true && num2 == 5 && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false  && shieldOK == false && dodgeOK == false) 
+					if (attackOK == true && attack2Chance == 5 && fireOK == false && dodgeLOK == false && dodgeROK == false && foward == false  && shieldOK == false && dodgeOK == false) 
 					{
 						fireOK = true;
 						anim.SetTrigger ("Combo2");
 					}
 
-					if (num2 >= 6) 
+					if (attack2Chance >= 6) 
 					{
 						navMeshAgent.isStopped = true;
 						walkOK = false;
