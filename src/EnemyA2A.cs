@@ -983,18 +983,18 @@ public class EnemyA2A : MonoBehaviour
 
 	/// <summary>
 	/// Picks a random "SpawnP" object with 29 in 30 odds. It throws if none exist, because
-	/// Random.Range(0, 0) returns 0 and objs[0] is out of range.
+	/// Random.Range(0, 0) returns 0 and spawnPoints[0] is out of range.
 	/// </summary>
 	void SearchEnemy()
 	{
-		int num = Random.Range (0, 30);
+		int chance = Random.Range (0, 30);
 
-		if(num != 0)
+		if(chance != 0)
 		{
-			GameObject[] objs = GameObject.FindGameObjectsWithTag ("SpawnP");
+			GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag ("SpawnP");
 
-			int num2 = Random.Range (0, objs.Length);
-			aimTarget2 = objs [num2].transform;
+			int i = Random.Range (0, spawnPoints.Length);
+			aimTarget2 = spawnPoints [i].transform;
 			enemyTarget2 = aimTarget2;
 		}
 	}
@@ -1005,9 +1005,9 @@ public class EnemyA2A : MonoBehaviour
 	/// </summary>
 	IEnumerator SearchEnemy2()
 	{
-		int num = Random.Range (0, 10);
+		int chance = Random.Range (0, 10);
 
-		if(num < 3)
+		if(chance < 3)
 		{
 			player = actor;
 
@@ -1018,7 +1018,7 @@ public class EnemyA2A : MonoBehaviour
 			}
 		}
 
-		if(num >= 3)
+		if(chance >= 3)
 		{
 			player = friend;
 
@@ -1038,22 +1038,22 @@ public class EnemyA2A : MonoBehaviour
 	/// </summary>
 	IEnumerator SearchEnemy3()
 	{
-		GameObject[] enemys2 = GameObject.FindGameObjectsWithTag ("Enemy");
-		int count = enemys2.Length;
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag ("Enemy");
+		int count = enemies.Length;
 
-		int num = Random.Range (0, 0);
+		int chance = Random.Range (0, 0);
 
-		if (num == 0 && count != 0) 
+		if (chance == 0 && count != 0) 
 		{
 			nearDis = 0;
-			foreach (GameObject enemy3 in enemys2)
+			foreach (GameObject enemy in enemies)
 			{
-				tmpDis = Vector3.Distance(enemy3.transform.position, this.transform.position);
+				tmpDis = Vector3.Distance(enemy.transform.position, this.transform.position);
 
 				if(nearDis == 0 || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
-					player = enemy3;
+					player = enemy;
 					aimTarget = player.transform;
 					enemyTarget = aimTarget;
 				}
@@ -1077,16 +1077,16 @@ public class EnemyA2A : MonoBehaviour
 		if (Random.Range (0, 10) < 4 && count != 0) 
 		{
 			nearDis = 0;
-			foreach (GameObject friend2 in friends)
+			foreach (GameObject ally in friends)
 			{
-				tmpDis = Vector3.Distance(friend2.transform.position, this.transform.position);
+				tmpDis = Vector3.Distance(ally.transform.position, this.transform.position);
 				if (actor != null) playerDistance = Vector3.Distance(actor.transform.position, this.transform.position);
 
 				if(nearDis == 0 || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
 				
-					friend = friend2;
+					friend = ally;
 				}
 			}
 		}
@@ -1710,9 +1710,9 @@ public class EnemyA2A : MonoBehaviour
             player = null;
             enemyTarget = null;
 
-            TrailCollider f = other.gameObject.GetComponent<TrailCollider>();
-            player = f.Rooter();
-            f.Off();
+            TrailCollider trail = other.gameObject.GetComponent<TrailCollider>();
+            player = trail.Rooter();
+            trail.Off();
 
             enemyTarget = player.transform;
 
@@ -1728,15 +1728,15 @@ public class EnemyA2A : MonoBehaviour
         {
             damageOnce = true;
           
-            EnemyAI.EnemyHealth h = GetComponent<EnemyAI.EnemyHealth>();
+            EnemyAI.EnemyHealth health = GetComponent<EnemyAI.EnemyHealth>();
 
             if (healSwordOn == false)
             {
-                h.TakeDamage(bloodPos.transform.position, bloodPos.transform.position, playerAP, other.gameObject.GetComponent<MeshCollider>(), null);
+                health.TakeDamage(bloodPos.transform.position, bloodPos.transform.position, playerAP, other.gameObject.GetComponent<MeshCollider>(), null);
             }
             else
             {
-                h.TakeDamage(bloodPos.transform.position, bloodPos.transform.position, 0, other.gameObject.GetComponent<MeshCollider>(), null);
+                health.TakeDamage(bloodPos.transform.position, bloodPos.transform.position, 0, other.gameObject.GetComponent<MeshCollider>(), null);
             }
 
             // Trolls skip the flinch clip, presumably because their controller lacks a "damage_A"
@@ -1746,9 +1746,9 @@ public class EnemyA2A : MonoBehaviour
                 anim.CrossFade("damage_A", 0.1f);
             }
 
-            TrailCollider t = other.gameObject.GetComponent<TrailCollider>();
-            player = t.Rooter();
-            t.Off();
+            TrailCollider trail = other.gameObject.GetComponent<TrailCollider>();
+            player = trail.Rooter();
+            trail.Off();
 
             Invoke("DamageDelay", 0.1f);
 
