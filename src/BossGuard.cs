@@ -200,13 +200,13 @@ public class BossGuard : MonoBehaviour
             return;
         }
         if (gameObject.tag=="Enemy") {
-            GameObject gameObject = GameObject.FindGameObjectWithTag("Player");
+            GameObject playerObj = GameObject.FindGameObjectWithTag("Player");
 
-            if (gameObject != null)
+            if (playerObj != null)
             {
-                if (gameObject.name != "Boar")
+                if (playerObj.name != "Boar")
                 {
-                    PlayerAction p = gameObject.GetComponent<PlayerAction>();
+                    PlayerAction p = playerObj.GetComponent<PlayerAction>();
 
                     attackOK = p.AttackOK();
                 }
