@@ -550,7 +550,7 @@ public class BossKnight : MonoBehaviour
         // have no effect.
         maxShoothingDistance = 7f;
         minShoothingDistance = 0f;
-        if (enemyTarget == transform.gameObject.transform)
+        if (enemyTarget == transform)
         {
             enemyTarget = null;
         }
