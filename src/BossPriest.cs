@@ -251,14 +251,14 @@ public class BossPriest : MonoBehaviour
 
         if (this.gameObject.tag == "Enemy")
         {
-            GameObject player = GameObject.FindGameObjectWithTag("Player");
-            if (player != null)
+            GameObject playerObj = GameObject.FindGameObjectWithTag("Player");
+            if (playerObj != null)
             {
                 // The "Boar" form is skipped because only other player forms are asked for their
                 // attack state through PlayerAction.
-                if (player.name != "Boar")
+                if (playerObj.name != "Boar")
                 {
-                    PlayerAction pa = player.GetComponent<PlayerAction>();
+                    PlayerAction pa = playerObj.GetComponent<PlayerAction>();
                     attackOK = pa.AttackOK();
                 }
             }
