@@ -1099,19 +1099,18 @@ public class MagicGod : MonoBehaviour
             {
                 fireOK = true;
                 navMeshAgent.isStopped = true;
-                // The local int named anim hides the Animator field, so the triggers below must go
-                // through this.anim.
-                int anim = Random.Range(0, 3);  //アニメーションのランダム
-                if (anim == 0)
+                // fireAnim picks one of the three cast triggers, each a 1 in 3 chance.
+                int fireAnim = Random.Range(0, 3);  //アニメーションのランダム
+                if (fireAnim == 0)
                 {
                     this.anim.SetTrigger("Fire");
                 }
-                if (anim == 1)
+                if (fireAnim == 1)
                 {
 
                     this.anim.SetTrigger("Fire2");
                 }
-                if (anim == 2)
+                if (fireAnim == 2)
                 {
                     this.anim.SetTrigger("Fire3");
                 }
@@ -1276,17 +1275,17 @@ public class MagicGod : MonoBehaviour
             {
                 fireOK = true;
                 navMeshAgent.isStopped = true;
-                int anim = Random.Range(0, 3);  //アニメーションのランダム
-                if (anim == 0)
+                int fireAnim = Random.Range(0, 3);  //アニメーションのランダム
+                if (fireAnim == 0)
                 {
                     this.anim.SetTrigger("Fire");
                 }
-                if (anim == 1)
+                if (fireAnim == 1)
                 {
 
                     this.anim.SetTrigger("Fire2");
                 }
-                if (anim == 2)
+                if (fireAnim == 2)
                 {
                     this.anim.SetTrigger("Fire3");
                 }
