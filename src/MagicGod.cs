@@ -200,8 +200,8 @@ public class MagicGod : MonoBehaviour
 
             if (actor2 != null)
             {
-                PlayerAction npc = actor2.GetComponent<PlayerAction>();
-                attackOK = npc.AttackOK();
+                PlayerAction playerAction = actor2.GetComponent<PlayerAction>();
+                attackOK = playerAction.AttackOK();
             }
 
         }
@@ -901,13 +901,13 @@ public class MagicGod : MonoBehaviour
     {
 
 
-        int tmp = GameObject.FindGameObjectsWithTag("Enemy").Length;
+        int enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
 
         int ok = Random.Range(0, 10);
 
         if (ok < 7)
         {
-            if (tmp != 0)
+            if (enemyCount != 0)
             {
                 GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
                 nearDis = 0;
