@@ -151,10 +151,10 @@ public class SatyrArcher : MonoBehaviour {
         gameBegin = manager.GameStart();
         gameOver = manager.GameOverOK();
         if (gameObject.tag == "Enemy") {
-            GameObject a = GameObject.FindGameObjectWithTag("Player");
-           if (a != null) {
-                if (a.name != "Boar") {
-                    PlayerAction action = a.GetComponent<PlayerAction>();
+            GameObject playerObj = GameObject.FindGameObjectWithTag("Player");
+           if (playerObj != null) {
+                if (playerObj.name != "Boar") {
+                    PlayerAction action = playerObj.GetComponent<PlayerAction>();
                     attackOK = action.AttackOK();
                 }
             }
@@ -552,21 +552,21 @@ public class SatyrArcher : MonoBehaviour {
         int ran = UnityEngine.Random.Range(0, 30);
         if (ran != 0&&GameObject.FindGameObjectsWithTag("SpawnP").Length!=0)
         {
-            GameObject[] enemies = GameObject.FindGameObjectsWithTag("SpawnP");
+            GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("SpawnP");
             nearDis = 0;
 
-            foreach (GameObject target in enemies)
+            foreach (GameObject spawnPoint in spawnPoints)
             {
-                if(target!=null)
+                if(spawnPoint!=null)
                 {
-                    tmpDis = Vector3.Distance(target.transform.position, transform.position);
+                    tmpDis = Vector3.Distance(spawnPoint.transform.position, transform.position);
                 }
                 
                 // nearDis starts from zero on each search, so the nearest spawn point wins.
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    aimTarget2 = target.transform;
+                    aimTarget2 = spawnPoint.transform;
                     enemyTarget2 = aimTarget2;
                 }
             }
@@ -610,12 +610,12 @@ public class SatyrArcher : MonoBehaviour {
     IEnumerator SearchEnemy3()
     {
         GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
-        int a = enemies.Length;
+        int enemyCount = enemies.Length;
         
         int ran = UnityEngine.Random.Range(0, 10);
         if (ran<7)
         {
-            if (a != 0)
+            if (enemyCount != 0)
             {
                 nearDis = 0;
                 foreach (GameObject target in enemies)
