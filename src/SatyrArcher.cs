@@ -134,7 +134,6 @@ public class SatyrArcher : MonoBehaviour {
             mov.y -= gravity;
             chara.Move(mov * Time.deltaTime);
         }
-        bool isGrounded = chara.isGrounded;
 
         RaycastHit hit;
         // A player within 1 unit straight ahead turns the CharacterController off, so the two
