@@ -200,8 +200,8 @@ public class MagicGod : MonoBehaviour
 
             if (actor2 != null)
             {
-                PlayerAction npc = actor2.GetComponent<PlayerAction>();
-                attackOK = npc.AttackOK();
+                PlayerAction playerAction = actor2.GetComponent<PlayerAction>();
+                attackOK = playerAction.AttackOK();
             }
 
         }
@@ -901,13 +901,13 @@ public class MagicGod : MonoBehaviour
     {
 
 
-        int tmp = GameObject.FindGameObjectsWithTag("Enemy").Length;
+        int enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
 
         int ok = Random.Range(0, 10);
 
         if (ok < 7)
         {
-            if (tmp != 0)
+            if (enemyCount != 0)
             {
                 GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
                 nearDis = 0;
@@ -1099,19 +1099,18 @@ public class MagicGod : MonoBehaviour
             {
                 fireOK = true;
                 navMeshAgent.isStopped = true;
-                // The local int named anim hides the Animator field, so the triggers below must go
-                // through this.anim.
-                int anim = Random.Range(0, 3);  //アニメーションのランダム
-                if (anim == 0)
+                // fireAnim picks one of the three cast triggers, each a 1 in 3 chance.
+                int fireAnim = Random.Range(0, 3);  //アニメーションのランダム
+                if (fireAnim == 0)
                 {
                     this.anim.SetTrigger("Fire");
                 }
-                if (anim == 1)
+                if (fireAnim == 1)
                 {
 
                     this.anim.SetTrigger("Fire2");
                 }
-                if (anim == 2)
+                if (fireAnim == 2)
                 {
                     this.anim.SetTrigger("Fire3");
                 }
@@ -1276,17 +1275,17 @@ public class MagicGod : MonoBehaviour
             {
                 fireOK = true;
                 navMeshAgent.isStopped = true;
-                int anim = Random.Range(0, 3);  //アニメーションのランダム
-                if (anim == 0)
+                int fireAnim = Random.Range(0, 3);  //アニメーションのランダム
+                if (fireAnim == 0)
                 {
                     this.anim.SetTrigger("Fire");
                 }
-                if (anim == 1)
+                if (fireAnim == 1)
                 {
 
                     this.anim.SetTrigger("Fire2");
                 }
-                if (anim == 2)
+                if (fireAnim == 2)
                 {
                     this.anim.SetTrigger("Fire3");
                 }
