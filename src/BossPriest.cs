@@ -263,7 +263,7 @@ public class BossPriest : MonoBehaviour
                 }
             }
         }
-        // The computed damage never drops below zero. For example, attackPoint2 10 and defense 12
+        // A computed damage of zero or less becomes 5. For example, attackPoint2 10 and defense 12
         // gives -2, which becomes 5.
         realDamage = attackPoint2 - playerDP;
         if (realDamage <= 0)
